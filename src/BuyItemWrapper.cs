@@ -1,0 +1,77 @@
+using UnityEngine;
+using Sandbox.GUI;
+
+/// <summary>
+/// Redraws the buy dialog from BuyItemFrame.instance and also writes totalCost back to it. The
+/// frame relies on this for the cost.
+/// </summary>
+public class BuyItemWrapper : MonoBehaviour
+{
+	public UILabel lb_itemInfo;
+    public UILabel lb_totalCost;
+    public UISprite sp_icon;
+    public UILabel lb_availableCount;
+    public UILabel lb_maxStorage;
+
+    public void RefreshUI()
+    {
+        if (BuyItemFrame.instance.item == null)
+            return;
+
+        IngredientConfig cfgIngrt = App.Game.GDHolder.GetIngredientConfig(BuyItemFrame.instance.item.type);
+        // The price times the quantity is truncated to an int. Example: 2.5 × 3 = 7.5 shows as 7.
+        BuyItemFrame.instance.totalCost = (int)(BuyItemFrame.instance.item.price * BuyItemFrame.instance.countToBuy);
+
+        bool isIngredient = BuyItemFrame.instance.item.IsIngredients();
+
+        if (cfgIngrt != null)
+        {
+            lb_itemInfo.text = "[333333]购买 " + GameConfig.highLightColorCode + BuyItemFrame.instance.countToBuy + "[-]个" + cfgIngrt.name + "[-]";
+        }
+        else
+        {
+            BagItemConfig cfgBagItem = App.Game.GDHolder.GetBagItemConfig(BuyItemFrame.instance.item.type);
+            lb_itemInfo.text = "[333333]购买 " + GameConfig.highLightColorCode + BuyItemFrame.instance.countToBuy + "[-]个" + cfgBagItem.name + "[-]";
+        }
+        
+        lb_totalCost.text = "[333333]需要花费$" + GameConfig.highLightColorCode + BuyItemFrame.instance.totalCost + "[-][-]";
+        sp_icon.spriteName = "Ingredient_" + BuyItemFrame.instance.item.type;
+
+        // This shows the stock left after the purchase, not the total stock.
+        int left = BuyItemFrame.instance.item.count - BuyItemFrame.instance.countToBuy;
+        lb_availableCount.text = isIngredient ? "[333333]可购买数量：" + left + "[-]" : "";
+
+        // This repeats BuyItemFrame's shop lookup on its own; curShop must be non-null for the
+        // loop below.
+        BuildState bs = App.Game.GameStateMgr.ActiveState as BuildState;
+        int storageCnt = 0;
+        PBViewShop curShop = null;
+        if (bs != null)
+        {
+            curShop = bs.currentShop;
+        }
+        else if(CityBlockFrame.blockToShowDetail != null)
+        {
+            DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataType.DATASYS_USER) as DataSysUser;
+            foreach (PBViewShop shop in dsu.viewUser.myCompany.allShops)
+            {
+                if (shop.blockID == CityBlockFrame.blockToShowDetail.blockID)
+                {
+                    curShop = shop;
+                    break;
+                }
+            }
+        }
+
+        foreach (PBViewShopIngedient ingrt in curShop.ingredients)
+        {
+            if (ingrt.type == BuyItemFrame.instance.item.type)
+            {
+                storageCnt = ingrt.count;
+                break;
+            }
+        }
+
+        lb_maxStorage.text = isIngredient ? "[333333]当前店铺仓库货架容量：" + GameConfig.highLightColorCode + storageCnt + "/" + curShop.storageCapacity + "[-][-]" : "";
+    }
+}

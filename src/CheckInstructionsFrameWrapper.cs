@@ -1,0 +1,79 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Fills one grid with company-level orders, then each shop's, then each employee's.
+/// </summary>
+public class CheckInstructionsFrameWrapper : GUIFrameWrapper
+{
+	/// <summary>
+	/// Assumes the active state is BuildState; any other state makes the cast null and the first
+	/// access fails.
+	/// </summary>
+	private void RefreshUI()
+	{
+		BuildState buildState = App.Game.GameStateMgr.ActiveState as BuildState;
+		if (buildState.PlayerCompany == null)
+		{
+			Logger.LogError("CheckInstructionsFrameWrapper##RefreshUI error!");
+			return;
+		}
+		GameObject gameObject = Resources.Load("UI/InstructionItem") as GameObject;
+		if (gameObject == null)
+		{
+			Logger.LogError("cannot load prefab of InstructionItem");
+			return;
+		}
+		int num = 0;
+		// Nothing here clears the grid, so items from an earlier refresh stay alongside the new
+		// ones.
+		foreach (Instruction ins in buildState.PlayerCompany.GetData().instructions.Values)
+		{
+			this.CreateItem(buildState.PlayerCompany, gameObject, ins, 0);
+		}
+		num = 0;
+		while (num < buildState.PlayerCompany.AllShops.Count)
+		{
+			foreach (Instruction instruction in buildState.PlayerCompany.AllShops[num].GetData().instructions.Values)
+			{
+				// Orders of type 120 keep values in pairs, one item per pair: four values give
+				// items starting at indices 0 and 2.
+				if (instruction.type != 120)
+				{
+					this.CreateItem(buildState.PlayerCompany.AllShops[num], gameObject, instruction, 0);
+				}
+				else
+				{
+					for (int i = 0; i < instruction._intValue.Count; i += 2)
+					{
+						this.CreateItem(buildState.PlayerCompany.AllShops[num], gameObject, instruction, i);
+					}
+				}
+			}
+			num++;
+		}
+		num = 0;
+		while (num < buildState.PlayerCompany.AllEmployees.Count)
+		{
+			foreach (Instruction ins2 in buildState.PlayerCompany.AllEmployees[num].GetData().instructions.Values)
+			{
+				this.CreateItem(buildState.PlayerCompany.AllEmployees[num], gameObject, ins2, 0);
+			}
+			num++;
+		}
+	}
+
+	private void CreateItem(Managable obj, GameObject Prefab, Instruction ins, int startIndex = 0)
+	{
+		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(Prefab);
+		gameObject.transform.parent = this.grid.transform;
+		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+		gameObject.transform.localPosition = Vector3.zero;
+		InstructionItem component = gameObject.GetComponent<InstructionItem>();
+		component.Initialize(obj, ins, startIndex);
+	}
+
+	public UILabel title;
+
+	public UIGrid grid;
+}

@@ -1,0 +1,40 @@
+using System;
+using UnityEngine;
+
+public class CheckSkillDetailWrapper : MonoBehaviour
+{
+	/// <summary>
+	/// The grid is not cleared first, so items from earlier activations remain.
+	/// </summary>
+	private void RefreshUI()
+	{
+		SkillConfig skillCfg = CheckSkillDetailFrame.skillCfg;
+		this.selectedSkillName.text = skillCfg.name + " LV." + skillCfg.level;
+		// "无" is shown only when the skill allows no dishes; otherwise the label is blanked.
+		this.noDishLabel.text = ((skillCfg.dishes.Count <= 0) ? "无" : string.Empty);
+		this.canLearnLabel.text = ((!skillCfg.bPlayerCanLearn) ? "允许的菜品（暂未开放）" : "允许的菜品（可学习）");
+		GameObject gameObject = Resources.Load("UI/DishBySkillItem") as GameObject;
+		// Each entry in dishes is passed on to DishBySkillItem.Init as its id.
+		foreach (int skillID in skillCfg.dishes)
+		{
+			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject);
+			gameObject2.GetComponent<DishBySkillItem>().Init(skillID);
+			gameObject2.transform.parent = this.dishBySkillGrid.transform;
+			gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
+			gameObject2.transform.localPosition = new Vector3(0f, 0f, 0f);
+		}
+		this.dishBySkillGrid.Reposition();
+	}
+
+	public UIGrid dishBySkillGrid;
+
+	public UILabel selectedSkillName;
+
+	public UILabel descLabel;
+
+	public UISprite skillIcon;
+
+	public UILabel noDishLabel;
+
+	public UILabel canLearnLabel;
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class HeroMgr : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class LogicObj : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

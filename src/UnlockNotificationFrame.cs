@@ -1,0 +1,73 @@
+using System;
+using UnityEngine;
+using System.Threading.Tasks;
+using Sandbox;
+
+
+/// <summary>
+/// Notice for a newly unlocked function; closing it returns the player from battle after a delay.
+/// </summary>
+public class UnlockNotificationFrame : GUIFrame
+{
+    // global instance
+    public static UnlockNotificationFrame Instance;
+    /// <summary>
+    /// Must be set before the frame is shown; the wrapper reads its name in Start.
+    /// </summary>
+    public UnlockConfig unlockFunction;   // 用于显示的实体信息
+
+    public UnlockNotificationFrame(int id)
+        : base(id)
+    {
+        if (Instance == null)
+        {
+            Instance = this;
+        }
+
+        // custom settings
+        needBlurScene = false;
+        haveShowAnimation = false;
+        isModal = false;
+        bFadeBeforeActive = false;
+    }
+
+    #region 事件
+    internal override void RegisterHandlers(GUIMsgMgr mgr)
+    {
+        base.RegisterHandlers(mgr);
+        mgr.RegisterHandler(SysUtil.StringToHash("BtnCloseMsg"), HandleBtnCloseMsg);
+    }
+
+    internal override void UnRegisterHandlers(GUIMsgMgr mgr)
+    {
+        base.UnRegisterHandlers(mgr);
+        mgr.UnRegisterHandler(SysUtil.StringToHash("BtnCloseMsg"), HandleBtnCloseMsg);
+    }
+    #endregion
+
+    #region 处理消息
+    private void HandleBtnCloseMsg(GUIMsg msg)
+    {
+        if (!IsActive)
+        {
+            return;
+        }
+
+        // Runs the close on a thread-pool task so the handler returns at once.
+        Task.Run(async () => await PendingClose());
+    }
+
+    async Task PendingClose()
+    {
+        // duration must be less than battle produce which is 15s.
+        await Task.Delay(2000);
+        App.Game.GUIFrameMgr.DeActive(GUIFrameID.UnlockNotification, false);
+
+        // Sent after the notice is closed, so the battle-return handling follows it.
+        GUIMsg msg = new GUIMsg("BtnReturnFromBattleMsg");
+        App.Game.GUIFrameMgr.GUIMsgMgr.SendMsg(msg);
+
+    }
+
+    #endregion
+}
