@@ -55,7 +55,7 @@ public class AddDishToMenuFrame : GUIFrame
 				int dishId = newDishesToAdd[i];
 				DishConfig dc = App.Game.GDHolder.GetDishConfig(dishId);
 
-				instruction.type = (int)eInstruction.changeMenu;
+				instruction.type = InstructionType.Ins_shop_AddDishOnMenu;
 				// _intValue holds the dish id, then the ingredient price.
 				instruction._intValue = new List<int>();
 				instruction._intValue.Add(dishId);	// value 1
@@ -76,7 +76,7 @@ public class AddDishToMenuFrame : GUIFrame
 		else
 		{
 			// Confirming with nothing selected removes any pending changeMenu instruction.
-			currentShop.Modifier.RemoveInstruction((int)eInstruction.changeMenu);
+			currentShop.Modifier.RemoveInstruction(InstructionType.Ins_shop_AddDishOnMenu);
 		}
 
 

@@ -35,7 +35,7 @@ public class AddDishToMenuFrameWrapper : GUIFrameWrapper
 			for (int i = 0; i < AddDishToMenuFrame.currentShop.Staff.Count; i++)
 			{
 				Employee et = AddDishToMenuFrame.currentShop.Staff[i];
-				if ((int)EmployeeTitle.Chef == et.Title)
+				if (EmployeeTitle.chef == et.Title)
 				{
 					List<PBViewEmployeeSkill> skills = et.Data.chef_skills;
 

@@ -20,7 +20,7 @@ public class BagFrameWrapper : MonoBehaviour
         // A null bagOwner means the player's own bag is shown, read from the user data.
         if (BagFrame.instance.bagOwner == null)
         {
-            DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSysID.UserData) as DataSysUser;
+            DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
             foreach (int bagItemId in userSys.viewUser.myCharacter.itemsInBag.Keys)
             {
                 int count = userSys.viewUser.myCharacter.itemsInBag[bagItemId];

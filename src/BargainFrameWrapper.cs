@@ -30,7 +30,7 @@ public class BargainFrameWrapper : MonoBehaviour
         speeds[1] = 450f;
         speeds[2] = 600f;
         int decFactor = 0;
-        DataSysUser userSys = (App.Game.DataMgr.GetDataSys(DataSysID.UserData) as DataSysUser);
+        DataSysUser userSys = (App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser);
         Sandbox.Character character = App.Game.World.GetCharacterByID(BargainFrame.instance.roleId);
         if (character != null)
         {

@@ -601,7 +601,7 @@ public class BattleMgr
 	/// </summary>
 	private bool RefreshCheckerSucess()
 	{
-        DataSysUser user = App.Game.DataMgr.GetDataSys((int)DataSysID.User) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         if(!user.viewUser.bGoalReward)
         {
             return false;
@@ -692,7 +692,7 @@ public class BattleMgr
 				result = true;
 				
 				InstanceConfig.InstancePerformanceType type = (InstanceConfig.InstancePerformanceType)Enum.Parse(typeof(InstanceConfig.InstancePerformanceType), it.standard.ToString());
-				if (type == InstanceConfig.InstancePerformanceType.ServiceFailureTimes)
+				if (type == InstanceConfig.InstancePerformanceType.IPT_AngryCustomers)
 				{
 					loseCause = LoseCause.LoseCause_CustomerAngery;
 				}
@@ -864,7 +864,7 @@ public class BattleMgr
 	
 	private void InitSinglePlayer()
 	{
-        DataSysUser user = App.Game.DataMgr.GetDataSys((int)DataSysID.User) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
 		PlayerInBattle p = new PlayerInBattle();
 		p.MyBattleMgr = this;
@@ -1004,7 +1004,7 @@ public class BattleMgr
 	
 	private void InitInstance()
 	{
-        DataSysUser user = App.Game.DataMgr.GetDataSys((int)DataSysID.User) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 		
 		if (BattleState.currentBattleType == BattleState.BattleType.BattleType_Challenge)
 		{
@@ -1491,7 +1491,7 @@ public class BattleMgr
     private void ChangeReputationByComboReward(int delta)
     {
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys((int)DataSysID.User) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         user.ChangeReputation(Instance.CurrentShop, delta);
        
         QuickParamMsg _msg = new QuickParamMsg("BattleComboRewardMsg");

@@ -74,7 +74,7 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
 
     void InitLevelConditions()
     {
-        DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSysID.UserData) as DataSysUser;
+        DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         // Without goal rewards the whole goal list is skipped, including the failure checks.
         if (userSys.viewUser.bGoalReward == false)
         {
@@ -280,7 +280,7 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
             IngredientConfig config = App.Game.GDHolder.GetIngredientConfig(status.Type);
             // Only meat, vegetable and other kinds are listed; other ingredient kinds are used but
             // not shown.
-            if(config.kind == (int)IngredientKind.Meat || config.kind == (int)IngredientKind.Vegetable || config.kind == (int)IngredientKind.Other)
+            if(config.kind == IngredientKind.meat || config.kind == IngredientKind.vegetbale || config.kind == IngredientKind.seasoning)
             {
                 GameObject ingredientGO = Instantiate(ingredientUsedPrefab) as GameObject;
                 ingredientGO.transform.parent = ingredientsUsed.transform;
@@ -343,7 +343,7 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
     {
         // Build is queued as the waiting state before loading, so the loader moves on to it once
         // the main scene is loaded.
-        App.Game.GameStateMgr.PushWaitingState(StateID.Build, new BuildStateParam());
-        App.Game.GameStateMgr.SwitchTo(StateID.Loading, new LoadingStateParam("main", StateID.Build, true));
+        App.Game.GameStateMgr.PushWaitingState(GameStateID.ST_BUILDING, new BuildStateParam());
+        App.Game.GameStateMgr.SwitchTo(GameStateID.ST_LOADING, new LoadingStateParam("main", GameStateID.ST_BUILDING, true));
     }
 }

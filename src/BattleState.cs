@@ -12,6 +12,8 @@ public class BattleState : GameState
         BattleType_Challenge,
         BattleType_Daily,
         BattleType_Daily_ReEnter,
+        BattleType_Tutorial,
+        BattleType_Normal,
     }
 
 
@@ -128,7 +130,7 @@ public class BattleState : GameState
     /// </summary>
     public void PreparePlayback()
     {
-        DataSysPlayBackData playbackDs = (App.Game.DataMgr.GetDataSys((int)GameDataSys.ST_PLAYBACK) as DataSysPlayBackData);
+        DataSysPlayBackData playbackDs = (App.Game.DataMgr.GetDataSys(DataSysID.PlayBack) as DataSysPlayBackData);
         PlaybackData pd = playbackDs.LoadPlayBackData();
         // With no saved playback data nothing changes and the current battle goes on.
         if (pd == null)

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DG.Tweening;
 using UnityEngine.SceneManagement;
-using App.LevelGenerator;
-using App.Utilities;
 
 /// <summary>
 /// Logic side of the battle HUD. Handlers check IsActive and forward work to the wrapper by method
@@ -382,7 +379,7 @@ public class BattleUIFrameWrapper : GUIFrameWrapper
         // state.
         if (BattleState.currentBattleType == BattleState.BattleType.BattleType_Daily || BattleState.currentBattleType == BattleState.BattleType.BattleType_Daily_ReEnter)
         {
-            DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+            DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
             if (user.viewUser.bGoalReward)
             {
                 levelConditionOnTop.gameObject.SetActive(true);
@@ -498,7 +495,7 @@ public class BattleUIFrameWrapper : GUIFrameWrapper
 
     void InitLevelConditions()
     {
-        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         // With goal rewards off, only the date is shown and no condition items are made;
         // UpdateLevelConditions returns early for the same reason.
         if (dataSysUser.viewUser.bGoalReward == false)
@@ -538,7 +535,7 @@ public class BattleUIFrameWrapper : GUIFrameWrapper
 
     void UpdateLevelConditions()
     {
-        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         if (dataSysUser.viewUser.bGoalReward == false)
         {
             return;
@@ -592,28 +589,28 @@ public class BattleUIFrameWrapper : GUIFrameWrapper
 		string strCategory = "";
 		switch (category)
 		{
-		case (int)DishConfig.ECategory.Tea:
+		case DishConfig.DishCategory.dish_tea:
 			strCategory = "---茶---" ;
 			break;
-	    case (int)DishConfig.ECategory.FruitTea:
+	    case DishConfig.DishCategory.dish_fruitTea:
 			strCategory = "---水果茶---" ;
 		    break;
-	    case (int)DishConfig.ECategory.Juice:
+	    case DishConfig.DishCategory.dish_juice:
 			strCategory = "---果汁---" ;
 		    break;
-	    case (int)DishConfig.ECategory.NaiGai:
+	    case DishConfig.DishCategory.dish_cheeseTea:
 			strCategory = "---奶盖茶---" ;
 		    break;
-	    case (int)DishConfig.ECategory.Bingsha:
+	    case DishConfig.DishCategory.dish_Sorbet:
 			strCategory = "---冰沙---" ;
 		    break;
-	    case (int)DishConfig.ECategory.Milkshake:
+	    case DishConfig.DishCategory.dish_milkShake:
 			strCategory = "---奶昔---" ;
 		    break;
-	    case (int)DishConfig.ECategory.MilkTea:
+	    case DishConfig.DishCategory.dish_milkTea:
 			strCategory = "---奶茶---" ;
 		    break;
-		case (int)DishConfig.ECategory.TGDish:
+		case DishConfig.DishCategory.dish_speical:
 			strCategory = "---特供---" ;
 		    break;
 		}

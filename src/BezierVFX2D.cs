@@ -1,4 +1,3 @@
-using BackendDto;
 using UnityEngine;
 
 /// <summary>

@@ -96,21 +96,21 @@ public class BuildOperationMgr : OperationMgr
                 break;
             case (int)InputAction.Actions.ONE_TOUCH_DRAG:
             {
-                IA_OnePointDrag action = inputAction as IA_OnePointDrag;
+                IA_OnePointDrag dragAction = inputAction as IA_OnePointDrag;
                 if(OldClickPos != Vector2.zero)
                 {
                     if(bDragFinished)
                     {
                         bDragFinished = false;
-                        dragStartClickPosX = action.pos.x;
-                        dragStartClickPosY = action.pos.y;
+                        dragStartClickPosX = dragAction.pos.x;
+                        dragStartClickPosY = dragAction.pos.y;
                     }
-                    CurrentClickPos = action.pos;
+                    CurrentClickPos = dragAction.pos;
                     OldClickPos = CurrentClickPos;
                 }
                 else
                 {
-                    CurrentClickPos = action.pos;
+                    CurrentClickPos = dragAction.pos;
                     OldClickPos = CurrentClickPos;
                 }
                 break;

@@ -61,7 +61,7 @@ public class BuildState : GameState
         GetCamSlots();
 
         // check if any functionality should be unlocked
-        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys((int)GameDataSys.ST_USER_DATA) as DataSysUser;
+        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         dataSysUser.CheckGameFunctionalities();
     }
 
@@ -120,7 +120,7 @@ public class BuildState : GameState
 
 
 
-        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys((int)GameDataSys.ST_USER_DATA) as DataSysUser;
+        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         // A null character means user data is not loaded yet, so it is loaded from the current
         // save slot and the guide flags are copied out.
         if (dataSysUser.viewUser.myCharacter == null)
@@ -163,7 +163,7 @@ public class BuildState : GameState
     {
         if (mySetting == null)
         {
-            DataSysUserSetting dataSysUserSetting = App.Game.DataMgr.GetDataSys((int)GameDataSys.ST_USER_SETTING) as DataSysUserSetting;
+            DataSysUserSetting dataSysUserSetting = App.Game.DataMgr.GetDataSys(DataSysID.UserSetting) as DataSysUserSetting;
             if (dataSysUserSetting != null)
                 mySetting = dataSysUserSetting.LoadUserSetting();
 
@@ -183,7 +183,7 @@ public class BuildState : GameState
 
         if( mySetting != null)
         {
-            (App.Game.DataMgr.GetDataSys((int)GameDataSys.ST_USER_DATA) as DataSysUser).viewUser.name = mySetting.name;
+            (App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser).viewUser.name = mySetting.name;
             App.StringResCtrl.currentLanguage = mySetting.languageId;
             BattleUtil.sceneBgId = mySetting.sceneBgId;
         }

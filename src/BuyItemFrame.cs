@@ -1,5 +1,4 @@
 using UnityEngine;
-using Sandbox.GUI;
 
 
 /// <summary>
@@ -43,7 +42,7 @@ public class BuyItemFrame : GUIFrame
         }
         else if (CityBlockFrame.blockToShowDetail != null)
         {
-            DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataType.DATASYS_USER) as DataSysUser;
+            DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
             foreach (PBViewShop shop in dsu.viewUser.myCompany.allShops)
             {
                 if (shop.blockID == CityBlockFrame.blockToShowDetail.blockID)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Sandbox.GUI;
 
 /// <summary>
 /// Redraws the buy dialog from BuyItemFrame.instance and also writes totalCost back to it. The
@@ -52,7 +51,7 @@ public class BuyItemWrapper : MonoBehaviour
         }
         else if(CityBlockFrame.blockToShowDetail != null)
         {
-            DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataType.DATASYS_USER) as DataSysUser;
+            DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
             foreach (PBViewShop shop in dsu.viewUser.myCompany.allShops)
             {
                 if (shop.blockID == CityBlockFrame.blockToShowDetail.blockID)

@@ -1,5 +1,4 @@
 using System.Collections;
-using BackendDto;
 using UnityEngine;
 
 /// <summary>

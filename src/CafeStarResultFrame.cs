@@ -1,6 +1,5 @@
 using UnityEngine;
 using Sandbox;
-using Sandbox.GUI;
 
 /// <summary>
 /// Results screen shown after a scripted conversation. The main UI buttons are hidden while it is

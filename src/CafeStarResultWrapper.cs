@@ -25,8 +25,8 @@ public class CafeStarResultWrapper : MonoBehaviour
     ScenarioConfig scCfg;
     bool bCompletedDialog;
 
-    Character dialogRoleC1;
-    Character dialogRoleC2;
+    Sandbox.Character dialogRoleC1;
+    Sandbox.Character dialogRoleC2;
 
     int startDlgId = 3003;
 
@@ -85,7 +85,7 @@ public class CafeStarResultWrapper : MonoBehaviour
 
         resultGroup.SetActive(true);
 
-        DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataType.DATASYS_USER) as DataSysUser;
+        DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         foreach (PBViewShop shop in dsu.viewUser.myCompany.allShops)
         {
             AddCafeItem(shop, true);
@@ -150,11 +150,11 @@ public class CafeStarResultWrapper : MonoBehaviour
     private void ShowAvatar(int type, string text = "", bool bLeft = false, int expressionType = 0)
     {
         bool haveRole = false;
-        DataSysUser dData = App.Game.DataMgr.GetDataSys(DataType.DATASYS_USER) as DataSysUser;
+        DataSysUser dData = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         roleRight.gameObject.SetActive(false);
         roleLeft.gameObject.SetActive(false);
 
-        Character InCamRoleC = null;
+        Sandbox.Character InCamRoleC = null;
 
         if (type == 0)
         {

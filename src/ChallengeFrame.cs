@@ -1,5 +1,4 @@
 using UnityEngine;
-using Sandbox.GUI;
 
 /// <summary>
 /// Panel that spends one challenge ticket to start a challenge battle in the current shop.
@@ -61,7 +60,7 @@ public class ChallengeFrame : GUIFrame
         if (!IsActive)
             return;
 
-        DataSysUser dsuser = App.Game.DataMgr.GetDataSys(DataType.DATASYS_USER) as DataSysUser;
+        DataSysUser dsuser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         // If no ticket is available, the click is ignored and no message is shown.
         bool bEnough = dsuser.CheckChallengeTicket(1);
         if (!bEnough)

@@ -19,7 +19,7 @@ public class ChallengeWrapper : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        DataSysUser userData = App.Game.DataMgr.GetDataSys((int)DataType.USER) as DataSysUser;
+        DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         // Only challengeLevels[0] is read; any further levels in the list are never shown here.
         cfg = App.Game.GDHolder.GetInstanceConfig(App.Game.World.currentWorldEffect.challengeLevels[0]);
         lb_name.text = "挑战！ " + cfg.name;

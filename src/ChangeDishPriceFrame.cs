@@ -69,7 +69,7 @@ public class ChangeDishPriceFrame : GUIFrame
             // Dishes with a non-zero id queue a ModifyDishPrice instruction holding (id, price) on
             // the current shop's modifier.
             Instruction ins = new Instruction();
-            ins.type = (int)InstructionType.ModifyDishPrice;
+            ins.type = InstructionType.Ins_shop_ChangePriceDishOnMenu;
             ins._intValue = new System.Collections.Generic.List<int>();
             ins._intValue.Add(dishToChange.id);
             ins._intValue.Add(newPrice);

@@ -15,7 +15,7 @@ public class ChangeHardnessFrameWrapper : GUIFrameWrapper
 
     public void InitHardess()
     {
-        DataSysUser userData = App.Game.DataMgr.GetDataSys((int)DataType.USER) as DataSysUser;
+        DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
         inputHardness.text = currentHardness.ToString();
     }
@@ -23,14 +23,14 @@ public class ChangeHardnessFrameWrapper : GUIFrameWrapper
     public void ConfirmHardnessAndClose()
     {
         BuildState s = App.Game.GameStateMgr.ActiveState as BuildState;
-        DataSysUserSetting userSetting = App.Game.DataMgr.GetDataSys((int)DataType.USER_SETTING) as DataSysUserSetting;
+        DataSysUserSetting userSetting = App.Game.DataMgr.GetDataSys(DataSysID.UserSetting) as DataSysUserSetting;
 
 		if (userSetting != null)
 		{
 			// The fourth argument is always 1 here, whatever currentHardness holds.
 			userSetting.SaveUserSetting (s.mySetting.name, s.mySetting.playerCharacter, App.StringResCtrl.currentLanguage, 1);
 		}
-        DataSysUser userData = App.Game.DataMgr.GetDataSys((int)DataType.USER) as DataSysUser;
+        DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         QuickParamMsg msg = new QuickParamMsg("BtnConfirmHardnessMsg");
         msg._int = currentHardness;
         App.Game.GUIFrameMgr.GUIMsgMgr.SendMsg(msg);

@@ -22,7 +22,7 @@ public class ChangePriceWrapper : MonoBehaviour {
 		// The icon sprite is found by name from the dish type, e.g. type 12 gives "Dish_12".
 		sp_icon.spriteName = "Dish_" + ChangePriceFrame.instance.item.type;
 
-        DataSysUser userSys = App.Game.DataMgr.GetDataSys((int)DataType.USER) as DataSysUser;
+        DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         DishConfig dishCfg = App.Game.GDHolder.GetDishConfig(ChangePriceFrame.instance.item.type);
 
         // The base price is only logged, never shown.
@@ -34,6 +34,6 @@ public class ChangePriceWrapper : MonoBehaviour {
 	public void RefreshNewPrice()
 	{
 		lb_newPrice.text = "$" + ChangePriceFrame.instance.newPrice;
-        UIUtil.DoTweenScale(lb_newPrice.gameObject, 1.5f);
+        UIUtil.DoTweenScale(lb_newPrice.gameObject, 1.5f, 1.0f);
 	}
 }

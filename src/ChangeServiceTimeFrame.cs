@@ -48,7 +48,7 @@ public class ChangeServiceTimeFrame : GUIFrame
         // The instruction values are (start, end) in that order; no check is made here that start
         // comes before end.
         Instruction ins = new Instruction();
-        ins.type = (int)InstructionType.ModifyServiceTime;
+        ins.type = InstructionType.Ins_shop_ServiceTime;
         ins._intValue = new System.Collections.Generic.List<int>();
         ins._intValue.Add(newStartTime);
         ins._intValue.Add(newEndTime);

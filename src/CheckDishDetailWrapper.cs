@@ -36,7 +36,7 @@ public class CheckDishDetailWrapper : MonoBehaviour {
         desc.text = CheckDishDetailFrame.dishCfg.desc;
         icon.spriteName = "Dish_" + CheckDishDetailFrame.dishCfg.id;
 
-        DataSysUser userData = (DataSysUser)App.Game.DataMgr.GetDataSys((int)DataType.USER);
+        DataSysUser userData = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSysID.User);
         bool learned = userData.IsDishLearned(CheckDishDetailFrame.dishCfg.id);
 
         SkillConfig skill = App.Game.GDHolder.GetDishNecessarySkill(CheckDishDetailFrame.dishCfg.id);
@@ -66,7 +66,7 @@ public class CheckDishDetailWrapper : MonoBehaviour {
                 var ingredient = App.Game.GDHolder.GetIngredientConfig(step.ingredientID);
                 // A semi-dish ingredient is replaced by the steps of its own recipe, expanded one
                 // level only.
-                if (ingredient.kind == (int)IngredientKind.SemiDish)
+                if (ingredient.kind == IngredientKind.semiProduct)
                 {
                     DishConfig semiDishCfg = App.Game.GDHolder.GetSemiDishConfig(step.ingredientID);
 

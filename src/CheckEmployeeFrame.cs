@@ -86,7 +86,7 @@ public class CheckEmployeeFrame : GUIFrame
             return;
 
         // remove previous ship
-        foreach (var shop in ((DataSysUser)App.Game.DataMgr.GetDataSys((int)DataType.USER)).viewUser.myCompany.allShops)
+        foreach (var shop in ((DataSysUser)App.Game.DataMgr.GetDataSys(DataSysID.User)).viewUser.myCompany.allShops)
         {
             if (shop.chef == currentEmployee)
             {
@@ -131,7 +131,7 @@ public class CheckEmployeeFrame : GUIFrame
 
         var qmsg = msg as QuickParamMsg;
 
-        DataSysUser userData = App.Game.DataMgr.GetDataSys((int)DataType.USER) as DataSysUser;
+        DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         // Only the target shop and the employee's shopId change here; the post itself is filled by
         // BtnAssignShopManagerMsg.
         currentShop = userData.GetShop(qmsg._int);

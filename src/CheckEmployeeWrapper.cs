@@ -51,7 +51,7 @@ public class CheckEmployeeWrapper : MonoBehaviour
 	public void InitNPCList()
 	{
 		this.ClearNPCList();
-		DataSysUser datasys = App.Game.DataMgr.GetDataSys(DataSysType.UserData) as DataSysUser;
+		DataSysUser datasys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 		int i = 0;
 		while (i < datasys.viewUser.myCompany.allEmployees.Count)
 		{
@@ -76,7 +76,7 @@ public class CheckEmployeeWrapper : MonoBehaviour
 	/// </summary>
 	private void RefreshEmployeeDetail()
 	{
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysType.UserData) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 		if (CheckEmployeeFrame.instance.currentEmployee == null)
 		{
 			CheckEmployeeFrame.instance.currentEmployee = dataSysUser.viewUser.myCompany.allEmployees[0];
@@ -176,7 +176,7 @@ public class CheckEmployeeWrapper : MonoBehaviour
 		// afterwards do not appear.
 		if (this.shopGrid.transform.childCount == 0)
 		{
-			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysType.UserData) as DataSysUser;
+			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 			using (List<PBViewShop>.Enumerator enumerator = dataSysUser.viewUser.myCompany.allShops.GetEnumerator())
 			{
 				while (enumerator.MoveNext())

@@ -98,7 +98,7 @@ public class CityBlockFrame : GUIFrame
 				App.Game.GUIFrameMgr.Active(GUIFrameID.WorldEventFrame);
 			}
 		}
-		DataSysUser datasys = App.Game.DataMgr.GetDataSys(DataSysType.UserData) as DataSysUser;
+		DataSysUser datasys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 		// The flag is reset after the dialog so the missed-date notice appears only once.
 		if (datasys.viewUser.bDatingWithSomeoneFailed)
 		{
@@ -202,8 +202,8 @@ public class CityBlockFrame : GUIFrame
 	private void SwithToMainAfterTime()
 	{
 		// Build is queued as the state to enter after Loading finishes.
-		App.Game.GameStateMgr.PushWaitingState(GameStateType.Build, new BuildStateParam());
-		App.Game.GameStateMgr.SwitchTo(GameStateType.Loading, new LoadingStateParam("main", 5, true));
+		App.Game.GameStateMgr.PushWaitingState(GameStateID.ST_BUILDING, new BuildStateParam());
+		App.Game.GameStateMgr.SwitchTo(GameStateID.ST_LOADING, new LoadingStateParam("main", 5, true));
 	}
 
 	private void HandleOpenNewShopMsg(GUIMsg msg)
@@ -238,7 +238,7 @@ public class CityBlockFrame : GUIFrame
 	private void OpenNewShop()
 	{
 		ShopConfig shopConfig = App.Game.GDHolder.GetShopConfig(this.newShopType);
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysType.UserData) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 		PBViewShop pbviewShop = new PBViewShop();
 		if (!dataSysUser.CheckEnoughMoney(shopConfig.newShopCost))
 		{
@@ -339,7 +339,7 @@ public class CityBlockFrame : GUIFrame
 		{
 			return;
 		}
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysType.UserData) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 		// Costs one stamina; if that fails the visit does not happen.
 		if (!dataSysUser.CostStemina(1))
 		{
@@ -415,8 +415,8 @@ public class CityBlockFrame : GUIFrame
 	{
 		// The city map frame is closed before CityBlockState is queued behind Loading.
 		App.Game.GUIFrameMgr.DeActive(GUIFrameID.CityMapsFrame, false);
-		App.Game.GameStateMgr.PushWaitingState(GameStateType.CityBlockState, new BuildStateParam());
-		App.Game.GameStateMgr.SwitchTo(GameStateType.Loading, new LoadingStateParam("cityBlock", 7, true));
+		App.Game.GameStateMgr.PushWaitingState(GameStateID.ST_VIEWCITYBLOCK, new BuildStateParam());
+		App.Game.GameStateMgr.SwitchTo(GameStateID.ST_LOADING, new LoadingStateParam("cityBlock", 7, true));
 	}
 
 	public static Sandbox.CityBlock blockToShowDetail = null;

@@ -35,7 +35,7 @@ public class CityBlockFrameWrapper : MonoBehaviour {
 
 
 	void Start () {
-		App.Game.DataMgr.GetDataSys(11);
+		App.Game.DataMgr.GetDataSys(DataSysID.User);
 		string cityBlockNameStr = CityBlockFrame.blockToShowDetail.blockName;
 		cityBlockName.text = cityBlockNameStr;
 
@@ -109,7 +109,7 @@ public class CityBlockFrameWrapper : MonoBehaviour {
 		// A building idle for player use replaces the type description with the rent offer, so
 		// this check must stay after the type branches.
 		if (building.bIdleForPlayerUse) {
-			int rent = (App.Game.DataMgr.GetDataSys(11) as DataSysUser).GetNewShopRent ();
+			int rent = (App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser).GetNewShopRent ();
 			buildingDetailLabel.text = "旺铺招租，租金 " + rent + "/月";
 		}
 

@@ -35,7 +35,7 @@ public class CityBlockNPCBasicInfoItem : MonoBehaviour {
             App.Game.GUIFrameMgr.GUIMsgMgr.SendMsg(msg);
         } else if (App.Game.GUIFrameMgr.IsActive(GUIFrameID.CheckEmployeeFrame))
         {
-            DataSysUser dsu = App.Game.DataMgr.GetDataSys(GameDataSysID.User) as DataSysUser;
+            DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
             // Looks up the employee record by character ID in the user data; the frame reads
             // currentEmployee when SelectEmployeeMsg arrives.
             CheckEmployeeFrame.instance.currentEmployee = dsu.GetEmployee(charInfo.characterID);

@@ -429,7 +429,7 @@ public class CityBlockNPCDetailWrapper : MonoBehaviour {
 		}
 
         // The relation is looked up between this NPC and the player's own character.
-        DataSysUser user = App.Game.DataMgr.GetDataSys((int)EDataSysID.eUser) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         Sandbox.Relation relation = App.Game.World.GetRelationOf2Char(CityBlockNPCDetailFrame.info, user.viewUser.myCharacter);
         if(relation != null)
         {

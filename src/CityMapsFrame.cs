@@ -71,10 +71,10 @@ public class CityMapsFrame : GUIFrame
 
     void SwithToCityAfterTime(){
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.CityMapsFrame,false);
-        // The city state is queued first, so the loading state, which is passed eState_City, has
+        // The city state is queued first, so the loading state, which is passed ST_VIEWCITYBLOCK, has
         // it ready as its next state.
-        App.Game.GameStateMgr.PushWaitingState(GameState.eState_City, new BuildStateParam());
-        App.Game.GameStateMgr.SwitchTo(GameState.eState_Loading, new LoadingStateParam("cityBlock", GameState.eState_City, true));    
+        App.Game.GameStateMgr.PushWaitingState(GameStateID.ST_VIEWCITYBLOCK, new BuildStateParam());
+        App.Game.GameStateMgr.SwitchTo(GameStateID.ST_LOADING, new LoadingStateParam("cityBlock", GameStateID.ST_VIEWCITYBLOCK, true));    
     }
 
     

@@ -6,6 +6,18 @@ using UnityEngine.Networking;
 
 public class CreatePlayerRoleFrame : GUIFrame
 {
+    /// <summary>
+    /// Life goals the player can choose (grandGoal); 3 and 7 are answers, not goals.
+    /// </summary>
+    public enum LifeGoal
+    {
+        GoalRich = 1,
+        GoalFood = 2,
+        GoalLoveOne = 4,
+        GoalCircleOfFriend = 5,
+        GoalLoveMulti = 6,
+    }
+
     public static CreatePlayerRoleFrame instance;
     public Sandbox.Character roleParam;
     public int  virtuePoints;
@@ -50,7 +62,7 @@ public class CreatePlayerRoleFrame : GUIFrame
         // The world has to exist before the player character is created in it.
         DataSysFact.Build(App.Game.DataMgr);
 
-        var viewUserData = App.Game.DataMgr.GetDataSys((int)Sandbox.SYSTEM.SYS_USER) as DataSysUser;
+        var viewUserData = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
         App.Game.World.Create();
 
@@ -174,7 +186,7 @@ public class CreatePlayerRoleFrame : GUIFrame
         // field access throw.
         var cmd = (msg as QuickParamMsg)._int;
 
-        var viewUserData = App.Game.DataMgr.GetDataSys((int)Sandbox.SYSTEM.SYS_USER) as DataSysUser;
+        var viewUserData = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
         // The goal is written to the user data as soon as it is picked, before anything is
         // confirmed.
@@ -629,7 +641,7 @@ public class CreatePlayerRoleFrame : GUIFrame
             originalCharm = roleParam.charm;
 
 
-            var viewUserData = App.Game.DataMgr.GetDataSys((int)Sandbox.SYSTEM.SYS_USER) as DataSysUser;
+            var viewUserData = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
             // The player data has to be filled in before the character joins the world and the
             // world is saved.
@@ -739,7 +751,7 @@ public class CreatePlayerRoleFrame : GUIFrame
 
     void InitPlayerDynamicData()
     {
-        var viewUserData = App.Game.DataMgr.GetDataSys((int)Sandbox.SYSTEM.SYS_USER) as DataSysUser;
+        var viewUserData = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         var myCharacter  = viewUserData.viewUser.myCharacter;
         var myCompany    = viewUserData.viewUser.myCompany;
 
@@ -773,7 +785,7 @@ public class CreatePlayerRoleFrame : GUIFrame
         // The player starts with a full month of stamina.
         viewUserData.viewUser.stemina = GameConfig.maxSteminaPerMonth;
 
-        App.Game.DataMgr.GetDataSys(13);
+        App.Game.DataMgr.GetDataSys(DataSysID.Shop);
 
         // starting shop
         PBViewShop shop = new PBViewShop();

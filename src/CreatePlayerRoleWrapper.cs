@@ -238,7 +238,7 @@ public class CreatePlayerRoleWrapper : MonoBehaviour
                 Logger.Log("start game");
             }
 
-            var sysUser = App.Game.DataMgr.GetDataSys((int)DataSysType.user) as DataSysUser;
+            var sysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
             // The childhood friend becomes a friend at the friend threshold plus 10 and is added
             // to the player's friend list. The food-association character only becomes an
             // acquaintance and is not added as a friend.

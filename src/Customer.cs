@@ -210,7 +210,7 @@ public class Customer
         }
 
         // 以下为社交逻辑
-        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(GameDataSystem.UserData) as DataSysUser;
+        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
         Sandbox.Relation rela = Sandbox.World.instance.GetRelationOf2Char(character, dataSysUser.viewUser.myCharacter);
 
@@ -775,7 +775,7 @@ public class Customer
 
                 if (dishesGot.Count == 0 && BattleState.currentBattleType == BattleState.BattleType.BattleType_Daily)
                 {
-                    DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(GameDataSystem.UserData) as DataSysUser;
+                    DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
                     Sandbox.World.instance.ChangeRelationValueOf2Char(character, dataSysUser.viewUser.myCharacter, -10);
                     // 区分原营模式与日常模式
@@ -1010,7 +1010,7 @@ public class Customer
 	/// </summary>
 	public bool FeedWithDishDirectly(int dishType, Dish dish = null)
 	{
-        var dataSysUser = App.Game.DataMgr.GetDataSys(GameDataSystem.UserData) as DataSysUser;
+        var dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         if (!bWaiting)
 		{
 			return false;
@@ -1221,7 +1221,7 @@ public class Customer
             totalPrice = Mathf.FloorToInt(totalPrice* 0.8f);
         }
 			
-		DataSysUser userDataSystem = App.Game.DataMgr.GetDataSys(GameDataSystem.UserData) as DataSysUser;
+		DataSysUser userDataSystem = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 		userDataSystem.MakeMoney(totalPrice);
 		Logger.LogBattle(Name + " pay " + totalPrice);
 
@@ -1280,7 +1280,7 @@ public class Customer
         //原营模式下才增加或减少聲望。
         if (BattleState.currentBattleType == BattleState.BattleType.BattleType_Daily && !IsTakeOutOrder)
         {
-            DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(GameDataSystem.UserData) as DataSysUser;
+            DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
             // The greeting is shown only when the relation change call returns true.
             if (Sandbox.World.instance.ChangeRelationValueOf2Char(character, dataSysUser.viewUser.myCharacter, 100))
@@ -1318,7 +1318,7 @@ public class Customer
     /// </summary>
     void ChangeReputation(int delta)
     {
-        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(GameDataSystem.UserData) as DataSysUser;
+        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         dataSysUser.ChangeReputation(BattleMgr.Instance.CurrentShop, delta);
         totalReputationGot += delta;
 

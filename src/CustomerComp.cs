@@ -370,7 +370,7 @@ public class CustomerComp : MonoBehaviour {
 
         GameObject vfxPrefab = Resources.Load("VFX/UI/fx_fly_coin") as GameObject;
 
-        UIWidget ui_widget = BattleUIFrame.Instance.Root.GetComponent<BattleUIFrameWrapper>().moneyIcon.GetComponent<UIWidget>();
+        UIWidget ui_widget = BattleUIFrame.Instance.root.GetComponent<BattleUIFrameWrapper>().moneyIcon.GetComponent<UIWidget>();
 
         // Three coins are spawned and each one raises the money message on arrival, so each coin
         // fires its own message with its own price.

@@ -4,5 +4,5 @@ using UnityEngine;
 /// Queue entry script that exposes its avatar component.
 /// </summary>
 public class CustomerInQueueItem : MonoBehaviour {
-    public roleImageNGUI avatar;
+    public roleImageNGUINew avatar;
 }

@@ -1141,70 +1141,70 @@ public class DataSysUser : DataSys
             {
                 switch (cfg.functionId)
                 {
-                    case UnlockFunction.cafe:
+                    case UnlockFunctions.cafe:
                         if (!viewUser.bCafe)
                         {
                             viewUser.bCafe = true;
                         }
                         break;
-                    case UnlockFunction.city:
+                    case UnlockFunctions.city:
                         if (!viewUser.bCity)
                         {
                             viewUser.bCity = true;
                         }
                         break;
-                    case UnlockFunction.codex:
+                    case UnlockFunctions.pedia:
                         if (!viewUser.bPedia)
                         {
                             viewUser.bPedia = true;
                         }
                         break;
-                    case UnlockFunction.takeout:
+                    case UnlockFunctions.takeOut:
                         if (!viewUser.bTakeoutOrder)
                         {
                             viewUser.bTakeoutOrder = true;
                         }
                         break;
 
-                    case UnlockFunction.goal:
+                    case UnlockFunctions.instanceTask:
                         if (!viewUser.bGoalReward)
                         {
                             viewUser.bGoalReward = true;
                         }
                         break;
 
-                    case UnlockFunction.operation:
+                    case UnlockFunctions.operation:
                         if (!viewUser.bOperation)
                         {
                             viewUser.bOperation = true;
                         }
                         break;
-                    case UnlockFunction.customerBehavior:
+                    case UnlockFunctions.behavior:
                         if (!viewUser.bCustomerBehavior)
                         {
                             viewUser.bCustomerBehavior = true;
                         }
                         break;
-                    case UnlockFunction.cellPhone:
+                    case UnlockFunctions.cellPhone:
                         if (!viewUser.bCellPhone)
                         {
                             viewUser.bCellPhone = true;
                         }
                         break;
-                    case UnlockFunction.bargain:
+                    case UnlockFunctions.bargin:
                         if (!viewUser.bBargain)
                         {
                             viewUser.bBargain = true;
                         }
                         break;
-                    case UnlockFunction.combo:
+                    case UnlockFunctions.combo:
                         if (!viewUser.bCombo)
                         {
                             viewUser.bCombo = true;
                         }
                         break;
 
-                    case UnlockFunction.worldEvent:
+                    case UnlockFunctions.events:
                         if (!viewUser.bWorldEvent)
                         {
                             viewUser.bWorldEvent = true;

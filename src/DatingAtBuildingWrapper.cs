@@ -52,11 +52,11 @@ public class DatingAtBuildingWrapper : MonoBehaviour
     bool bNPCDialogAvailable = false;
     ScenarioConfig scCfg;
     bool bCompletedDialog = false;
-    Character dialogRoleC1;
-    Character dialogRoleC2;
+    Sandbox.Character dialogRoleC1;
+    Sandbox.Character dialogRoleC2;
 
 
-    List<Character> npcList = new List<Character>();
+    List<Sandbox.Character> npcList = new List<Sandbox.Character>();
     List<Sandbox.World.InteractCmd> cmdList = new List<Sandbox.World.InteractCmd>();
 
     /// <summary>
@@ -123,14 +123,14 @@ public class DatingAtBuildingWrapper : MonoBehaviour
             {
                 // Assumes every resident id resolves to a character; a missing one would throw
                 // here.
-                Character npc = App.Game.World.GetCharacterByID(npcId);
+                Sandbox.Character npc = App.Game.World.GetCharacterByID(npcId);
                 if (npc.currentLocation.blockID == CityBlockFrame.blockToShowDetail.blockID && npc.currentLocation.buildingID == CityBlockFrame.currentBuildingIdToShowDetail)
                 {
                     npcList.Add(npc);
                 }
             }
         }
-        foreach(Character npc in npcList)
+        foreach(Sandbox.Character npc in npcList)
         {
             Logger.Log(npc.GetFullName() + " 正在此处 " + building.x + ", " + building.y);
         }
@@ -143,8 +143,8 @@ public class DatingAtBuildingWrapper : MonoBehaviour
     /// </summary>
     private void GetNPCInteractiveDialog()
     {
-        List<Character> npcForInteract = new List<Character>();
-        foreach (Character npc in npcList)
+        List<Sandbox.Character> npcForInteract = new List<Sandbox.Character>();
+        foreach (Sandbox.Character npc in npcList)
         {
             if(npc.currentCmd != null)
             {
@@ -334,7 +334,7 @@ public class DatingAtBuildingWrapper : MonoBehaviour
         ClearNPCList();
         for (int i = 0; i < npcList.Count; i++)
         {
-            Character npc = npcList[i];
+            Sandbox.Character npc = npcList[i];
             AddNPCBaiscInfoItem(npc);
         }
         if (npcList.Count == 0)
@@ -347,7 +347,7 @@ public class DatingAtBuildingWrapper : MonoBehaviour
             emptyRoleListLabel.enabled = false;
         }
     }
-    private void AddNPCBaiscInfoItem(Character npc)
+    private void AddNPCBaiscInfoItem(Sandbox.Character npc)
     {
         GameObject roleInfo = GameObject.Instantiate(roleBasicInfoItem) as GameObject;
         CityBlockNPCBasicInfoItem item = roleInfo.GetComponent<CityBlockNPCBasicInfoItem>();
@@ -462,7 +462,7 @@ public class DatingAtBuildingWrapper : MonoBehaviour
         }
         cmdTranstList.Clear();
 
-        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         if (App.Game.World.GetRelationOf2Char(dsUser.viewUser.myCharacter, DatingAtBuildingFrame.npcToInteractWith) == null)
         {
             dsUser.viewUser.myCharacter.CreateRelationshipWith(DatingAtBuildingFrame.npcToInteractWith); //将Character增加到Relation的list中
@@ -506,7 +506,7 @@ public class DatingAtBuildingWrapper : MonoBehaviour
 
     void AddCmdItem(Sandbox.World.InteractCmd cmd)
     {
-        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         // Command 7 is hidden on every day but the appointment day while an appointment is
         // pending.
         if(cmd.cmdID == 7 && dsUser.viewUser.myCharacter.bWaitForDatingCompleted && dsUser.viewUser.myCharacter.datingDay != App.Game.World.Day)
@@ -576,7 +576,7 @@ public class DatingAtBuildingWrapper : MonoBehaviour
     void AddCmdItemEmploy()
     {
         // Already-employed characters get no hire option; 20 is the hire id handled by DoCmd.
-        if ((App.Game.DataMgr.GetDataSys(11) as DataSysUser).IsPlayerEmployee(DatingAtBuildingFrame.npcToInteractWith.characterID))
+        if ((App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser).IsPlayerEmployee(DatingAtBuildingFrame.npcToInteractWith.characterID))
         {
             return;
         }
@@ -592,7 +592,7 @@ public class DatingAtBuildingWrapper : MonoBehaviour
 
     void OnConfirmEmployee()
     {
-        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         dsUser.EmploySomeone(DatingAtBuildingFrame.npcToInteractWith.characterID, wantedSalay);
         // A hired character becomes category 4, level 1, and takes the names from that career
         // config entry.
@@ -660,7 +660,7 @@ public class DatingAtBuildingWrapper : MonoBehaviour
                 if (realCmd != null)
                 {
 
-                    DataSysUser dsUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+                    DataSysUser dsUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
                     Relation rel = App.Game.World.GetRelationOf2Char(dsUser.viewUser.myCharacter, DatingAtBuildingFrame.npcToInteractWith);
 
                     bool bSpecialCmdForFollowing = false;
@@ -727,7 +727,7 @@ public class DatingAtBuildingWrapper : MonoBehaviour
                 DatingAtBuildingFrame.npcToInteractWith.bAlreadyGotGiftWithPlayer = true;
             }
         }
-        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         int dialogIdentify = 100 + DatingAtBuildingFrame.cmdWaitingData.cmdID;
         if (DatingAtBuildingFrame.cmdWaitingData.cmdID == 7 && dsUser.viewUser.myCharacter.bWaitForDatingCompleted &&
                 DatingAtBuildingFrame.npcToInteractWith.characterID == dsUser.viewUser.myCharacter.datingCharacterId)

@@ -9,6 +9,14 @@ using UnityEngine;
 /// </summary>
 public class Dish
 {
+    /// <summary>
+    /// Dish ids are config ids; Type_WRONG stands for no dish.
+    /// </summary>
+    public enum DishType
+    {
+        Type_WRONG = 0,
+    }
+
     public delegate void RunHandler(Dish d);
     public event RunHandler OnDishCompleted = null;
 

@@ -7,19 +7,19 @@ public class DishConfig {
   public string name;
   public int category;
   /// <summary>
-  /// These are mutable static fields, not consts, so they cannot be used as switch case labels.
+  /// Values of category. Constants, so they can be used as switch case labels.
   /// </summary>
   public static class DishCategory {
-    public static int dish_tea = 1;              // 茶
-    public static int dish_fruitTea = 2;                      // 水果茶
-    public static int dish_juice = 3;                         // 果汁
-    public static int dish_cheeseTea = 4;                     // 芝士茶
-    public static int dish_Sorbet = 5;                        // 雪泥
-    public static int dish_milkShake = 6;                     // 奶昔
-    public static int dish_milkTea = 7;                       // 奶茶
-    public static int dish_speical = 8;                       // 特调
-    public static int dish_localTea = 9;                      // 地方
-    public static int dish_dessert = 10;                      // 洋点
+    public const int dish_tea = 1;              // 茶
+    public const int dish_fruitTea = 2;                      // 水果茶
+    public const int dish_juice = 3;                         // 果汁
+    public const int dish_cheeseTea = 4;                     // 芝士茶
+    public const int dish_Sorbet = 5;                        // 雪泥
+    public const int dish_milkShake = 6;                     // 奶昔
+    public const int dish_milkTea = 7;                       // 奶茶
+    public const int dish_speical = 8;                       // 特调
+    public const int dish_localTea = 9;                      // 地方
+    public const int dish_dessert = 10;                      // 洋点
   }
 
   /// <summary>

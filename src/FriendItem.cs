@@ -24,7 +24,7 @@ public class FriendItem : MonoBehaviour {
         lb_career.text = c.occupation_level_name;
 
         //查看其中是否存在可学习技能，如果没有，则隐藏图标
-        DataSysUser dsu = App.Game.DataMgr.GetDataSys(GameDataSysID.User) as DataSysUser;
+        DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         if(dsu.viewUser.myCharacter.HasSkill2Learn(c))
         {
             lb_skillsCanLearn.text = "有可学习的技能";

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SoyEngine;
 /// <summary>
 /// Game root: creates, updates in fixed order and shuts down the game's managers.
 /// </summary>
@@ -29,7 +28,7 @@ public class Game
         GameStateFactory.Build(gameStMgr);
 
         ViewOthersStateParam initStateData = new ViewOthersStateParam();
-        gameStMgr.SwitchTo(GameStateDefines.STATE_MENU, initStateData);
+        gameStMgr.SwitchTo(GameStateID.ST_BOOT, initStateData);
     }
 
 

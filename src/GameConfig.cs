@@ -25,6 +25,16 @@ public class GameConfig {
   public static int buildingBaseRent = 1000;
 
   /// <summary>
+  /// Equipment config ids of the kitchen's six equipment slots (Json/equips).
+  /// </summary>
+  public static int EquipmentId_Teapot = 22001;
+  public static int EquipmentId_JuiceMaker = 22002;
+  public static int EquipmentId_Blender = 22003;
+  public static int EquipmentId_Oven = 22004;
+  public static int EquipmentId_IceMaker = 22005;
+  public static int EquipmentId_IcecreamMaker = 22006;
+
+  /// <summary>
   /// Star thresholds rise in order 3, 5, 8, and comparisons depend on that order being kept.
   /// </summary>
   public static int shopStarThreshold1 = 3;

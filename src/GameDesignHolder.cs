@@ -815,7 +815,7 @@ public class GameDesignHolder
             int ingredientIndex = Random.Range(0, ingredientConfDic.Keys.Count);
             retIngredientID = ingredientConfDic.Keys.ElementAt(ingredientIndex);
             IngredientConfig ingredientConig = GetIngredientConfig(retIngredientID);
-            if (ingredientConig.kind == (int)EIngredientKind.Unit || ingredientConig.kind == (int)EIngredientKind.Seasoning || ingredientConig.kind == (int)EIngredientKind.Drink)
+            if (ingredientConig.kind == IngredientKind.meat || ingredientConig.kind == IngredientKind.vegetbale || ingredientConig.kind == IngredientKind.seasoning)
             {
                 isMenu = true;
             }
@@ -920,7 +920,7 @@ public class GameDesignHolder
     Dictionary<int, QueryConfig> queryDic = new Dictionary<int, QueryConfig>();
     public GuideDetailConf GetGuideDetailConf(int id, int step)
     {
-        return null;
+        return guideDetailConfDic.ContainsKey(id) ? guideDetailConfDic[id].Find(c => c.step == step) : null;
     }
 
     public Dictionary<int, WorldEventConfig> WorldEventConfDic

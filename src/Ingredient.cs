@@ -1,6 +1,14 @@
 using UnityEngine;
 
 public class Ingredient {
+	/// <summary>
+	/// Ingredient kinds (IngredientConfig.kind) beyond those IngredientKind names: disposable
+	/// goods, which the encyclopedia leaves out.
+	/// </summary>
+	public enum IngredientCategory {
+		dispose = 5,
+	}
+
 	public delegate void RunHandler(Ingredient ing);
 	public event RunHandler OnIngredientUsed;
 	
@@ -81,9 +89,9 @@ public class Ingredient {
 	public void OnSuccessfullyUsed(){
 		// Throws if no listener has subscribed to OnIngredientUsed.
 		OnIngredientUsed(this);
-		if (config.kind == (int)IngredientConfig.IngredientKind.kind_bread 
-		    || config.kind == (int)IngredientConfig.IngredientKind.kind_liquid 
-		    || config.kind == (int)IngredientConfig.IngredientKind.kind_meat)
+		if (config.kind == IngredientKind.meat 
+		    || config.kind == IngredientKind.vegetbale 
+		    || config.kind == IngredientKind.seasoning)
 		{
 			if(BattleState.currentBattleType == BattleState.BattleType.BattleType_Daily || 
 	           BattleState.currentBattleType == BattleState.BattleType.BattleType_Daily_ReEnter) 

@@ -146,7 +146,7 @@ public class InstanceConfig
 
     public static InstanceConfig CreateDailyInstance(PBViewShop shop, bool bNextDay = false)
     {
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataManager.DataKind.DK_User) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
         InstanceConfig config = new InstanceConfig();
         config.Initialize(shop);
@@ -261,7 +261,7 @@ public class InstanceConfig
             //情况1：全一样就算计数器，三更比一更难
 
             int mod = this.GetCheckerHardnessModifier(this.SuccessChecker_1_standard);
-            int value2_mod = this.SuccessChecker_1_operator == (int)cmpType.GreaterEqual ? -1 : 1;
+            int value2_mod = this.SuccessChecker_1_operator == (int)Condition.Comparator.biggerEqual ? -1 : 1;
             mod *= value2_mod;
 
             this.SuccessChecker_1_value2 = this.GetRefValue2ForChecker(this.SuccessChecker_1_standard, this.SuccessChecker_1_value1) + mod;
@@ -283,7 +283,7 @@ public class InstanceConfig
             if (SuccessChecker_1_standard == SuccessChecker_2_standard) 
             {
                 int mod_1 = this.GetCheckerHardnessModifier(this.SuccessChecker_1_standard);
-                int value2_mod_1 = this.SuccessChecker_1_operator == (int)cmpType.GreaterEqual ? -1 : 1;
+                int value2_mod_1 = this.SuccessChecker_1_operator == (int)Condition.Comparator.biggerEqual ? -1 : 1;
                 mod_1 *= value2_mod_1;
 
                 this.SuccessChecker_1_value2 = this.GetRefValue2ForChecker(this.SuccessChecker_1_standard, this.SuccessChecker_1_value1) + mod_1;
@@ -293,7 +293,7 @@ public class InstanceConfig
                 this.SuccessChecker_2_value2 = Mathf.Max(1, this.SuccessChecker_2_value2);
 
                 int mod_2 = this.GetCheckerHardnessModifier(this.SuccessChecker_3_standard);
-                int value2_mod_2 = this.SuccessChecker_3_operator == (int)cmpType.GreaterEqual ? -1 : 1;
+                int value2_mod_2 = this.SuccessChecker_3_operator == (int)Condition.Comparator.biggerEqual ? -1 : 1;
                 mod_2 *= value2_mod_2;
                 this.SuccessChecker_3_value2 = this.GetRefValue2ForChecker(this.SuccessChecker_3_standard, this.SuccessChecker_3_value1) + mod_2;
                 this.SuccessChecker_3_value2 = Mathf.Max(1, this.SuccessChecker_3_value2);
@@ -301,7 +301,7 @@ public class InstanceConfig
             else if (SuccessChecker_2_standard == SuccessChecker_3_standard)
             {
                 int mod_1 = this.GetCheckerHardnessModifier(this.SuccessChecker_2_standard);
-                int value2_mod_1 = this.SuccessChecker_2_operator == (int)cmpType.GreaterEqual ? -1 : 1;
+                int value2_mod_1 = this.SuccessChecker_2_operator == (int)Condition.Comparator.biggerEqual ? -1 : 1;
                 mod_1 *= value2_mod_1;
 
                 this.SuccessChecker_2_value2 = this.GetRefValue2ForChecker(this.SuccessChecker_2_standard, this.SuccessChecker_2_value1) + mod_1;
@@ -311,7 +311,7 @@ public class InstanceConfig
                 this.SuccessChecker_3_value2 = Mathf.Max(1, this.SuccessChecker_3_value2);
 
                 int mod_2 = this.GetCheckerHardnessModifier(this.SuccessChecker_1_standard);
-                int value2_mod_2 = this.SuccessChecker_1_operator == (int)cmpType.GreaterEqual ? -1 : 1;
+                int value2_mod_2 = this.SuccessChecker_1_operator == (int)Condition.Comparator.biggerEqual ? -1 : 1;
                 mod_2 *= value2_mod_2;
                 this.SuccessChecker_1_value2 = this.GetRefValue2ForChecker(this.SuccessChecker_1_standard, this.SuccessChecker_1_value1) + mod_2;
                 this.SuccessChecker_1_value2 = Mathf.Max(1, this.SuccessChecker_1_value2);
@@ -319,7 +319,7 @@ public class InstanceConfig
             else
             {
                 int mod_1 = this.GetCheckerHardnessModifier(this.SuccessChecker_1_standard);
-                int value2_mod_1 = this.SuccessChecker_1_operator == (int)cmpType.GreaterEqual ? -1 : 1;
+                int value2_mod_1 = this.SuccessChecker_1_operator == (int)Condition.Comparator.biggerEqual ? -1 : 1;
                 mod_1 *= value2_mod_1;
 
                 this.SuccessChecker_1_value2 = this.GetRefValue2ForChecker(this.SuccessChecker_1_standard, this.SuccessChecker_1_value1) + mod_1;
@@ -329,7 +329,7 @@ public class InstanceConfig
                 this.SuccessChecker_3_value2 = Mathf.Max(1, this.SuccessChecker_3_value2);
 
                 int mod_2 = this.GetCheckerHardnessModifier(this.SuccessChecker_2_standard);
-                int value2_mod_2 = this.SuccessChecker_2_operator == (int)cmpType.GreaterEqual ? -1 : 1;
+                int value2_mod_2 = this.SuccessChecker_2_operator == (int)Condition.Comparator.biggerEqual ? -1 : 1;
                 mod_2 *= value2_mod_2;
                 this.SuccessChecker_2_value2 = this.GetRefValue2ForChecker(this.SuccessChecker_2_standard, this.SuccessChecker_2_value1) + mod_2;
                 this.SuccessChecker_2_value2 = Mathf.Max(1, this.SuccessChecker_2_value2);
@@ -340,20 +340,20 @@ public class InstanceConfig
             //情况3：全不一样，那么就三个都随机
 
             int mod_1 = this.GetCheckerHardnessModifier(this.SuccessChecker_1_standard);
-            int value2_mod_1 = this.SuccessChecker_1_operator == (int)cmpType.GreaterEqual ? -1 : 1;
+            int value2_mod_1 = this.SuccessChecker_1_operator == (int)Condition.Comparator.biggerEqual ? -1 : 1;
             mod_1 *= value2_mod_1;
 
             this.SuccessChecker_1_value2 = this.GetRefValue2ForChecker(this.SuccessChecker_1_standard, this.SuccessChecker_1_value1) + mod_1;
             this.SuccessChecker_1_value2 = Mathf.Max(1, this.SuccessChecker_1_value2);
 
             int mod_2 = this.GetCheckerHardnessModifier(this.SuccessChecker_2_standard);
-            int value2_mod_2 = this.SuccessChecker_2_operator == (int)cmpType.GreaterEqual ? -1 : 1;
+            int value2_mod_2 = this.SuccessChecker_2_operator == (int)Condition.Comparator.biggerEqual ? -1 : 1;
             mod_2 *= value2_mod_2;
             this.SuccessChecker_2_value2 = this.GetRefValue2ForChecker(this.SuccessChecker_2_standard, this.SuccessChecker_2_value1) + mod_2;
             this.SuccessChecker_2_value2 = Mathf.Max(1, this.SuccessChecker_2_value2);
 
             int mod_3 = this.GetCheckerHardnessModifier(this.SuccessChecker_3_standard);
-            int value2_mod_3 = this.SuccessChecker_3_operator == (int)cmpType.GreaterEqual ? -1 : 1;
+            int value2_mod_3 = this.SuccessChecker_3_operator == (int)Condition.Comparator.biggerEqual ? -1 : 1;
             mod_3 *= value2_mod_3;
             this.SuccessChecker_3_value2 = this.GetRefValue2ForChecker(this.SuccessChecker_3_standard, this.SuccessChecker_3_value1) + mod_3;
             this.SuccessChecker_3_value2 = Mathf.Max(1, this.SuccessChecker_3_value2);
@@ -370,7 +370,7 @@ public class InstanceConfig
     //value2参考值: value2决定的是参照值。譬如做菜数这种情况下，就是在这个数值的基础上获得奖励。
     int GetRefValue2ForChecker(int standard, int value1)
     {
-        App.Game.DataMgr.GetDataSys(DataManager.DataKind.DK_User);
+        App.Game.DataMgr.GetDataSys(DataSysID.User);
         int referenceValue = 0;
         Dictionary<int, int> equip_outputSteps = new Dictionary<int, int>();        // 装备产出一个菜需要的产出步数
         Dictionary<int, int> equip_outputLiveSteps = new Dictionary<int, int>();    // 装备产出一个菜需要的产出步数(除以产出个数)
@@ -473,7 +473,7 @@ public class InstanceConfig
 
                         // Semi-finished ingredients are expanded one level, so an ingredient or
                         // device used inside a semi dish also counts.
-                        if (step.ingredientID > 0 && App.Game.GDHolder.GetIngredientConfig(step.ingredientID).kind == (int)IngredientKind.Semi)
+                        if (step.ingredientID > 0 && App.Game.GDHolder.GetIngredientConfig(step.ingredientID).kind == IngredientKind.semiProduct)
                         {
                             DishConfig semiConfig = App.Game.GDHolder.GetSemiDishConfig(step.ingredientID);
                             foreach (var step_in in semiConfig.steps)
@@ -526,7 +526,7 @@ public class InstanceConfig
                             referenceValue += 1;
                         }
 
-                        if (step.ingredientID > 0 && App.Game.GDHolder.GetIngredientConfig(step.ingredientID).kind == (int)IngredientKind.Semi)
+                        if (step.ingredientID > 0 && App.Game.GDHolder.GetIngredientConfig(step.ingredientID).kind == IngredientKind.semiProduct)
                         {
                             DishConfig semiConfig = App.Game.GDHolder.GetSemiDishConfig(step.ingredientID);
                             for (int j = 0; j < semiConfig.steps.Count; j++)
@@ -568,28 +568,28 @@ public class InstanceConfig
         switch (kind)
         {
             case InstancePerformanceType.IPT_CoinsMade:
-                cur_opr = (int)cmpType.GreaterEqual;
+                cur_opr = (int)Condition.Comparator.biggerEqual;
                 break;
             case InstancePerformanceType.IPT_DishCompleted:
-                cur_opr = (int)cmpType.GreaterEqual;
+                cur_opr = (int)Condition.Comparator.biggerEqual;
                 break;
             case InstancePerformanceType.IPT_IngedientUsed:
-                cur_opr = (int)cmpType.GreaterEqual;
+                cur_opr = (int)Condition.Comparator.biggerEqual;
                 break;
             case InstancePerformanceType.IPT_CustomersServed:
-                cur_opr = (int)cmpType.GreaterEqual;
+                cur_opr = (int)Condition.Comparator.biggerEqual;
                 break;
             case InstancePerformanceType.IPT_EquipUsed:
-                cur_opr = (int)cmpType.GreaterEqual;
+                cur_opr = (int)Condition.Comparator.biggerEqual;
                 break;
             case InstancePerformanceType.IPT_AngryCustomers:
-                cur_opr = (int)cmpType.Less;
+                cur_opr = (int)Condition.Comparator.smaller;
                 break;
             case InstancePerformanceType.IPT_DishesBurned:
-                cur_opr = (int)cmpType.Less;
+                cur_opr = (int)Condition.Comparator.smaller;
                 break;
             case InstancePerformanceType.IPT_DishDiscard:
-                cur_opr = (int)cmpType.Less;
+                cur_opr = (int)Condition.Comparator.smaller;
                 break;
         }
 
@@ -677,7 +677,7 @@ public class InstanceConfig
     {
         // Stays -1 for types that need no target item, such as coins or customers.
         int value = -1;
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataManager.DataKind.DK_User) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         InstancePerformanceType kind = (InstancePerformanceType)System.Enum.Parse(typeof(InstancePerformanceType), standard.ToString());
         switch(kind)
         {   
@@ -713,7 +713,7 @@ public class InstanceConfig
 
     void CalcCustomerOccuranceForDailyInstance(PBViewShop shop, float randomCoef)
     {
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataManager.DataKind.DK_User) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         CityBlock block = App.Game.World.GetCityByID(shop.cityID).GetBlockByID(shop.blockID);
         
         float shopCustomerFlow = dataSys.GetShopCustomerFlow(shop.id, randomCoef);
@@ -724,7 +724,7 @@ public class InstanceConfig
         int customerIncValue = 0;
         foreach (var s in shop.effects)
         {
-            if (s.effectType == (int)ShopEffectType.CustomerInc)
+            if (s.effectType == ShopEffectType.additionalCustomer)
             {
                 customerIncValue += (int)s.param1;
             }
@@ -740,7 +740,7 @@ public class InstanceConfig
         float timeDelta = this.totalTime / occuranceCount;
         float deltaCheck = 0;
         int index = 0;
-        Character pc = dataSys.viewUser.myCharacter;
+        Sandbox.Character pc = dataSys.viewUser.myCharacter;
         int customerMod = 0;
         this.customers.Clear();
         index = 0;
@@ -768,7 +768,7 @@ public class InstanceConfig
                     }
                 }
                 check++;
-                Character character = App.Game.World.GetCharacterByID(residentID);
+                Sandbox.Character character = App.Game.World.GetCharacterByID(residentID);
                 if (App.Game.World.GetRelationOf2Char(pc, character) == null && !bCounted && check < 5)
                 {
                     continue;
@@ -783,7 +783,7 @@ public class InstanceConfig
 
 
             instanceCustomer.customerID = residentID;
-            Character resident = App.Game.World.GetCharacterByID(residentID);
+            Sandbox.Character resident = App.Game.World.GetCharacterByID(residentID);
 
             List<BattleMgr.DishWish> wishes = new List<BattleMgr.DishWish>();
             //根据本关Shop的菜谱设置客户的意愿
@@ -1099,7 +1099,7 @@ public class InstanceConfig
 	}
 
 	/// <summary>
-	/// The comparator holds a cmpType value; value1 is the target dish, ingredient or equipment, or
+	/// The comparator holds a Condition.Comparator value; value1 is the target dish, ingredient or equipment, or
 	/// -1; value2 is the threshold.
 	/// </summary>
 	public class InstancePerformanceCheck

@@ -22,7 +22,7 @@ public class InstanceKitchenWrapper : MonoBehaviour
             AddPriceItem(vd);
         }
     
-        DataSysUser playerDS = App.Game.DataMgr.GetDataSys((int)eDataSysID.User) as DataSysUser;
+        DataSysUser playerDS = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         foreach (PBViewShop vs in playerDS.viewUser.myCompany.allShops)
         {
             // The first owned shop whose type matches the challenge's shop type is shown; any

@@ -50,7 +50,7 @@ public class InstancesBrowserFrame : GUIFrame {
             return;
         }
 
-        PBViewShop targetShop = (App.Game.DataMgr.GetDataSys((int)eDataSysID.User) as DataSysUser).GetShop(currentSelectedInstanceConfig.viewShopID);
+        PBViewShop targetShop = (App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser).GetShop(currentSelectedInstanceConfig.viewShopID);
         // The config is initialised against the player's shop before the wrapper shows its goals,
         // which are built from that config.
         currentSelectedInstanceConfig.Initialize(targetShop);
@@ -64,7 +64,7 @@ public class InstancesBrowserFrame : GUIFrame {
 
         // One stamina is spent up front; if CostStemina fails nothing else happens and the frame
         // stays open.
-        if ((App.Game.DataMgr.GetDataSys((int)eDataSysID.User) as DataSysUser).CostStemina(1))
+        if ((App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser).CostStemina(1))
         {
             BattleState.currentBattleType = BattleState.BattleType.BattleType_Challenge;
             App.Game.GUIFrameMgr.DeActive(GUIFrameID.InstanceBrowserFrame);

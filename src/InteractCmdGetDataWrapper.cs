@@ -74,7 +74,7 @@ public class InteractCmdGetDataWrapper : MonoBehaviour
         prefab = Resources.Load("UI/BagItem") as GameObject;
 
         // 拥有的物品
-        DataSysUser userDS = App.Game.DataMgr.GetDataSys((int)eDataSysID.User) as DataSysUser;
+        DataSysUser userDS = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         foreach (int bagItemCfgId in userDS.viewUser.myCharacter.itemsInBag.Keys)
         {
             int count=userDS.viewUser.myCharacter.itemsInBag[bagItemCfgId];
@@ -102,7 +102,7 @@ public class InteractCmdGetDataWrapper : MonoBehaviour
     private void ShowItemsForCmd11()
     {
         List<int> rst = new List<int>();
-        DataSysUser userDS = App.Game.DataMgr.GetDataSys((int)eDataSysID.User) as DataSysUser;
+        DataSysUser userDS = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
         prefab = Resources.Load("UI/SkillItemForCmd") as GameObject;
 

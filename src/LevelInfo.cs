@@ -17,7 +17,7 @@ public class LevelInfo {
     {
 		Logger.LogBattle ("initialize level info");
 		// The LevelInfo contains all objects of one level, not only for what is shown on the screen. 
-		DataSysUser userSystem = App.Game.DataMgr.GetDataSys (Local.User) as DataSysUser;
+		DataSysUser userSystem = App.Game.DataMgr.GetDataSys (DataSysID.User) as DataSysUser;
 		PBViewShop levelInfo = BattleMgr.Instance.CurrentShop;
 		ShopConfig shopConfig = App.Game.GDHolder.GetShopConfig (levelInfo.type);
 
@@ -50,9 +50,9 @@ public class LevelInfo {
 			IngredientConfig ingConfig = App.Game.GDHolder.GetIngredientConfig (iconfig.type);
 			// Tea, fruit and other kinds use the slot from the shop data and are skipped when that
 			// slot is 0 or less; all other kinds use the config slot.
-			if (ingConfig.kind == (int)ENUM.IngredientKind.TEA
-			    || ingConfig.kind == (int)ENUM.IngredientKind.FRUIT
-			    || ingConfig.kind == (int)ENUM.IngredientKind.OTHERS) 
+			if (ingConfig.kind == IngredientKind.meat
+			    || ingConfig.kind == IngredientKind.vegetbale
+			    || ingConfig.kind == IngredientKind.seasoning) 
 			{
                 if (iconfig.slotID <= 0)
                     continue;
@@ -397,13 +397,13 @@ public class LevelInfo {
         string typeName = "tea";
         switch (kind)
         {
-            case (int)ENUM.IngredientKind.TEA:
+            case IngredientKind.meat:
                 typeName = "tea";
                 break;
-            case (int)ENUM.IngredientKind.FRUIT:
+            case IngredientKind.vegetbale:
                 typeName = "fruit";
                 break;
-            case (int)ENUM.IngredientKind.OTHERS:
+            case IngredientKind.seasoning:
                 typeName = "others";
                 break;
             default:

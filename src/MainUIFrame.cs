@@ -161,12 +161,12 @@ public class MainUIFrame : GUIFrame
                 }
             }
 
-            DataSysUser du = App.Game.DataMgr.GetDataSys((int)EDataSysType.eUser) as DataSysUser;
+            DataSysUser du = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
             // The flag is reset right after the dialog, so the notice shows once per failed date.
             if (du.viewUser.bDatingWithSomeoneFailed)
             {
-                Character target = App.Game.World.GetCharacterByID(du.viewUser.roleIdOfDatingFailed);
+                Sandbox.Character target = App.Game.World.GetCharacterByID(du.viewUser.roleIdOfDatingFailed);
                 UIUtil.ShowCommonDialog("由于爽约，与" + target.GetFullName() + " 的关系降低了", null);
                 du.viewUser.bDatingWithSomeoneFailed = false;
             }
@@ -256,7 +256,7 @@ public class MainUIFrame : GUIFrame
         UnityEngine.Debug.Log("goto battle state");
 
 
-        App.Game.DataMgr.GetDataSys((int)EDataSysType.eUser);
+        App.Game.DataMgr.GetDataSys(DataSysID.User);
 
         // challengeLevels must hold at least one entry here; index 0 is the level used.
         BuildState state = App.Game.GameStateMgr.ActiveState as BuildState;
@@ -297,7 +297,7 @@ public class MainUIFrame : GUIFrame
             return;
         }
 
-        DataSysUser ds = App.Game.DataMgr.GetDataSys((int)EDataSysType.eUser) as DataSysUser;
+        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         // Handlers for locked features return early: the matching viewUser flag (bCellPhone,
         // bCafe, bCity) gates each button.
         if (!ds.viewUser.bCellPhone)
@@ -325,7 +325,7 @@ public class MainUIFrame : GUIFrame
             return;
         }
 
-        DataSysUser ds = App.Game.DataMgr.GetDataSys((int)EDataSysType.eUser) as DataSysUser;
+        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         if (!ds.viewUser.bCafe)
         {
             return;
@@ -346,7 +346,7 @@ public class MainUIFrame : GUIFrame
             return;
         }
 
-        DataSysUser ds = App.Game.DataMgr.GetDataSys((int)EDataSysType.eUser) as DataSysUser;
+        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         if (!ds.viewUser.bCity)
         {
             return;
@@ -407,10 +407,10 @@ public class MainUIFrame : GUIFrame
 
         // The city block state is queued first; the loading state switches to it once cityBlock
         // has loaded.
-        App.Game.GameStateMgr.PushWaitingState((int)StateTypeDef.eCityBlockStateType, new BuildStateParam());
+        App.Game.GameStateMgr.PushWaitingState((int)GameStateID.ST_VIEWCITYBLOCK, new BuildStateParam());
 
-        LoadingStateParam loadingPara = new LoadingStateParam("cityBlock", (int)StateTypeDef.eCityBlockStateType, true);
-        App.Game.GameStateMgr.SwitchTo((int)StateTypeDef.eLoadingType, loadingPara);
+        LoadingStateParam loadingPara = new LoadingStateParam("cityBlock", (int)GameStateID.ST_VIEWCITYBLOCK, true);
+        App.Game.GameStateMgr.SwitchTo((int)GameStateID.ST_LOADING, loadingPara);
     }
 	
 
@@ -580,7 +580,7 @@ public class MainUIFrame : GUIFrame
             return;
         }
 
-        DataSysUser ds = App.Game.DataMgr.GetDataSys((int)EDataSysType.eUser) as DataSysUser;
+        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         // The month can end only once stamina reaches zero.
         if (ds.viewUser.stemina > 0)
         {
@@ -609,7 +609,7 @@ public class MainUIFrame : GUIFrame
         // index 0 is used. The whole offer list is cleared after one wish is picked.
         RoleWishConfig wish = wishes2Choose[wishIndexCheckingDetail];
        
-        DataSysUser ds = App.Game.DataMgr.GetDataSys((int)EDataSysType.eUser) as DataSysUser;
+        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         ds.AddRoleWish(wish);
     
         wishes2Choose.Clear();
@@ -682,7 +682,7 @@ public class MainUIFrame : GUIFrame
     public void OnNewDay()
     {
         currentDay = App.Game.World.day;
-        DataSysUser data = App.Game.DataMgr.GetDataSys((int)EDataSysType.eUser) as DataSysUser;
+        DataSysUser data = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         data.CheckWishExpire();
         
         // New wishes are offered only while fewer than 3 are held. A day with free room but

@@ -1,4 +1,3 @@
-using GUIDefine;
 using System.Collections.Generic;
 using Sandbox;
 using System;
@@ -54,7 +53,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
         // Start runs once, when the wrapper object is first created, and fills every label from
         // the current BuildState shop.
         BuildState state = App.Game.GameStateMgr.ActiveState as BuildState;
-        DataSysUser du = App.Game.DataMgr.GetDataSys((int)EDataSysType.eUser) as DataSysUser;
+        DataSysUser du = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
         // Unlike HandleCitysMsg, this looks the block up in the shop's own city; a missing block
         // throws on the next line.
@@ -106,7 +105,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 
     void RefreshCommonBtnVisibility()
     {
-        DataSysUser data = App.Game.DataMgr.GetDataSys((int)EDataSysType.eUser) as DataSysUser;
+        DataSysUser data = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         // Buttons are only ever hidden here, never re-shown, so a feature unlocked later needs the
         // frame rebuilt.
         if (!data.viewUser.bCafe)
@@ -170,7 +169,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 
     void RefreshStemina()
     {
-        DataSysUser ds = App.Game.DataMgr.GetDataSys((int)EDataSysType.eUser) as DataSysUser;
+        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
 
         commonBtnGroup.SetActive(true);
@@ -221,7 +220,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
         wishGroup.gameObject.SetActive(b);
 
         BuildState state = App.Game.GameStateMgr.ActiveState as BuildState;
-        DataSysUser du = App.Game.DataMgr.GetDataSys((int)EDataSysType.eUser) as DataSysUser;
+        DataSysUser du = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
         b = bShow && du.viewUser.wishes.Count > 0;
         currentWishesGroup.SetActive(b);
@@ -337,7 +336,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
             GameObject prefab = Resources.Load("UI/CurWishItem") as GameObject;
             if (prefab != null)
             {
-                DataSysUser du = App.Game.DataMgr.GetDataSys((int)EDataSysType.eUser) as DataSysUser;
+                DataSysUser du = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
                 for (i = 0; i < du.viewUser.wishes.Count; i++)
                 {

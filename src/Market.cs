@@ -131,9 +131,9 @@ public class Market
         foreach(int ingredientID in App.Game.World.currentWorldEffect.availableIngredients)
         {
             IngredientConfig config = App.Game.GDHolder.GetIngredientConfig(ingredientID);
-            if (config.kind == (int)IngredientType.eIngredients
-                || config.kind == (int)IngredientType.eSpice
-                || config.kind == (int)IngredientType.efruit)
+            if (config.kind == IngredientKind.meat
+                || config.kind == IngredientKind.vegetbale
+                || config.kind == IngredientKind.seasoning)
             {
                 ObjectLevelConfig oConfig = App.Game.GDHolder.GetObjectLevelConfig(config.id, 1);
                 if (oConfig == null)

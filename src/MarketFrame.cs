@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Market;
+using static Market;
 using Sandbox;
 
 /// <summary>
@@ -264,8 +264,8 @@ public class MarketFrame : GUIFrame
 
         float ChangeRation = 0.05f;
 
-        Character npc = App.Game.World.GetCharacterByID(shopBuilding.owner);
-        Character user = (App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser).viewUser.myCharacter;
+        Sandbox.Character npc = App.Game.World.GetCharacterByID(shopBuilding.owner);
+        Sandbox.Character user = (App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser).viewUser.myCharacter;
         Relation relation = App.Game.World.GetRelationOf2Char(npc, user);
 
         int charm = 0;

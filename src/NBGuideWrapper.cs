@@ -115,7 +115,7 @@ public class NBGuideWrapper : MonoBehaviour
 
         // For this pass type the target position and size are left unchanged, and the glow, mask
         // and dialogue are not refreshed.
-        if (NBGuideFrame.Instance.nbGuide.PassType==(int)NBGuideType.OIBASICROUNDNEXT)
+        if (NBGuideFrame.Instance.nbGuide.PassType==(int)NGPassType.JustExec)
         {
             // do not set hint position, simply return and blur the whole screen
             return;
@@ -139,7 +139,7 @@ public class NBGuideWrapper : MonoBehaviour
                 targetSize = new Vector2(100f, 100f);
             }
         }
-        else if (App.Game.NewbieGuideMgr.ActiveNewbieGuide.PassType == (int)NBGuideType.STORYONLY)
+        else if (App.Game.NewbieGuideMgr.ActiveNewbieGuide.PassType == (int)NGPassType.ExclusiveClick)
         {
             // fix second time breaks issue when click a button 2 steps in a row
             if (App.Game.NewbieGuideMgr.ActiveNewbieGuide.StateId == (int)NewbieGuideCfgMgr.State.State2)
@@ -168,7 +168,7 @@ public class NBGuideWrapper : MonoBehaviour
 
         // The drag target is found by GameObject name in the whole scene; an empty or unmatched
         // name logs an error and skips the animation.
-        if (App.Game.NewbieGuideMgr.ActiveNewbieGuide.PassType == (int)NBGuideType.DRAG)
+        if (App.Game.NewbieGuideMgr.ActiveNewbieGuide.PassType == (int)NGPassType.Drag)
         {
             string dragTargetName = App.Game.NewbieGuideMgr.ActiveNewbieGuide.dragTargetName;
             if (dragTargetName.Length == 0)
@@ -252,7 +252,7 @@ public class NBGuideWrapper : MonoBehaviour
                     int dialogType = (int)AvatarDialogType.UP)
     {
         bool isShowAvatar = false;
-        DataSysUser DataUser = App.Game.DataMgr.GetDataSys((int)GUIFrameID.UserDataSys) as DataSysUser;
+        DataSysUser DataUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
         // hide other button
         currentRoleId = type;
@@ -454,7 +454,7 @@ public class NBGuideWrapper : MonoBehaviour
             int dialogType = NBGuideFrame.Instance.StoryConfig.ScenarioLines[currentDialogIndex].DialogType;
             ShowAvatar(roleID, dialogID, bLeft, animationType, expressionType, dialogType);
         }
-        else if (NBGuideFrame.Instance.nbGuide.PassType == (int)NBGuideType.STORYONLY)
+        else if (NBGuideFrame.Instance.nbGuide.PassType == (int)NGPassType.ExclusiveClick)
         {
             Logger.LogNewbieGuide("---should do next step");
             DarkenWholeScreen();
@@ -489,7 +489,7 @@ public class NBGuideWrapper : MonoBehaviour
     /// </summary>
     void DoUpdateBgClip()
     {
-        if (NBGuideFrame.Instance.nbGuide.PassType==(int)NBGuideType.STORYONLY)
+        if (NBGuideFrame.Instance.nbGuide.PassType==(int)NGPassType.ExclusiveClick)
         {
             ShowClickHint(false);
         }

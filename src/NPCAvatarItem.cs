@@ -13,10 +13,10 @@ public class NPCAvatarItem : MonoBehaviour
     public UISlider relationPBar;
 
     
-    Character c;
+    Sandbox.Character c;
 
 
-    public void Init(Character role)
+    public void Init(Sandbox.Character role)
     {
         this.c = role;
         Refresh();
@@ -26,7 +26,7 @@ public class NPCAvatarItem : MonoBehaviour
     {
         role.SetBodyParts(c.bodyParam, c.gender, "");
         this.roleName.text = c.GetFullName();
-        DataSysUser ds = App.Game.DataMgr.GetDataSys((int)DataType.User) as DataSysUser;
+        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         Relation relation = Sandbox.World.instance.GetRelationOf2Char(c, ds.viewUser.myCharacter);
         // A null relation means the two have not met; the bar is reset to 0.
         if(relation != null)

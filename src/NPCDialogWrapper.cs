@@ -112,7 +112,7 @@ public class NPCDialogWrapper : MonoBehaviour
     void ShowAvatar(int type, string text = "", bool bLeft = false, int expressionType = (int)AvatarExpressionType.NORMAL)
     {
         bool isShowAvatar = false;
-        DataSysUser DataUser = App.Game.DataMgr.GetDataSys((int)GUIFrameID.UserDataSys) as DataSysUser;
+        DataSysUser DataUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
         roleRight.gameObject.SetActive(false);
         roleLeft.gameObject.SetActive(false);

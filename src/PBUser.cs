@@ -283,7 +283,7 @@ public class PBViewUser
     public int diamond;
     public string name;
     public int stemina;
-    public Character myCharacter;
+    public Sandbox.Character myCharacter;
     public PBViewCompany myCompany;
     public int mana;
 

@@ -45,7 +45,7 @@ public class PediaItem : MonoBehaviour
             SkillConfig cfg = App.Game.GDHolder.GetSkillConfig(id);
             itemName.text = cfg.name + " lv." + cfg.level;
 
-            DataSysUser ds = App.Game.DataMgr.GetDataSys((int)DataType.User) as DataSysUser;
+            DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
             // The learned mark is only turned on, so a reused entry keeps a stale mark.
             if(ds.IsSkillLearned(id))
             {

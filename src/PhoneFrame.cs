@@ -120,7 +120,7 @@ public class PhoneFrame : GUIFrame
     {
         if (!IsActive)
             return;
-        DataSysUser sys = App.Game.DataMgr.GetDataSys((int)RenmeRa.GY001.UserData.DataSysDef.SysDef.User) as DataSysUser;
+        DataSysUser sys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         // Only one date per day is allowed; a second attempt shows a toast naming today's date and
         // does not open the date view.
         if (sys.viewUser.bDatingWithSomeone)
@@ -153,7 +153,7 @@ public class PhoneFrame : GUIFrame
     {
         if (!IsActive)
             return;
-        var sys = App.Game.DataMgr.GetDataSys((int)RenmeRa.GY001.UserData.DataSysDef.SysDef.User) as DataSysUser;
+        var sys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         // The shop list is offered only when the company owns more than one shop; with a single
         // shop there is nothing to switch to.
         if (sys.viewUser.myCompany.allShops.Count > 1)
@@ -235,7 +235,7 @@ public class PhoneFrame : GUIFrame
         int totalPrice = 0;
         foreach (var goods in purchaseItems)
             totalPrice += (goods.price * goods.count);
-        var sys = App.Game.DataMgr.GetDataSys((int)RenmeRa.GY001.UserData.DataSysDef.SysDef.User) as DataSysUser;
+        var sys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         // When funds are short the handler returns with the cart untouched, so the player can edit
         // it and retry.
         if (!sys.CheckEnoughMoney(totalPrice))

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Sandbox;
-using Sandbox.Dialog;
 
 
 public class PhoneFrameWrapper : MonoBehaviour {
@@ -341,7 +340,7 @@ public class PhoneFrameWrapper : MonoBehaviour {
 		if (friendUIInitialized) {
 			return;
 		}
-		DataSysUser playerData = App.Game.DataMgr.GetDataSys((int)DS.User) as DataSysUser;
+		DataSysUser playerData = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 		
 		foreach (var friendId in playerData.viewUser.myCharacter.friends) {
 			var friend = App.Game.World.GetCharacterByID(friendId);
@@ -411,7 +410,7 @@ public class PhoneFrameWrapper : MonoBehaviour {
 	}
 	
 	private void StartChat() {
-		DataSysUser playerData = App.Game.DataMgr.GetDataSys((int)DS.User) as DataSysUser;
+		DataSysUser playerData = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 		
 		//将队列掏空
 		chatItemsGrid.transform.DetachChildren();
@@ -476,7 +475,7 @@ public class PhoneFrameWrapper : MonoBehaviour {
 	}
 
 	private void DoAnswerForChat(int answerId) {
-		DataSysUser playerData = App.Game.DataMgr.GetDataSys((int)DS.User) as DataSysUser;
+		DataSysUser playerData = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 		string content = "";
 		// An answerId other than 1 to 3 leaves the player's reply empty, but the step still moves
 		// on.
@@ -609,7 +608,7 @@ public class PhoneFrameWrapper : MonoBehaviour {
 	}
 	
 	private void StartDating() {
-		DataSysUser playerData = App.Game.DataMgr.GetDataSys((int)DS.User) as DataSysUser;
+		DataSysUser playerData = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 		
 		//将队列掏空
 		chatItemsGrid.transform.DetachChildren();
@@ -684,7 +683,7 @@ public class PhoneFrameWrapper : MonoBehaviour {
 		}
 		
 		//记录双方的约会对象与约会日期
-		DataSysUser playerData = App.Game.DataMgr.GetDataSys((int)DS.User) as DataSysUser;
+		DataSysUser playerData = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 		
 		// Both sides store the other's ID and the same world day, month and year, which ties the
 		// two records to one date.
@@ -791,7 +790,7 @@ public class PhoneFrameWrapper : MonoBehaviour {
     		buildingsGroup.SetActive(false);
     		chosenDatingBuildingId = answerId;
     		
-    		DataSysUser playerData = App.Game.DataMgr.GetDataSys((int)DS.User) as DataSysUser;
+    		DataSysUser playerData = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 			var blockCfg = App.Game.World.GetCityByID(0).blockList[chosenDatingBlockId];
 			var building = blockCfg.buildings[chosenDatingBuildingId];
     		string content = "就去" + GameConfig.highLightColorCode + blockCfg.blockName+"的"+building.name + "[-]吧";

@@ -76,7 +76,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
 
 	private bool bRelationInitialized;
 
-	private Character role;
+	private Sandbox.Character role;
 
 	public List<UIToggle> choosetoggles = new List<UIToggle>();
 
@@ -88,7 +88,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
 
 	private void Start()
 	{
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 		this.role = dataSysUser.viewUser.myCharacter;
 		this.InitFrame();
 	}
@@ -270,7 +270,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
 		// character would throw here.
 		foreach (int charID in this.role.children)
 		{
-			Character characterByID = App.Game.World.GetCharacterByID(charID);
+			Sandbox.Character characterByID = App.Game.World.GetCharacterByID(charID);
 			GameObject gameObject3 = UnityEngine.Object.Instantiate<GameObject>(this.npcInfoPrefab);
 			gameObject3.transform.parent = this.children.transform;
 			gameObject3.transform.localScale = new Vector3(this.relationNPCScale, this.relationNPCScale, 1f);
@@ -289,7 +289,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
 		this.spouse.Reposition();
 		foreach (int charID2 in this.role.friends)
 		{
-			Character characterByID2 = App.Game.World.GetCharacterByID(charID2);
+			Sandbox.Character characterByID2 = App.Game.World.GetCharacterByID(charID2);
 			GameObject gameObject5 = UnityEngine.Object.Instantiate<GameObject>(this.npcInfoPrefab);
 			gameObject5.transform.parent = this.friends.transform;
 			gameObject5.transform.localScale = new Vector3(this.relationNPCScale, this.relationNPCScale, 1f);
@@ -375,7 +375,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
 		this.charm.text = this.role.GetCharmString();
 		this.disposition.text = this.role.GetDispositionString();
 		this.goodness.text = this.role.GetGoodnessString();
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 		// Goal ids with no case here, such as 3, leave both texts empty and only the colour tags
 		// are shown.
 		if (dataSysUser.viewUser.grandGoal > 0)

@@ -89,8 +89,8 @@ public class PlayerInBattle {
 
     void SwitchToBuildMode()
     {
-        App.Game.GameStateMgr.PushWaitingState((int)GameStateEnum.START, new BuildStateParam());
-		App.Game.GameStateMgr.SwitchTo((int)GameStateEnum.LOADING, new LoadingStateParam("main", (int)GameStateEnum.START, true));
+        App.Game.GameStateMgr.PushWaitingState((int)GameStateID.ST_BUILDING, new BuildStateParam());
+		App.Game.GameStateMgr.SwitchTo((int)GameStateID.ST_LOADING, new LoadingStateParam("main", (int)GameStateID.ST_BUILDING, true));
     }
 
     List<Dish> dishesInProduction = new List<Dish>();

@@ -87,7 +87,7 @@ public class PriceItem : MonoBehaviour
     // for instance only
     bool IsDishLearned(int type)
     {
-        DataSysUser ds = App.Game.DataMgr.GetDataSys((int)DataType.User) as DataSysUser;
+        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         return ds.IsDishLearned(type);
     }
 

@@ -28,7 +28,7 @@ public class ResBar : MonoBehaviour
         // The date is set once at start and not updated afterwards.
         this.dateTimeLabel.text = App.Game.World.GetDateTimeString();
 
-        ds_user = App.Game.DataMgr.GetDataSys((int)DataType.User) as DataSysUser;
+        ds_user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         // Cash and mana are cast to int, so fractional changes do not trigger a redraw.
         this.lastCash = (int)ds_user.viewUser.myCompany.cash;
         this.lastDiamond = (int)ds_user.viewUser.mana;

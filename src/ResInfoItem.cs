@@ -17,7 +17,7 @@ public class ResInfoItem : MonoBehaviour
 
     private void Start()
     {
-        ds_user = App.Game.DataMgr.GetDataSys((int)DataType.User) as DataSysUser;
+        ds_user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         this.lastCash = (int)ds_user.viewUser.myCompany.cash;
         cashLabel.text = "[i]" + UIUtil.GetCashString((int)ds_user.viewUser.myCompany.cash) + "[-]";
         repLabel.text = "[i]" + ds_user.viewUser.mana + "[-]";

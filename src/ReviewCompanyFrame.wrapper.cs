@@ -1,4 +1,3 @@
-using GameFramework;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -188,7 +187,7 @@ public class ReviewCompanyFrameWrapper : GUIFrameWrapper
         // Pending dishes are stored as flat pairs of (dish id, price). For example, [12, 30, 15,
         // 45] adds dish 12 at 30 and dish 15 at 45. An odd count would read past the end of the
         // list.
-        Instruction ist = currentShop.Modifier.GetInstruction((int)InsType.newDish);
+        Instruction ist = currentShop.Modifier.GetInstruction(InstructionType.Ins_shop_AddDishOnMenu);
         if (ist != null && ist._intValue.Count > 0)
         {
             for (i = 0; i < ist._intValue.Count; i += 2)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameFramework;
 
 /// <summary>
 /// Detail popup for a single wish. While it is open, the main UI's buttons are hidden.
@@ -84,7 +83,7 @@ public class RoleWishFrame : GUIFrame
             return;
 
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.RoleWishDetail);
-        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys((int)GameDataSystemID.User) as DataSysUser;
+        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         // The wish is looked up by the index the main UI stored when it opened this detail. That
         // index must still be valid when the button is pressed.
         int index = MainUIFrame.Instance.wishIndexCheckingDetail;
@@ -99,7 +98,7 @@ public class RoleWishFrame : GUIFrame
             return;
 
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.RoleWishDetail);
-        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys((int)GameDataSystemID.User) as DataSysUser;
+        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         int index = MainUIFrame.Instance.wishIndexCheckingDetail;
         RoleWish wish = dataSysUser.viewUser.wishes[index];
         dataSysUser.RemoveWish(wish);

@@ -53,7 +53,7 @@ public class RoleWishWrapper : MonoBehaviour
         }
         else
         {
-            DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys((int)GameDataSystemID.User) as DataSysUser;
+            DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
             RoleWishConfig cfg = dataSysUser.viewUser.wishes[index].cfg;
             RoleWish wish = dataSysUser.viewUser.wishes[index];
             date.text = "时限: " + wish.dayPasses + "/" + cfg.dayz + "天";

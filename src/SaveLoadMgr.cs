@@ -57,7 +57,7 @@ using UnityEngine;
 		/// </summary>
 		public static void SaveUserData(int worldSaveSlot)
 		{
-			byte[] bytes = SerializationUtility.SerializeValue(((DataSysUser)App.Game.DataMgr.GetDataSys(11)).viewUser, DataFormat.Binary);
+			byte[] bytes = SerializationUtility.SerializeValue(((DataSysUser)App.Game.DataMgr.GetDataSys(DataSysID.User)).viewUser, DataFormat.Binary);
 			string text = GetLocalDataPath() + "/World" + worldSaveSlot + "/myShops.sav";
 			File.WriteAllBytes(text, bytes);
 			Logger.Log("玩家数据 已保存 " + text);
@@ -75,7 +75,7 @@ using UnityEngine;
 			}
 			PBViewUser pBViewUser = SerializationUtility.DeserializeValue<PBViewUser>(File.ReadAllBytes(path), DataFormat.Binary);
 			Logger.Log("loaded");
-			DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(11);
+			DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSysID.User);
 			dataSysUser.viewUser = pBViewUser;
 			App.Game.NewbieGuideMgr.bEnable = pBViewUser.bGuideEnabled;
 			// Saved shops may deserialize with a null effects list. An empty list lets later code
@@ -203,7 +203,7 @@ using UnityEngine;
 			}
 			InstanceConfig instanceConfig = SerializationUtility.DeserializeValue<InstanceConfig>(File.ReadAllBytes(path), DataFormat.Binary);
 			Logger.Log("loaded");
-			PBViewShop shop = ((DataSysUser)App.Game.DataMgr.GetDataSys(11)).GetShop(instanceConfig.viewShopID);
+			PBViewShop shop = ((DataSysUser)App.Game.DataMgr.GetDataSys(DataSysID.User)).GetShop(instanceConfig.viewShopID);
 			instanceConfig.Initialize(shop);
 			return instanceConfig;
 		}

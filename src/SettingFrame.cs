@@ -1,4 +1,3 @@
-using GameFramework;
 
 /// <summary>
 /// Modal settings screen. Its wrapper's RefreshUI is called on every activation so the indicators

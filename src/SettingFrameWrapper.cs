@@ -44,8 +44,8 @@ public class SettingFrameWrapper : GUIFrameWrapper
             App.StringResCtrl.currentLanguage = StringLanguage.lang_English;
         }
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys((int)GameDataSystemID.User) as DataSysUser;
-        DataSysUserSetting uSetting = App.Game.DataMgr.GetDataSys((int)GameDataSystemID.UserSetting) as DataSysUserSetting;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+        DataSysUserSetting uSetting = App.Game.DataMgr.GetDataSys(DataSysID.UserSetting) as DataSysUserSetting;
         BuildState state = App.Game.GameStateMgr.ActiveState as BuildState;
         if (uSetting != null)
         {

@@ -116,13 +116,13 @@ public class Shop : Managable
             // OnPromoted fire on e.
             for (int i = 0; i < staff.Count; i++)
             {
-                if (staff[i].Title == GlobalDefines.Title.MGR)
+                if (staff[i].Title == EmployeeTitle.manager)
                 {
-                    staff[i].Title = GlobalDefines.Title.NORMAL;
+                    staff[i].Title = EmployeeTitle.untitled;
                     staff[i].OnDemoted();
                 }
             }
-            e.Title = GlobalDefines.Title.MGR;
+            e.Title = EmployeeTitle.manager;
             e.OnPromoted();
         }
     }
@@ -136,13 +136,13 @@ public class Shop : Managable
         {
             for (int i = 0; i < staff.Count; i++)
             {
-                if (staff[i].Title == GlobalDefines.Title.CHEF)
+                if (staff[i].Title == EmployeeTitle.chef)
                 {
-                    staff[i].Title = GlobalDefines.Title.NORMAL;
+                    staff[i].Title = EmployeeTitle.untitled;
                     staff[i].OnDemoted();
                 }
             }
-            e.Title = GlobalDefines.Title.CHEF;
+            e.Title = EmployeeTitle.chef;
             e.OnPromoted();
         }
     }
@@ -158,7 +158,7 @@ public class Shop : Managable
         {
 			// The setter does not change the level directly; it queues an instruction, and the
 			// level changes only when ApplyChangeRowMaterialLevel runs.
-			myModifier.AddInstruction(Biz.Instruction.ChangRawMaterialLevel, value, 0);
+			myModifier.AddInstruction(InstructionType.Ins_shop_RawMaterialLevel, value, 0);
         }
     }
     /// <summary>
@@ -246,7 +246,7 @@ public class Shop : Managable
         {
             for (int i = 0; i < staff.Count; i++)
             {
-                if (staff[i].Title == GlobalDefines.Title.MGR)
+                if (staff[i].Title == EmployeeTitle.manager)
                 {
                     return staff[i];
                 }
@@ -260,7 +260,7 @@ public class Shop : Managable
         {
             for (int i = 0; i < staff.Count; i++)
             {
-                if (staff[i].Title == GlobalDefines.Title.CHEF)
+                if (staff[i].Title == EmployeeTitle.chef)
                 {
                     return staff[i];
                 }
@@ -584,11 +584,11 @@ public class Shop : Managable
         {
             Employee e = staff[i];
             string title = string.Empty;
-            if (e.Title == GlobalDefines.Title.MGR)
+            if (e.Title == EmployeeTitle.manager)
             {
                 title = "Manager";
             }
-            else if (e.Title == GlobalDefines.Title.CHEF)
+            else if (e.Title == EmployeeTitle.chef)
             {
                 title = "Chef";
             }

@@ -78,7 +78,7 @@ public class ShopBrowserWrapper : MonoBehaviour
 
     void Awake()
     {
-        DataSysUser dsu = App.Game.DataMgr.GetDataSys((int)DataSysID.User) as DataSysUser;
+        DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
         // The shop list is built only when the player owns more than one shop. With a single shop
         // the grid stays empty.
@@ -571,7 +571,7 @@ public class ShopBrowserWrapper : MonoBehaviour
         {
 
             // Only operations in the ADV category are offered.
-            if(cmdEntry.category == (int)ShopOperationCategory.ADV)
+            if(cmdEntry.category == OperationCategory.yaohe)
             { 
                 AddCmdItem(cmdEntry);              
             }
@@ -590,7 +590,7 @@ public class ShopBrowserWrapper : MonoBehaviour
 
     void AddCmdItem(OperationConfig cmd)
     {
-        DataSysUser dsu = App.Game.DataMgr.GetDataSys((int)DataSysID.User) as DataSysUser;
+        DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         GameObject go = GameObject.Instantiate(cmdItemPrefab) as GameObject;
         InteractCmdItem item = go.GetComponent<InteractCmdItem>();
 
@@ -737,7 +737,7 @@ public class ShopBrowserWrapper : MonoBehaviour
             IngredientConfig ir = App.Game.GDHolder.GetIngredientConfig(e.type);
             // Only raw ingredients and finished tea or food are listed. Semi-finished and other
             // kinds are skipped.
-            if (ir.kind == (int)IngredientKind.IK_Raw || ir.kind == (int)IngredientKind.IK_Final_Tea || ir.kind == (int)IngredientKind.IK_Final_Food)
+            if (ir.kind == IngredientKind.meat || ir.kind == IngredientKind.vegetbale || ir.kind == IngredientKind.seasoning)
             {
                 GameObject go = GameObject.Instantiate(storageListPrefab) as GameObject;
                 go.transform.parent = storageGrid.transform;

@@ -73,7 +73,7 @@ public class ShopCreateItemFrame : GUIFrame
 		{
 			if(step.ingredientID > 0)
 			{
-				if( App.Game.GDHolder.GetIngredientConfig(step.ingredientID).kind == (int)IngredientKind.IK_Semi_Tea)
+				if( App.Game.GDHolder.GetIngredientConfig(step.ingredientID).kind == IngredientKind.semiProduct)
 				{
 					DishConfig sdc = App.Game.GDHolder.GetSemiDishConfig(step.ingredientID);
 					for(int i = 0; i < sdc.steps.Count; i ++)
@@ -129,7 +129,7 @@ public class ShopCreateItemFrame : GUIFrame
 
 			//	加入背包
 			int bagItemId = App.Game.GDHolder.GetBagItemIdByParam(dishType);
-			DataSysUser dsu = App.Game.DataMgr.GetDataSys((int)DataSysID.User) as DataSysUser;
+			DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 			// The drink goes into the player's bag one at a time. Its id is derived from the dish
 			// type.
 			dsu.viewUser.myCharacter.AddItemInBag(bagItemId, 1);

@@ -23,7 +23,7 @@ public class ShopInstanceDetailWrapper : MonoBehaviour {
         PBViewShop vs = ShopBrowserFrame.Instance.SelectedShop;
         InstanceConfig level = SaveLoadMgr.LoadShopInstance(App.Game.currentSaveSlotId, vs.id, ShopInstanceDetailFrame.Instance.instanceName);
         ShopInstanceStatus status = ShopInstanceDetailFrame.Instance.instanceStatus;
-        App.Game.DataMgr.GetDataSys(DataSysMgr.DataSysID.User);
+        App.Game.DataMgr.GetDataSys(DataSysID.User);
 
         for (int i = 0; i < level.SuccessCheckers.Count; i++) {
             InstanceConfig.InstancePerformanceCheck checker = level.SuccessCheckers[i];

@@ -111,7 +111,7 @@ public class ShopKitchenFrame: GUIFrame
         }
         // With an owned piece selected, it is upgraded one level; otherwise, if a buy target is
         // set, new equipment is bought.
-        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysMgr.DataSysID.User) as DataSysUser;
+        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         if (selectedViewEquipment == null) {
             if (newEquipmentToBuy > 0) {
                 if (dataSysUser.BuyNewEquipment(newEquipmentToBuy)) {

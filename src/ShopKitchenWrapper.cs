@@ -321,7 +321,7 @@ public class ShopKitchenWrapper : MonoBehaviour {
                 currentSelectedSlot.RefreshUI(newIngredientTyp, vi.count);
             }
         }
-        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysMgr.DataSysID.User) as DataSysUser;
+        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         PBViewShop vs = ShopBrowserFrame.Instance.SelectedShop;
         dataSysUser.RefreshShopMenu(vs);
     }

@@ -80,7 +80,7 @@ public class TigerMachineFrame : GUIFrame
     /// </summary>
     private void OnConfirmStart()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys((int)EDataID.User) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         if (!user.CheckTigerMachineTicket(1))
         {
             return;
@@ -147,7 +147,7 @@ public class TigerMachineFrame : GUIFrame
         // user update but still refreshes the UI.
         if (reward > 0)
         {
-            DataSysUser user = App.Game.DataMgr.GetDataSys((int)EDataID.User) as DataSysUser;
+            DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
             user.MakeMoney(reward);
             user.viewUser.tigerMachineTodayRewards += reward;
         }

@@ -14,7 +14,7 @@ public class TigerMachineWrapper : MonoBehaviour
 
     private void RefreshUI()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys((int)EDataID.User) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         lb_totalRewards.text = "$" + user.viewUser.tigerMachineTodayRewards;
         lb_timesLeft.text = "" + user.viewUser.tigerMachineTickets;
     }

@@ -88,7 +88,7 @@ public class TyperEffect : MonoBehaviour {
         bTextJustFinished = false;
 	}
 	
-	public void ShowText(string content, System.Action finishCallback){
+	public void ShowText(string content, System.Action finishCallback = null){
 		Reset();
 		this.content = content;
         // Counts only the base per-character delay, e.g. 20 characters at 0.03 gives 0.6 seconds;

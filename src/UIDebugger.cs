@@ -1,5 +1,4 @@
 using UnityEngine;
-using BackendDto;
 
 public class UIDebugger {
     /// <summary>

@@ -303,11 +303,11 @@ public class UIUtil
     }
     public static void DarkScreenByScreenAnim()
     {
-        CircleScreenClipFrame.Instance.StartAnim(true, null);
+        CircleScreenClipFrame.Instance.StartAnim(true);
     }
     public static void LightenScreenByScreenAnim()
     {
-        CircleScreenClipFrame.Instance.StartAnim(false, null);
+        CircleScreenClipFrame.Instance.StartAnim(false);
     }
 
     public static string GetLevelString(int level)

@@ -68,7 +68,7 @@ public class UpgradeObjFrame : GUIFrame
             // The frame is closed before the upgrade runs, whether or not the upgrade succeeds.
             App.Game.GUIFrameMgr.DeActive(GUIFrameID.UpragdeObjFrame, false);
 
-            DataSysUser user = App.Game.DataMgr.GetDataSys((int)EDataID.User) as DataSysUser;
+            DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
             // Assumes nextLvCfg is set; the wrapper disables the button when there is no next
             // level.
             bool bValid = user.UpgradeEquipment(nextLvCfg.objectID, nextLvCfg.level);

@@ -5,6 +5,20 @@ using System;
 /// </summary>
 [Serializable]
 public class WorldEventConfig {
+  /// <summary>
+  /// effectType values the world-event frame shows. 4, 5 and 11 are the ones Sandbox.World
+  /// executes; the others have no effect there.
+  /// </summary>
+  public enum EEffectType {
+    AddResource = 1,
+    IngredientStepTimeChange = 2,
+    IngredientShortageEvent = 4,
+    TrendyIngredientInceasedEvent = 5,
+    FriendEvent = 6,
+    StrangerConsultEvent = 7,
+    ChatWorldEvent = 11,
+  }
+
   public int id;
   public string name;
   public string desc;

@@ -29,8 +29,8 @@ public class WorldEventWrapper : MonoBehaviour
 
     private bool bCompletedDialog;
 
-    private Character dialogRoleC1;
-    private Character dialogRoleC2;
+    private Sandbox.Character dialogRoleC1;
+    private Sandbox.Character dialogRoleC2;
 
     private WorldEventConfig currentEvt;
 
@@ -200,11 +200,11 @@ public class WorldEventWrapper : MonoBehaviour
     {
         bool valid = false;
 
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int)EDataID.User) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
         roleRight.gameObject.SetActive(false);
         roleLeft.gameObject.SetActive(false);
-        Character role = null;
+        Sandbox.Character role = null;
         if (type == 0)
         {
             role = dataUser.viewUser.myCharacter;

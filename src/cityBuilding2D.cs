@@ -48,7 +48,7 @@ public class cityBuilding2D : MonoBehaviour {
 		City city = App.Game.World.GetCityByID(0);
 		for (int i = 0; i < city.blockList.Count; i++) {
 			foreach(int cid in city.blockList[i].residentList) {
-				Character tChar = App.Game.World.GetCharacterByID(cid);
+				Sandbox.Character tChar = App.Game.World.GetCharacterByID(cid);
 				if (tChar.currentLocation.blockID == CityBlockFrame.blockToShowDetail.blockID &&
 				    tChar.currentLocation.buildingID == this.buildingIndex) {
 					found = true;
@@ -155,7 +155,7 @@ public class cityBuilding2D : MonoBehaviour {
 			return;
 		}
 		
-		DataSysUser userDataSys = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSysID.DataSysID_User);
+		DataSysUser userDataSys = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSysID.User);
 		PBViewUser user = userDataSys.viewUser;
 		
 		foreach (PBViewShop shop in user.myCompany.allShops) {
@@ -204,7 +204,7 @@ public class cityBuilding2D : MonoBehaviour {
 	void OnMouseUpAsButton() {
 		
 		// Taps are ignored while a building detail or the market is shown. During the guide, only
-		// itemShopQuick at step 3 counts, and that tap advances the guide.
+		// the ingredient shop at step 3 counts, and that tap advances the guide.
 		if (CityBlockFrame.currentBuildingIdToShowDetail >= 0) {
 			return;
 		}
@@ -212,7 +212,7 @@ public class cityBuilding2D : MonoBehaviour {
 			return;
 		}
 		if (App.Game.NewbieGuideMgr.IsDoingGuide) {
-			if (buildingInfo.buildingType != CityBuildingType.itemShopQuick) {
+			if (buildingInfo.buildingType != CityBuildingType.ingredientShop) {
 				return;
 			}
 			if (App.Game.NewbieGuideMgr.ActiveIndex == 3) {

@@ -21,7 +21,7 @@ public class DebugToolWrapper : MonoBehaviour
     {
         // Cached once here; every callback below dereferences it, so they assume Start has already
         // run.
-        ds_user = App.Game.DataMgr.GetDataSys(DataSysID.DataSysID_User) as DataSysUser;
+        ds_user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         input_money.value = "100";
         input_addSkill.value = "";
         input_customerBasicWaitDuration.value = GameConfig.customerBasicWaitDuration.ToString();

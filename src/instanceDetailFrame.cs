@@ -35,7 +35,7 @@ public class InstanceDetailFrame : GUIFrame
 
         BuildState bs = App.Game.GameStateMgr.ActiveState as BuildState;
 
-        DataSysUser ds_user = (DataSysUser)(App.Game.DataMgr.GetDataSys(DataSysID.DataSysID_User));
+        DataSysUser ds_user = (DataSysUser)(App.Game.DataMgr.GetDataSys(DataSysID.User));
 
 
         // A saved forecast for this slot, shop and date is reused and adjusted; otherwise a new
@@ -158,7 +158,7 @@ public class InstanceDetailFrame : GUIFrame
 
         BuildState bs = App.Game.GameStateMgr.ActiveState as BuildState;
 
-        DataSysUser ds_user = (DataSysUser)(App.Game.DataMgr.GetDataSys(DataSysID.DataSysID_User));
+        DataSysUser ds_user = (DataSysUser)(App.Game.DataMgr.GetDataSys(DataSysID.User));
 
         // Starting costs one stamina; if it cannot be paid, nothing happens and the frame stays
         // open.

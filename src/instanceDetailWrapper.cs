@@ -66,7 +66,7 @@ public class InstanceDetailWrapper : MonoBehaviour
     void InitCondition()
     {
         // Without the goal-reward flag, no goals are listed and the caption is hidden.
-        if (((DataSysUser)App.Game.DataMgr.GetDataSys(DataSysID.DataSysID_User)).viewUser.bGoalReward == false)
+        if (((DataSysUser)App.Game.DataMgr.GetDataSys(DataSysID.User)).viewUser.bGoalReward == false)
         {
             goalCaptionLabel.enabled = false;
             return;
@@ -164,7 +164,7 @@ public class InstanceDetailWrapper : MonoBehaviour
     {
         lowStorageGroup.SetActive(false);
         BuildState bs = App.Game.GameStateMgr.ActiveState as BuildState;
-        DataSysUser ds_user = (DataSysUser)(App.Game.DataMgr.GetDataSys(DataSysID.DataSysID_User));
+        DataSysUser ds_user = (DataSysUser)(App.Game.DataMgr.GetDataSys(DataSysID.User));
 
         List<int> lowSignedIngreIDs = new List<int>();
 

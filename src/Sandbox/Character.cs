@@ -655,7 +655,7 @@ namespace Sandbox
 
             if(other.bPlayer)
             {
-                DataSysUser userDataSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+                DataSysUser userDataSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
                 userDataSys.viewUser.bDatingWithSomeoneFailed = true;
                 userDataSys.viewUser.roleIdOfDatingFailed = this.characterID;
@@ -675,7 +675,7 @@ namespace Sandbox
 
             if (this.bPlayer)
             {
-                DataSysUser uDataSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+                DataSysUser uDataSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
                 uDataSys.UpdateRoleWishes(RoleWishCategory.social, cmd.cmdID);
             }
 
@@ -846,7 +846,7 @@ namespace Sandbox
                         handleResult = 1;
                         if (bPlayer)
                         {
-                            DataSysUser uDataSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+                            DataSysUser uDataSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
                             uDataSys.UpdateRoleWishes(RoleWishCategory.love, other.characterID);
                         }
                         AddLog("在 " + GameConfig.buildingNameColorCode + bd.name + "[-]" + "对" +
@@ -864,7 +864,7 @@ namespace Sandbox
                     }
                     else
                     {
-                        relation.relationType = RelationType.spouse;
+                        relation.relationType = RelationType.marrage;
                         this.spouse = other.characterID;
                         other.spouse = this.characterID;
 
@@ -941,7 +941,7 @@ namespace Sandbox
              * 角色回复也是由两部分组成，已经对话本身的内容，还有双方好感度的变化
              * chatQuizCfg.rsp2Answer1
              */
-            DataSysUser d = App.Game.DataMgr.GetDataSys((int)SysType.Type_User) as DataSysUser;
+            DataSysUser d = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
             List<int> rsps = null;
             List<int> rspsTxts = null;
@@ -1032,7 +1032,7 @@ namespace Sandbox
             other.skills.Add(skillId);
             if (other.bPlayer)
             {
-                DataSysUser d = App.Game.DataMgr.GetDataSys((int)SysType.Type_User) as DataSysUser;
+                DataSysUser d = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
                 d.OnSkillLearned(skillId);
             }
             SkillConfig skillCfg = App.Game.GDHolder.GetSkillConfig(skillId);
@@ -1044,7 +1044,7 @@ namespace Sandbox
             one.skills.Add(skillId);
             if (one.bPlayer)
             {
-                DataSysUser d = App.Game.DataMgr.GetDataSys((int)SysType.Type_User) as DataSysUser;
+                DataSysUser d = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
                 d.OnSkillLearned(skillId);
             }
 

@@ -15,7 +15,7 @@ namespace Sandbox {
         public static int enemy = 0;
         public static int dislike = 1;
         public static int stranger = 2;
-        public static int acquaintance = 3;
+        public const int acquaintance = 3;
         public static int friend = 4;
         public static int lover = 5;
         public static int marrage = 6;

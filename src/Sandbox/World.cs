@@ -882,7 +882,7 @@ namespace Sandbox
 
                 // The player's data records each special NPC's ID, so these must be created after
                 // the ordinary characters and added to the same list.
-                DataSysUser userDS = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+                DataSysUser userDS = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
                 c = CreateSpecialNPC(ct, GameConfig.childhoodFriendPeopleType);
                 userDS.viewUser.childhoodFriendId = c.characterID;
@@ -998,7 +998,7 @@ namespace Sandbox
             {
                 var block = GetCityByID(0).GetBlockByID(blockID);
 
-                DataSysUser userDS = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+                DataSysUser userDS = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
                 for (int i = 0; i < block.buildings.Count; i++)
                 {
@@ -1397,7 +1397,7 @@ namespace Sandbox
 
             if (App.Game != null)
             {
-                DataSysUser userDS = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+                DataSysUser userDS = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
                 userDS.OnUpdateWorld();
             }
 
@@ -1406,7 +1406,7 @@ namespace Sandbox
         void UpdateWorldEvent()
         {
             if (App.Game == null) return;
-            DataSysUser userDS = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+            DataSysUser userDS = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
             if (!userDS.viewUser.bWorldEvent) return;
 
 
@@ -1514,7 +1514,7 @@ namespace Sandbox
         bool ExecuteWorldEvent(WorldEventConfig evt)
         {
             bool bSuccess = false;
-            DataSysUser userDS = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+            DataSysUser userDS = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
 
             switch (evt.effectType)

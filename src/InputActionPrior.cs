@@ -1,0 +1,7 @@
+/// <summary>
+/// Order in which input listeners are called; lower values first.
+/// </summary>
+public enum InputActionPrior
+{
+    INPUT_OP,
+}

@@ -1,0 +1,13 @@
+// Stand-in for NGUI's UIBasicSprite: the part of sprites and textures that fills (progress bars, timers).
+using UnityEngine;
+
+public abstract class UIBasicSprite : UIWidget
+{
+	[SerializeField] protected float mFillAmount = 1f;
+
+	public float fillAmount
+	{
+		get { return mFillAmount; }
+		set { mFillAmount = Mathf.Clamp01(value); }
+	}
+}

@@ -1,0 +1,25 @@
+// Stand-in for UnityEngine.GUI (immediate-mode GUI): keeps its settings, draws nothing, and
+// no button is ever pressed.
+namespace UnityEngine
+{
+    public static class GUI
+    {
+        static GUISkin s_Skin;
+
+        public static Color contentColor = Color.white;
+
+        public static GUISkin skin
+        {
+            get
+            {
+                if (s_Skin == null) s_Skin = new GUISkin();
+                return s_Skin;
+            }
+            set { s_Skin = value; }
+        }
+
+        public static void Label(Rect position, string text) { }
+
+        public static bool Button(Rect position, string text) { return false; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.MeshRenderer: a Renderer for a mesh; draws nothing.
+namespace UnityEngine
+{
+    public class MeshRenderer : Renderer
+    {
+    }
+}
