@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Drives the game the way the host does: App on a GameObject, frames of 1/30 s, and a person's input.
+/// Each driver starts a fresh game with no save files.
+/// </summary>
+public class GameDriver
+{
+    public const float Step = 1f / 30f;
+
+    public GameDriver()
+    {
+        if (App.Instance != null)
+        {
+            foreach (GameObject go in Roots())
+                UnityEngine.Object.Destroy(go);
+            EngineLoop.Tick(Step);
+        }
+        Sandbox.World.instance = null;
+        foreach (string dir in new[] { Application.dataPath + "/../res", Application.persistentDataPath })
+            if (Directory.Exists(dir))
+                Directory.Delete(dir, true);
+        new GameObject("App").AddComponent<App>();
+        RunUntil(() => App.Game != null && App.Game.GameStateMgr.ActiveState is LoginState, 10f);
+    }
+
+    public void Run(float seconds)
+    {
+        for (float t = 0; t < seconds - 0.0001f; t += Step)
+            EngineLoop.Tick(Step);
+    }
+
+    /// <summary>The active states seen at the end of frames, each change once.</summary>
+    public readonly List<string> StatesSeen = new List<string>();
+    /// <summary>The frames seen active at the end of a frame while running until a condition.</summary>
+    public readonly HashSet<int> FramesSeen = new HashSet<int>();
+
+    public void RunUntil(Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += Step)
+        {
+            EngineLoop.Tick(Step);
+            string state = App.Game?.GameStateMgr.ActiveState?.GetType().Name;
+            if (state != null && (StatesSeen.Count == 0 || StatesSeen[StatesSeen.Count - 1] != state))
+                StatesSeen.Add(state);
+            for (int id = 0; App.Game != null && id < 100; id++)
+                if (App.Game.GUIFrameMgr.IsActive(id))
+                    FramesSeen.Add(id);
+        }
+        Assert.True(done(), "not reached in " + seconds + " s");
+    }
+
+    public void Send(string name, int value = 0)
+    {
+        QuickParamMsg msg = new QuickParamMsg(name);
+        msg._int = value;
+        App.Game.GUIFrameMgr.GUIMsgMgr.SendMsg(msg);
+        Run(Step);
+    }
+
+    public void Click(string path)
+    {
+        UICamera.Click(Find(path));
+        Run(Step);
+    }
+
+    public void Type(string path, string text)
+    {
+        Comp<UIInput>(Find(path)).value = text;
+        Run(Step);
+    }
+
+    public GameState State => App.Game.GameStateMgr.ActiveState;
+
+    /// <summary>Finds an active object by its path from a root object, or below "UI Root", making none.</summary>
+    public GameObject Find(string path)
+    {
+        foreach (GameObject root in Roots())
+        {
+            Transform t = Walk(root.transform, path) ?? (root.name == "UI Root" ? Walk(root.transform, "UI Root/" + path) : null);
+            if (t != null)
+                return t.gameObject;
+        }
+        throw new Exception("no object " + path);
+    }
+
+    /// <summary>The texts of the active labels under an object.</summary>
+    public List<string> Labels(string path = "UI Root")
+    {
+        List<string> texts = new List<string>();
+        Collect(Find(path).transform, texts);
+        return texts;
+    }
+
+    static void Collect(Transform t, List<string> texts)
+    {
+        if (!t.gameObject.activeInHierarchy)
+            return;
+        UILabel label = Comp<UILabel>(t.gameObject);
+        if (label != null && label.enabled)
+            texts.Add(label.text);
+        foreach (Transform child in t)
+            Collect(child, texts);
+    }
+
+    static Transform Walk(Transform root, string path)
+    {
+        string[] parts = path.Split('/');
+        if (parts[0] != root.name)
+            return null;
+        Transform t = root;
+        for (int i = 1; i < parts.Length && t != null; i++)
+        {
+            Transform next = null;
+            foreach (Transform child in t)
+                if (child.name == parts[i] && (next == null || child.gameObject.activeInHierarchy))
+                    next = child;
+            t = next;
+        }
+        return t;
+    }
+
+    /// <summary>Reads a component without the placeholder rule that adds a missing one.</summary>
+    public static T Comp<T>(GameObject go) where T : Component
+    {
+        return go.GetComponents<Component>().OfType<T>().FirstOrDefault();
+    }
+
+    static IEnumerable<GameObject> Roots()
+    {
+        List<GameObject> roots = new List<GameObject>();
+        if (App.Instance != null)
+            roots.AddRange(App.Instance.gameObject.scene.GetRootGameObjects());
+        roots.AddRange(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects());
+        return roots;
+    }
+}
