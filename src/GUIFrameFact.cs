@@ -45,6 +45,7 @@ public static class GUIFrameFact
     /// </summary>
     public static void BuildBuildingUI()
     {
+        Build(new LoginFrame(GUIFrameID.loginFrame), "UI/LoginFrame", typeof(LoginFrameWrapper));
         Build(new CreatePlayerRoleFrame(GUIFrameID.CreatePlayerAvatarFrame), "UI/CreatePlayerRoleFrame", typeof(CreatePlayerRoleWrapper));
         Build(new MainUIFrame(GUIFrameID.MainUIFrame), "UI/MainUIFrame", typeof(MainUIFrameWrapper));
         Build(new AddDishToMenuFrame(GUIFrameID.AddDishToMenuFrame), "UI/AddDishToMenuFrame", typeof(AddDishToMenuFrameWrapper));

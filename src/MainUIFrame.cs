@@ -289,6 +289,7 @@ public class MainUIFrame : GUIFrame
         {
             return;
         }
+        App.Game.GUIFrameMgr.Active(GUIFrameID.SettingsUIFrame);
     }
     void HandleCheckPhoneMsg(GUIMsg msg)
     {

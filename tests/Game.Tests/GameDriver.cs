@@ -31,6 +31,15 @@ public class GameDriver
         RunUntil(() => App.Game != null && App.Game.GameStateMgr.ActiveState is LoginState, 10f);
     }
 
+    /// <summary>A new game in slot 1 through the login screen and role creation, up to the main screen.</summary>
+    public GameDriver NewGame()
+    {
+        Send("StartGameSlotMsg", 1);
+        Send("BtnDecidePlayerRoleMsg");
+        RunUntil(() => State is BuildState, 10f);
+        return this;
+    }
+
     public void Run(float seconds)
     {
         for (float t = 0; t < seconds - 0.0001f; t += Step)

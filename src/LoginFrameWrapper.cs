@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class LoginFrameWrapper : GUIFrameWrapper
+{
+    public SaveSlotItem saveSlot1;
+    public SaveSlotItem saveSlot2;
+    public SaveSlotItem saveSlot3;
+
+    void Start()
+    {
+        saveSlot1.slotID = 1;
+        saveSlot2.slotID = 2;
+        saveSlot3.slotID = 3;
+        saveSlot1.Refresh();
+        saveSlot2.Refresh();
+        saveSlot3.Refresh();
+    }
+}
