@@ -29,6 +29,13 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
     /// </summary>
     void Awake()
     {
+        // A blank placeholder prefab puts every field right under the root; the section that is
+        // hidden two levels up from dishesNotOnMenuGrid is made here so that hiding it does not
+        // hide the UI Root.
+        if (dishesNotOnMenuGrid.transform.parent == transform)
+        {
+            dishesNotOnMenuGrid.transform.parent = transform.Find("dishesNotOnMenu/scrollView");
+        }
         bgCollider.enabled = false;
         InitLevelConditions();
         InitIngredientsUsed();

@@ -339,6 +339,17 @@ public class BattleUIFrameWrapper : GUIFrameWrapper
     public UISprite beatBtnSprite;
 	void Awake()
 	{
+		// A blank placeholder prefab holds no goal stars; the prefab's three, one a goal, hidden
+		// until ShowGoalStar, are made here under starGroup.
+		if (goalStar.Length == 0)
+		{
+			goalStar = new UISprite[3];
+			for (int i = 0; i < goalStar.Length; i++)
+			{
+				goalStar[i] = starGroup.transform.Find("star" + (i + 1)).GetComponent<UISprite>();
+				goalStar[i].enabled = false;
+			}
+		}
 		InitLevelConditions ();
 		menuDialogGroup.gameObject.SetActive (false);
 		InitPriceList ();

@@ -28,7 +28,7 @@ public class BuildingItemForCmd : MonoBehaviour {
 			path = "0" + id.ToString();
 		}
 
-		Texture2D icon_goods = Resources.Load("City/building"+path) as Texture2D;
+		Texture2D icon_goods = Resources.Load<Texture2D>("City/building"+path);
 		icon.mainTexture = icon_goods;
 
 		// The icon is shown at 90% of the texture's pixel size, floored; a 100x57 texture becomes

@@ -49,8 +49,9 @@ public class Char2D : MonoBehaviour
 
 	roleImageNew roleImg;
 	
+	// The paper-doll prefab carries no Live2D figure, so the lookup must not make one.
 	void Awake() {
-		anim = this.gameObject.GetComponent<CharAnim2D>();
+		anim = this.gameObject.GetComponent(typeof(CharAnim2D)) as CharAnim2D;
 	}
 	
 	public static GameObject CreateRandomCharacter(Vector3 pos)

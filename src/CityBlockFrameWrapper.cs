@@ -145,7 +145,7 @@ public class CityBlockFrameWrapper : MonoBehaviour {
 		} else {
 			textureIdx = "0" + idx ;
 		}
-		Texture2D tex = Resources.Load ("City/building" + textureIdx) as Texture2D;
+		Texture2D tex = Resources.Load<Texture2D> ("City/building" + textureIdx);
 		buildingTexture.mainTexture = tex;
 		// The picture is shown at 1.3 times its source size, rounded down, e.g. a 200x150 texture
 		// is drawn at 260x195.

@@ -891,6 +891,9 @@ public class CreatePlayerRoleFrame : GUIFrame
         OperationConfig operationConfig = App.Game.GDHolder.GetShopOperationConfig(5);
         shop.AddEffect(operationConfig, 10);
 
+        // A game played before returning to the title has filled the guide map; BuildState clears
+        // it the same way before loading a save.
+        App.Game.NewbieGuideMgr.specialBehaviorNBGPlayed.Clear();
         foreach (CustomerSpecialBehaviorConfig behaviorConfig in App.Game.GDHolder.GetAllCustomerBehaviorCfg())
         {
             // Dictionary.Add throws on a key that is already present. These maps must be empty

@@ -146,8 +146,9 @@ public class Customer
 
 
 	/// <summary>
-	/// In Daily mode, the diner takes any free slot. Otherwise, the slot is chosen by queueId. With
-	/// no slot, the diner stays in prepare and retries on the next update.
+	/// In Challenge mode, which has no queues, the diner takes any free slot. Otherwise, the slot
+	/// is chosen by queueId. With no slot, the diner stays in prepare and retries on the next
+	/// update.
 	/// </summary>
 	private void TryGotoWaitPos()
 	{
@@ -156,7 +157,7 @@ public class Customer
             return;
         }
 
-        if (BattleState.currentBattleType == BattleState.BattleType.BattleType_Daily)
+        if (BattleState.currentBattleType == BattleState.BattleType.BattleType_Challenge)
         {
             var slot = LevelInfo.FindEmptyCustomerSlot();
             if (slot != null)
@@ -196,11 +197,11 @@ public class Customer
 	}
 
     /// <summary>
-    /// In Daily mode, the only greeting is the delivery line, shown for challenge type 1. The
-    /// social logic runs for the other battle types.
+    /// In Challenge mode, whose customers have no world character, the only greeting is the
+    /// delivery line, shown for challenge type 1. The social logic runs for the other battle types.
     /// </summary>
     void HandleSocialWhileWaiting() {
-        if (BattleState.currentBattleType == BattleState.BattleType.BattleType_Daily)
+        if (BattleState.currentBattleType == BattleState.BattleType.BattleType_Challenge)
         {
             if (BattleMgr.Instance.CurInstance.challengeType == 1)
             {

@@ -731,7 +731,7 @@ public class DataSysUser : DataSys
         }
         if (equipId == GameConfig.storageObjectId)
         {
-            // This branch does not call CostMoney, so a storage upgrade is not charged.
+            CostMoney(lvCfg.upgradeCost);
             ShopBrowserFrame.Instance.SelectedShop.storageLv += 1;
             ShopBrowserFrame.Instance.SelectedShop.storageGridsCount = lvCfg.outputCount;
             ShopBrowserFrame.Instance.SelectedShop.storageCapacity = lvCfg.basePrice;
@@ -1209,6 +1209,9 @@ public class DataSysUser : DataSys
                         {
                             viewUser.bWorldEvent = true;
                         }
+                        break;
+                    case UnlockFunctions.playerWish:
+                        viewUser.bPlayerWish = true;
                         break;
                     default:                        
                         break;

@@ -40,8 +40,8 @@ public static class GUIFrameFact
     }
 
     /// <summary>
-    /// The frames of the game itself (player creation, shop, city, battle), built once the bundles
-    /// are loaded. The login frame (GUIFrameID.loginFrame) has no frame class yet.
+    /// The frames of the game itself (login, player creation, shop, city, battle), built once the
+    /// bundles are loaded.
     /// </summary>
     public static void BuildBuildingUI()
     {

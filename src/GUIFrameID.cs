@@ -1,6 +1,6 @@
 /// <summary>
 /// Ids of the interface frames, used to build, open, close and look up frames through GUIFrameMgr.
-/// loginFrame and DownloadRetryDialog have no frame class yet, so nothing is built for them.
+/// DownloadRetryDialog has no frame class, so nothing is built for it.
 /// </summary>
 public static class GUIFrameID
 {

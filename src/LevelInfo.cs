@@ -117,7 +117,7 @@ public class LevelInfo {
 	}
 		
     /// <summary>
-    /// Returns the first free customer seat in child order, or null when all are taken.
+    /// Returns the first free customer seat, slot1 to slot4 by name, or null when all are taken.
     /// </summary>
     public static SceneSlot FindEmptyCustomerSlot()
     {
@@ -128,9 +128,9 @@ public class LevelInfo {
         }
         if (customerSlotGroup != null)
         {
-            for (int i = 0; i < customerSlotGroup.childCount; i++)
+            for (int i = 1; i <= maxCustomerSlotCount; i++)
             {
-                SceneSlot tempSlot = customerSlotGroup.GetChild(i).GetComponent<SceneSlot>();
+                SceneSlot tempSlot = customerSlotGroup.Find("slot" + i).GetComponent<SceneSlot>();
                 if (!tempSlot.bTaken)
                 {
                     retSlot = tempSlot;
@@ -158,14 +158,10 @@ public class LevelInfo {
             string queueLv = "lv" + queueCount;
             string queueName = "queue" + queueId;
             Transform lvGroup = customerQueueSlotGroup.Find(queueLv);
-            for (int i = 0; i < lvGroup.childCount; i++)
+            Transform tempSlot = lvGroup.Find(queueName);
+            if (tempSlot != null)
             {
-                Transform tempSlot = lvGroup.GetChild(i);
-                if (tempSlot.name == queueName)
-                {
-                    retSlot = tempSlot.GetComponent<SceneSlot>();
-                    break;
-                }
+                retSlot = tempSlot.GetComponent<SceneSlot>();
             }
         }
         return retSlot;
@@ -487,7 +483,7 @@ public class LevelInfo {
     public static Transform customerSlotGroup = null;
     public static Transform customerQueueSlotGroup = null;
     /// <summary>
-    /// These caps are not enforced by the lookups here; they scan every child instead.
+    /// Only the customer seat lookup uses its cap; the others scan every child.
     /// </summary>
     public const int maxCustomerSlotCount = 4;
     public static Transform customerStart = null;

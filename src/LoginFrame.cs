@@ -8,7 +8,6 @@ public class LoginFrame : GUIFrame
     public LoginFrame(int id)
         : base(id)
     {
-        needBlurScene = false;
     }
 
     void HandleStartGameSlotMsg(GUIMsg msg)
@@ -30,6 +29,9 @@ public class LoginFrame : GUIFrame
 
         // The user data itself is loaded by BuildState once the main state starts.
         DataSysFact.Build(App.Game.DataMgr);
+        // LoadWorld installs the loaded world as World.instance only when none is set, so the one
+        // left from a game played before returning to the title is dropped first.
+        Sandbox.World.instance = null;
         App.Game.World = SaveLoadMgr.LoadWorld(slot);
         (App.Game.GameStateMgr.ActiveState as LoginState).SwitchToMainFrame();
     }

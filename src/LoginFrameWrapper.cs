@@ -6,6 +6,9 @@ public class LoginFrameWrapper : GUIFrameWrapper
     public SaveSlotItem saveSlot2;
     public SaveSlotItem saveSlot3;
 
+    /// <summary>
+    /// The slot ids 1 to 3 are set here (the prefab's editor values), then each slot shows its label.
+    /// </summary>
     void Start()
     {
         saveSlot1.slotID = 1;

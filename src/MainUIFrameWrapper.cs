@@ -41,8 +41,15 @@ public class MainUIFrameWrapper : GUIFrameWrapper
     // Use this for initialization
     void Awake()
     {
-
-        
+        // A blank placeholder prefab puts every field right under the root; the prefab's challenge
+        // button and current-wish panel, shown and hidden as the parents of challengeLevelLabel and
+        // currentWishListGrid, are made here so that hiding them does not hide the whole frame.
+        if (challengeLevelLabel.transform.parent == transform)
+        {
+            challengeLevelLabel.transform.parent = transform.Find("challengeBtn");
+            currentWishListGrid.transform.parent = transform.Find("currentWishList");
+            currentWishListGrid.transform.parent.gameObject.SetActive(false);
+        }
     }
 
 	// Use this for initialization

@@ -86,7 +86,8 @@ public class QueryWrapper : MonoBehaviour
 		// entries.
 		string jsonStr = MiniJSON.Json.Serialize(QueryFrame.answers);
 		form.AddField("list", jsonStr);
-		string url = "http://survey.example/server/cooksubmit";
+		// GAME_SURVEY_URL points the upload at a stand-in survey server on this machine.
+		string url = Environment.GetEnvironmentVariable("GAME_SURVEY_URL") ?? "http://survey.example/server/cooksubmit";
 		UnityWebRequest www = UnityWebRequest.Post(url, form);
 		yield return www.SendWebRequest();
 		if (www.isNetworkError || www.isHttpError)

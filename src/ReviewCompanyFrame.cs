@@ -81,7 +81,7 @@ public class ReviewCompanyFrame : GUIFrame
 		{
 			return;
 		}
-		App.Game.GUIFrameMgr.Active(GUIFrameID.AllEmployeesFrame);
+		App.Game.GUIFrameMgr.Active(GUIFrameID.CheckInstructionsFrame);
 		// The instructions screen is opened before the guide check, so a guide step pointing at it
 		// finds it open.
 		if (NewbieGuideMgr.CheckNewbieGuide("BtnInstructions", 0))

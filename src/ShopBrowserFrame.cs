@@ -55,7 +55,7 @@ public class ShopBrowserFrame : GUIFrame {
         mgr.RegisterHandler(SysUtil.StringToHash("BtnCloseShopMsg"), HandleBtnCloseShopMsg); 
         mgr.RegisterHandler(SysUtil.StringToHash("BtnCheckShopMenuMsg"), HandleBtnCheckShopMenuMsg); 
         mgr.RegisterHandler(SysUtil.StringToHash("BtnCheckShopHistoryMsg"), HandleBtnCheckShopHistoryMsg); 
-        mgr.RegisterHandler(SysUtil.StringToHash("BtnStartShopHistoricInstanceMsg"), HandleBtnStartShopHistoricInstanceMsg);
+        mgr.RegisterHandler(SysUtil.StringToHash("BtnStartShopMsg"), HandleBtnStartShopMsg);
         mgr.RegisterHandler(SysUtil.StringToHash("BtnStartShopHistoricInstanceMsg"), HandleBtnStartShopHistoricInstanceMsg);
         mgr.RegisterHandler(SysUtil.StringToHash("BtnShopCreateItemMsg"), HandleBtnShopCreateItemMsg);
         mgr.RegisterHandler(SysUtil.StringToHash("ShowShopManagerMsg"), HandleShowShopManagerMsg);
@@ -82,6 +82,7 @@ public class ShopBrowserFrame : GUIFrame {
         mgr.UnRegisterHandler(SysUtil.StringToHash("BtnCloseShopMsg"), HandleBtnCloseShopMsg); 
         mgr.UnRegisterHandler(SysUtil.StringToHash("BtnCheckShopMenuMsg"), HandleBtnCheckShopMenuMsg); 
         mgr.UnRegisterHandler(SysUtil.StringToHash("BtnCheckShopHistoryMsg"), HandleBtnCheckShopHistoryMsg); 
+        mgr.UnRegisterHandler(SysUtil.StringToHash("BtnStartShopMsg"), HandleBtnStartShopMsg);
         mgr.UnRegisterHandler(SysUtil.StringToHash("BtnStartShopHistoricInstanceMsg"), HandleBtnStartShopHistoricInstanceMsg);
         mgr.UnRegisterHandler(SysUtil.StringToHash("BtnShopCreateItemMsg"), HandleBtnShopCreateItemMsg);
         mgr.UnRegisterHandler(SysUtil.StringToHash("ShowShopManagerMsg"), HandleShowShopManagerMsg);
@@ -496,7 +497,8 @@ public class ShopBrowserFrame : GUIFrame {
     /// </summary>
     void HandleTry2CreateCloseMsg( GUIMsg msg)
     {
-        if (!IsActive)
+        // ShopCreateItemFrame, open over this frame, makes the drink itself.
+        if (!IsActive || App.Game.GUIFrameMgr.IsActive(GUIFrameID.ShopCreateItemFrame))
             return;
         int dishId = (msg as QuickParamMsg)._int;
 

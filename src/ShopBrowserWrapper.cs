@@ -80,6 +80,21 @@ public class ShopBrowserWrapper : MonoBehaviour
     {
         DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
+        // A blank placeholder prefab holds no tabs: the prefab's five (toggle and sprite "tab0".."tab4",
+        // pages "page0".."page4", each toggle calling changeType) are made here.
+        if (choosetoggles.Count == 0)
+        {
+            tagPages = new UIWidget[5];
+            chooseSprite = new UISprite[5];
+            for (int i = 0; i < 5; i++)
+            {
+                choosetoggles.Add(transform.Find("tab" + i).GetComponent<UIToggle>());
+                EventDelegate.Add(choosetoggles[i].onChange, changeType);
+                chooseSprite[i] = choosetoggles[i].GetComponent<UISprite>();
+                tagPages[i] = transform.Find("page" + i).GetComponent<UIWidget>();
+            }
+        }
+
         // The shop list is built only when the player owns more than one shop. With a single shop
         // the grid stays empty.
         if (dsu.viewUser.myCompany.allShops.Count > 1){       // list the shops only if the user has more than one

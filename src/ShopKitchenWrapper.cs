@@ -31,6 +31,13 @@ public class ShopKitchenWrapper : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
+        // A blank placeholder prefab holds no ingredient slots: three of each kind are made here,
+        // numbered as the prefab numbers them (kind * 10 + 1-based index).
+        if (teaSlots.Length == 0) {
+            teaSlots = MakeSlots("teaSlot", 1);
+            fruitSlots = MakeSlots("fruitSlot", 2);
+            miscSlots = MakeSlots("miscSlot", 3);
+        }
         bottomBriefTrans.gameObject.SetActive(true);
         bottomAvailableIngredientList.gameObject.SetActive(false);
         bottomEquipInfoTrans.gameObject.SetActive(false);
@@ -338,4 +345,14 @@ public class ShopKitchenWrapper : MonoBehaviour {
     }
 
     private List<Transform> ingredientList = new List<Transform>();
+
+    KitchenSlotItem[] MakeSlots(string name, int kind) {
+        KitchenSlotItem[] slots = new KitchenSlotItem[3];
+        for (int i = 0; i < slots.Length; i++) {
+            slots[i] = transform.Find(name + (i + 1)).GetComponent<KitchenSlotItem>();
+            slots[i].slotId = kind * 10 + i + 1;
+            slots[i].bIngredientSlot = true;
+        }
+        return slots;
+    }
 }

@@ -29,4 +29,5 @@ public class UnlockFunctions
     public const int combo = 9;
     public const int events = 10;
     public const int pedia = 11;
+    public const int playerWish = 12;
 }

@@ -53,14 +53,13 @@ public class UnlockNotificationFrame : GUIFrame
             return;
         }
 
-        // Runs the close on a thread-pool task so the handler returns at once.
-        Task.Run(async () => await PendingClose());
+        // Closes on the game's clock, so the handler returns at once and the close runs on the frame loop.
+        // duration must be less than battle produce which is 15s.
+        App.TimeClock.SetTimer(2f, PendingClose);
     }
 
-    async Task PendingClose()
+    void PendingClose()
     {
-        // duration must be less than battle produce which is 15s.
-        await Task.Delay(2000);
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.UnlockNotification, false);
 
         // Sent after the notice is closed, so the battle-return handling follows it.

@@ -792,7 +792,7 @@ namespace Sandbox
                 if (c.homeLocation.buildingID <= 0)
                 {
                     bool bFind = false;
-                    while (bFind)
+                    while (!bFind)
                     {
                         int id = UnityEngine.Random.Range(0, block.buildings.Count);
                         CityBuilding building = block.buildings[id] as CityBuilding;
@@ -1361,6 +1361,7 @@ namespace Sandbox
                 rln.relationType = RelationType.dislike;
                 bTriggerNewRelation = true;
             }
+            rln.relationship = newVal;
 
             if (bTriggerNewRelation)
             {

@@ -15,7 +15,7 @@ public class GameDriver
 {
     public const float Step = 1f / 30f;
 
-    public GameDriver()
+    public GameDriver(bool keepSaves = false)
     {
         if (App.Instance != null)
         {
@@ -23,12 +23,19 @@ public class GameDriver
                 UnityEngine.Object.Destroy(go);
             EngineLoop.Tick(Step);
         }
+        App.Game = null;
         Sandbox.World.instance = null;
+        // Frames keep the first one built as their static instance: a fresh game builds new ones.
+        foreach (Type type in typeof(GUIFrame).Assembly.GetTypes())
+            foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                if (typeof(GUIFrame).IsAssignableFrom(field.FieldType) && !field.IsLiteral && !field.IsInitOnly)
+                    field.SetValue(null, null);
         foreach (string dir in new[] { Application.dataPath + "/../res", Application.persistentDataPath })
-            if (Directory.Exists(dir))
+            if (!keepSaves && Directory.Exists(dir))
                 Directory.Delete(dir, true);
         new GameObject("App").AddComponent<App>();
         RunUntil(() => App.Game != null && App.Game.GameStateMgr.ActiveState is LoginState, 10f);
+        Run(Step);
     }
 
     /// <summary>A new game in slot 1 through the login screen and role creation, up to the main screen.</summary>
