@@ -24,6 +24,17 @@ public class BargainFrameWrapper : MonoBehaviour
 
     public void Init(int goalIconId)
     {
+        // A blank placeholder prefab holds no reels: the prefab's three columns of five tiles, 100
+        // apart from y 230 down, are made here.
+        if (speeds.Length == 0)
+        {
+            speeds = new float[3];
+            isMoving = new bool[3];
+            isShouldStop = new bool[3];
+            tiles1 = MakeTiles("tiles1");
+            tiles2 = MakeTiles("tiles2");
+            tiles3 = MakeTiles("tiles3");
+        }
         //init speed
         speeds[0] = 300f;
         // Base scroll speeds in units per second; later reels spin faster.
@@ -201,6 +212,17 @@ public class BargainFrameWrapper : MonoBehaviour
                 sprite.transform.localPosition = new Vector3(spriteCur.x, newSpriteY, spriteCur.z);
             }
         }
+    }
+
+    UISprite[] MakeTiles(string column)
+    {
+        UISprite[] tiles = new UISprite[5];
+        for (int i = 0; i < tiles.Length; i++)
+        {
+            tiles[i] = transform.Find(column + "/tile" + i).GetComponent<UISprite>();
+            tiles[i].transform.localPosition = new Vector3(0f, 230f - 100f * i, 0f);
+        }
+        return tiles;
     }
 
     void CheckButtonClick()

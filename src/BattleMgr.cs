@@ -1000,6 +1000,11 @@ public class BattleMgr
 		replayPlayer = null;
 		replayRecorder = null;
 		players.Clear();
+
+		// The queues are made again by InitInstance, so a replay starts with none left over.
+		queues.Clear();
+		takeOutQueue = new customerQueue();
+		lastQueueIdOfNewCustomer = 0;
 	}
 	
 	private void InitInstance()
@@ -1070,11 +1075,12 @@ public class BattleMgr
 
 				}
 				
+				// The flag keeps the day's simulated takings off the shop the player runs.
 				CurrentShop.bPlayerOperatingNow = true;
 				CurrentShop.lastDayIncome = 0;
 				CurrentShop.lastDayDebt = 0;
-				CurrentShop.bPlayerOperatingNow = false;
 				App.Game.World.TimeElipse();
+				CurrentShop.bPlayerOperatingNow = false;
 				SaveLoadMgr.SaveWorld(App.Game.currentSaveSlotId);
 				SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
 			}
@@ -1236,7 +1242,7 @@ public class BattleMgr
 
 		replayPlayer = null;
 		
-		result.Initiate(localPlayerWin, isTimeOut, starCount, null, bGiveup);
+		result.Initiate(localPlayerWin, isTimeOut, starCount, replayRecorder.GetReplay(), bGiveup);
 		
 		App.Game.GUIFrameMgr.DeActive(GUIFrameID.BattleUIFrame, false);
 		App.Game.GUIFrameMgr.Active(GUIFrameID.BattleResultFrame);

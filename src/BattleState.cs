@@ -138,6 +138,13 @@ public class BattleState : GameState
             Logger.LogRed("Error:playBackData is null");
             return;
         }
+        // A business day is replayed from its saved instance, the way a past day is re-entered,
+        // so the world does not move on a day and the same customers come in the same order.
+        if (currentBattleType == BattleType.BattleType_Daily)
+        {
+            currentBattleType = BattleType.BattleType_Daily_ReEnter;
+            dailyReEnterInstance_name = myBattleMgr.CurInstance.name;
+        }
         myBattleMgr.DoClear();
         bFirstFight = false;
 

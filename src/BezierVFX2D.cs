@@ -49,17 +49,21 @@ public class BezierVFX2D : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		// Delay is counted in m_Time, which keeps running afterwards, so the delay shortens the
-		// flight.
+		// The object waits at startPosition until the delay has passed; the flight's time counts
+		// from then.
 		if (!bStarted && !bStartAtOnce) {
 			m_Time += Time.deltaTime;
-			if (m_Time > m_delay){
-				bStarted = true;
+			if (m_Time <= m_delay){
+				transform.localPosition = startPosition;
+				return;
 			}
-			
+			bStarted = true;
+			m_Time -= m_delay;
 		}
-
-		m_Time += Time.deltaTime;
+		else
+		{
+			m_Time += Time.deltaTime;
+		}
 		
 		float f = m_Time / m_Duration;
 		f = Mathf.Clamp01(f);

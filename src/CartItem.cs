@@ -14,6 +14,27 @@ public class CartItem : MonoBehaviour
     [HideInInspector]
     public Market.goodsItem item;
 
+    void Awake()
+    {
+        // A blank placeholder prefab holds no row buttons: the prefab's three, each a
+        // CartItemMsgSender naming its message, are made here.
+        if (GetComponentsInChildren<CartItemMsgSender>(true).Length == 0)
+        {
+            AddButton("removeBtn", "MarketRemoveCartItemMsg");
+            AddButton("addBtn", "MarketAddCartItemCountMsg");
+            AddButton("minusBtn", "MarketMinusCartItemCountMsg");
+        }
+    }
+
+    void AddButton(string btnName, string msgName)
+    {
+        GameObject go = new GameObject(btnName);
+        go.transform.parent = transform;
+        CartItemMsgSender sender = go.AddComponent<CartItemMsgSender>();
+        sender.item = this;
+        sender.msgName = msgName;
+    }
+
     public void Initialized(Market.goodsItem item)
     {
         icon.spriteName = "Ingredient_" + item.type;

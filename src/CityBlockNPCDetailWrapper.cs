@@ -75,6 +75,37 @@ public class CityBlockNPCDetailWrapper : MonoBehaviour {
     public UIWidget[] tagPages;
 
     public UISprite[] chooseSprite;
+    void Awake()
+    {
+        // A blank placeholder prefab holds no tabs: the prefab's five (toggle and sprite "tab0".."tab4",
+        // each calling changeType) and their pages "page0".."page4" with what each page shows are
+        // made here; the empty-bag note starts hidden.
+        if (choosetoggles.Count == 0)
+        {
+            chooseSprite = new UISprite[5];
+            tagPages = new UIWidget[5];
+            Component[][] content = {
+                new Component[] { fullName, gender, age, birthDay, career, looking, charm, disposition, goodness, marrage, flavour, selfImg,
+                    relationTypeWithPlayer, relationValueWithPlayer, giftTimesFromPlayerThisMonth, relationBar, relationSprite,
+                    favoriteDishIcon, favoriteDishName, dislikeDishIcon, dislikeDishName },
+                new Component[] { skillGrid, skillDetailGroup.transform, dishBySkillGrid, selectedSkillName },
+                new Component[] { bagItemsGrid, lb_emptyBag },
+                new Component[] { parents, children, spouse, friends, siblings, lovers },
+                new Component[] { expGrid } };
+            for (int i = 0; i < 5; i++)
+            {
+                Transform tab = transform.Find("tab" + i);
+                choosetoggles.Add(tab.GetComponent<UIToggle>());
+                EventDelegate.Add(choosetoggles[i].onChange, changeType);
+                chooseSprite[i] = tab.GetComponent<UISprite>();
+                tagPages[i] = transform.Find("page" + i).GetComponent<UIWidget>();
+                foreach (Component c in content[i])
+                    c.transform.parent = tagPages[i].transform;
+            }
+            lb_emptyBag.gameObject.SetActive(false);
+        }
+    }
+
     // Use this for initialization
     void Start () {
         InitFrame();
@@ -90,6 +121,8 @@ public class CityBlockNPCDetailWrapper : MonoBehaviour {
         choosetoggles[3].value = false;
         choosetoggles[4].value = false;
         initializingToggle = false;
+        // NGUI's first toggle reports its starting state once it starts, which opens its page.
+        RefreshPage();
     }
     //////////////////////////////////////////////////////////////////////////
     // 切换页签

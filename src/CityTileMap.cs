@@ -37,6 +37,20 @@ public class cityTileMap : MonoBehaviour
 
     // Use this for initialization.
     void Start() {
+        // The cityBlock scene's map held one tile prefab per building type (a sprite whose first
+        // child takes the building's script) and one per road type; a blank placeholder scene
+        // holds none, so they are made here as children of the map.
+        if (tilePrefabs.Length == 0) {
+            tilePrefabs = new GameObject[CityBuildingType.totalType];
+            for (int i = 0; i < tilePrefabs.Length; i++) {
+                tilePrefabs[i] = transform.Find("tilePrefab" + i).gameObject;
+                tilePrefabs[i].transform.Find("building");
+            }
+            roadPrefabs = new GameObject[3];
+            for (int i = 0; i < roadPrefabs.Length; i++) {
+                roadPrefabs[i] = transform.Find("roadPrefab" + i).gameObject;
+            }
+        }
         tiles.Clear();
         buildings.Clear();
         houses.Clear();

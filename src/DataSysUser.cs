@@ -768,7 +768,8 @@ public class DataSysUser : DataSys
     {
         foreach (Market.goodsItem cartItem in items)
         {
-            foreach (Market.goodsItem good in MarketFrame.Instance.Goods2Sell)
+            // The phone buys before any market frame has opened; its goods are the market's ingredients.
+            foreach (Market.goodsItem good in MarketFrame.Instance.Goods2Sell ?? App.Game.Market.IngredientGoodsItems)
             {
                 if (good.category == cartItem.category && good.type == cartItem.type && good.level == cartItem.level)
                 {

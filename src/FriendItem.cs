@@ -15,6 +15,14 @@ public class FriendItem : MonoBehaviour {
     [HideInInspector]
     private Sandbox.Character character;
 
+    void Awake()
+    {
+        // A blank placeholder prefab puts every field right under the root; the prefab's skill hint
+        // sits in its own row, which Init hides when there is nothing to learn.
+        if (lb_skillsCanLearn.transform.parent == transform)
+            lb_skillsCanLearn.transform.parent = transform.Find("skillRow");
+    }
+
     public void Init(Sandbox.Character c)
     {
         this.character = c;

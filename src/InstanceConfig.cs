@@ -55,7 +55,7 @@ public class InstanceConfig
 		if (BattleState.currentBattleType != BattleState.BattleType.BattleType_Normal) 
 		{
 			viewShopID = shop.id;
-			shopType = shop.id;
+			shopType = shop.type;
 		}
         this.curShop = shop;
 		InitCheckers ();

@@ -67,6 +67,7 @@ public class InstancesBrowserFrame : GUIFrame {
         if ((App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser).CostStemina(1))
         {
             BattleState.currentBattleType = BattleState.BattleType.BattleType_Challenge;
+            BattleState.challengeInstanceID = currentSelectedInstanceID;
             App.Game.GUIFrameMgr.DeActive(GUIFrameID.InstanceBrowserFrame);
             UIUtil.DarkScreenByScreenAnim();
             // The one-second delay gives the dark-screen animation time to cover the scene before

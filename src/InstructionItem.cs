@@ -9,6 +9,14 @@ public class InstructionItem : MonoBehaviour {
     public UILabel lb_instrction;
     public UILabel[] lb_str;
 
+    void Awake()
+    {
+        // A blank placeholder prefab holds no value labels: the two an instruction shows at most
+        // ("lb_str0", "lb_str1") are made here.
+        if (lb_str.Length == 0)
+            lb_str = new UILabel[] { transform.Find("lb_str0").GetComponent<UILabel>(), transform.Find("lb_str1").GetComponent<UILabel>() };
+    }
+
     /// <summary>
     /// The instruction type decides how obj is cast, so obj must belong to that type's category.
     /// </summary>

@@ -17,6 +17,20 @@ public class KitchenItemUpgradeWrapper : MonoBehaviour
     public UILabel[] effect;
     public UILabel cost;
 
+    void Awake()
+    {
+        // A blank placeholder prefab holds no effect rows; the prefab's four, one for each effect
+        // Refresh can list, are made here.
+        if (effect.Length == 0)
+        {
+            effect = new UILabel[4];
+            for (int i = 0; i < effect.Length; i++)
+            {
+                effect[i] = transform.Find("effect" + (i + 1)).GetComponent<UILabel>();
+            }
+        }
+    }
+
 
     /// <summary>
     /// Both level configs must be set; each row shows current -&gt; next and only when the next

@@ -43,12 +43,16 @@ public class MainUIFrameWrapper : GUIFrameWrapper
     {
         // A blank placeholder prefab puts every field right under the root; the prefab's challenge
         // button and current-wish panel, shown and hidden as the parents of challengeLevelLabel and
-        // currentWishListGrid, are made here so that hiding them does not hide the whole frame.
+        // currentWishListGrid, are made here so that hiding them does not hide the whole frame, and
+        // the offered wishes are put in the group that shows and hides them.
         if (challengeLevelLabel.transform.parent == transform)
         {
+            wishGrid.transform.parent = wishGroup.transform;
             challengeLevelLabel.transform.parent = transform.Find("challengeBtn");
             currentWishListGrid.transform.parent = transform.Find("currentWishList");
             currentWishListGrid.transform.parent.gameObject.SetActive(false);
+            // The prefab's start button (the day-1 guide's target "btn_start") opens the day.
+            commonBtnGroup.transform.Find("btn_start").gameObject.AddComponent<QuickMsgItem>().msgname = "StartRunShopMsg";
         }
     }
 
@@ -180,7 +184,8 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 
 
         commonBtnGroup.SetActive(true);
-        nextMonthBtnGroup.SetActive(false);
+        // The month can be ended by hand (NextMonthMsg) only once the stamina is used up.
+        nextMonthBtnGroup.SetActive(ds.viewUser.stemina <= 0);
     }
 
     void PendingDoNextNBStep()

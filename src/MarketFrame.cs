@@ -365,6 +365,14 @@ public class MarketFrameWrapper : MonoBehaviour
 
     void Start()
     {
+        // A blank placeholder prefab puts every field right under the root; the prefab's goods list
+        // and cart, shown in turn, hold itemsGrid and cartGrid, and the cart starts hidden.
+        if (cartGrid.transform.parent == transform)
+        {
+            itemsGrid.transform.parent = goodsGroupGo.transform;
+            cartGrid.transform.parent = cartGroupGo.transform;
+            cartGroupGo.SetActive(false);
+        }
         InitUI();
     }
 

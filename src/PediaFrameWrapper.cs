@@ -30,6 +30,32 @@ public class PediaFrameWrapper : MonoBehaviour
     private Color togglenormal = new Color(124 / 255f, 159 / 255f, 244 / 255f, 1f);
     private Color toggledark = new Color(128 / 255f, 128 / 255f, 128 / 255f, 1f);
 
+    void Awake()
+    {
+        // A blank placeholder prefab holds no tabs: the prefab's three (toggle and sprite "tab0".."tab2"
+        // with a label, each calling changeType) and pages "page0".."page2", each holding its grid in
+        // a clipped scroll view, are made here.
+        if (choosetoggles.Count == 0)
+        {
+            chooseSprite = new UISprite[3];
+            chooseLabel = new UILabel[3];
+            tagPages = new UIWidget[3];
+            UIGrid[] grids = { itemsGrid, skillsGrid, dishGrid };
+            for (int i = 0; i < 3; i++)
+            {
+                Transform tab = transform.Find("tab" + i);
+                choosetoggles.Add(tab.GetComponent<UIToggle>());
+                EventDelegate.Add(choosetoggles[i].onChange, changeType);
+                chooseSprite[i] = tab.GetComponent<UISprite>();
+                chooseLabel[i] = tab.Find("label").GetComponent<UILabel>();
+                tagPages[i] = transform.Find("page" + i).GetComponent<UIWidget>();
+                Transform view = tagPages[i].transform.Find("scrollView");
+                view.GetComponent<UIPanel>();
+                grids[i].transform.parent = view;
+            }
+        }
+    }
+
     void Start()
     {
         InitFrame();
@@ -42,6 +68,7 @@ public class PediaFrameWrapper : MonoBehaviour
         choosetoggles[1].value = false;
         choosetoggles[2].value = false;
         initializingToggle = false;
+        RefreshPage();
     }
 
     /// <summary>

@@ -18,6 +18,40 @@ public class PhoneFrameWrapper : MonoBehaviour {
 	private Color toggledark = new Color(0.5019608f, 0.5019608f, 0.5019608f, 1);
 
 	void Start (){
+		// A blank placeholder prefab holds no tabs: the prefab's two (toggle and sprite "tab0"/"tab1"
+		// calling changeType with its "Label", pages "page0"/"page1") are made here; the market
+		// page's goods list and cart hold itemsGrid and cartGrid, and the cart starts hidden.
+		if (choosetoggles.Count == 0) {
+			chooseSprite = new UISprite[2];
+			chooseLabel = new UILabel[2];
+			tagPages = new UIWidget[2];
+			for (int i = 0; i < 2; i++) {
+				choosetoggles.Add(transform.Find("tab" + i).GetComponent<UIToggle>());
+				EventDelegate.Add(choosetoggles[i].onChange, changeType);
+				chooseSprite[i] = choosetoggles[i].GetComponent<UISprite>();
+				chooseLabel[i] = transform.Find("tab" + i + "/Label").GetComponent<UILabel>();
+				tagPages[i] = transform.Find("page" + i).GetComponent<UIWidget>();
+			}
+			goodsGroupGo.transform.parent = tagPages[0].transform;
+			cartGroupGo.transform.parent = tagPages[0].transform;
+			itemsGrid.transform.parent = goodsGroupGo.transform;
+			cartGrid.transform.parent = cartGroupGo.transform;
+			cartGroupGo.SetActive(false);
+		}
+		// The friends page holds the friend list, the date's place lists their grids; the chat, its
+		// three answers and the place lists start hidden.
+		if (chatAnswerItems.Length == 0) {
+			friendItemsGrid.transform.parent = tagPages[1].transform;
+			blocksGrid.transform.parent = blocksGroup.transform;
+			buildingsGrid.transform.parent = buildingsGroup.transform;
+			chatAnswerItems = new InteractCmdItem[3];
+			for (int i = 0; i < 3; i++)
+				chatAnswerItems[i] = chatAnswerGroup.transform.Find("answer" + i).GetComponent<InteractCmdItem>();
+			chatGroup.SetActive(false);
+			chatAnswerGroup.SetActive(false);
+			blocksGroup.SetActive(false);
+			buildingsGroup.SetActive(false);
+		}
 		InitFrame();
 		InitMarketUI();
 	}
@@ -92,13 +126,13 @@ public class PhoneFrameWrapper : MonoBehaviour {
 				tagPages[0].gameObject.SetActive(true);
 				tagPages[1].gameObject.SetActive(false);
 
-				InitFriendUI();
 				break;
 				
 			case OpenType.Friend:
 				tagPages[0].gameObject.SetActive(false);
 				tagPages[1].gameObject.SetActive(true);
 
+				InitFriendUI();
 				break;
 		}
 	}

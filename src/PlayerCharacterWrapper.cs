@@ -86,6 +86,42 @@ public class PlayerCharacterWrapper : MonoBehaviour
 	/// </summary>
 	private bool initializingToggle = true;
 
+	private void Awake()
+	{
+		// A blank placeholder prefab holds no tabs: the prefab's five (toggle and sprite "tab0".."tab4",
+		// each calling changeType) and pages "page0".."page4" holding the info, skills, bag (in a
+		// clipped scroll view) and relations widgets are made here.
+		if (this.choosetoggles.Count == 0)
+		{
+			this.tagPages = new UIWidget[5];
+			this.chooseSprite = new UISprite[5];
+			for (int i = 0; i < 5; i++)
+			{
+				this.choosetoggles.Add(base.transform.Find("tab" + i).GetComponent<UIToggle>());
+				EventDelegate.Add(this.choosetoggles[i].onChange, new EventDelegate.Callback(this.changeType));
+				this.chooseSprite[i] = this.choosetoggles[i].GetComponent<UISprite>();
+				this.tagPages[i] = base.transform.Find("page" + i).GetComponent<UIWidget>();
+			}
+			Component[][] pageContent = new Component[][]
+			{
+				new Component[] { this.fullName, this.gender, this.age, this.looking, this.charm, this.disposition, this.goodness, this.selfImg, this.goalLabel, this.goalComplete },
+				new Component[] { this.skillGrid, this.skillDetailGroup.transform, this.dishBySkillGrid, this.selectedSkillName, this.moreSkillHintGroup.transform },
+				new Component[] { this.lb_emptyBag },
+				new Component[] { this.parents, this.children, this.spouse, this.friends }
+			};
+			for (int i = 0; i < pageContent.Length; i++)
+			{
+				foreach (Component c in pageContent[i])
+				{
+					c.transform.parent = this.tagPages[i].transform;
+				}
+			}
+			Transform bagView = this.tagPages[2].transform.Find("scrollView");
+			bagView.GetComponent<UIPanel>();
+			this.bagItemsGrid.transform.parent = bagView;
+		}
+	}
+
 	private void Start()
 	{
 		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
@@ -103,6 +139,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
 		this.choosetoggles[3].value = false;
 		this.choosetoggles[4].value = false;
 		this.initializingToggle = false;
+		this.RefreshPage();
 	}
 
 	public void changeType()

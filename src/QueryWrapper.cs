@@ -18,6 +18,18 @@ public class QueryWrapper : MonoBehaviour
 
 	private void Start()
 	{
+		// A blank placeholder prefab holds no answers: the prefab's seven answer labels "answer0"..
+		// "answer6", each a QueryAnswerItem sending its index, are made here; the button starts as "next".
+		if (this.answerLabels.Count == 0)
+		{
+			for (int i = 0; i < 7; i++)
+			{
+				Transform answer = base.transform.Find("answer" + i);
+				this.answerLabels.Add(answer.GetComponent<UILabel>());
+				answer.GetComponent<QueryAnswerItem>().answerId = i;
+			}
+			this.btnMsg.msgname = "BtnNextMsg";
+		}
 		this.ShowNextQuestion();
 		// ShowNextQuestion runs before the instance is set, and the first call advances curQuizId
 		// from 0 to 1.

@@ -72,6 +72,21 @@ public class TestListFrameWrapper : GUIFrameWrapper
 
     public void Init()
     {
+        // A blank placeholder prefab holds no tabs: the prefab's two (toggle "tab0"/"tab1" calling
+        // SwitchTab, page "page0"/"page1" with its list and TestListItem row) are made here.
+        if (this.tabs.Count == 0)
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                UIToggle tab = transform.Find("tab" + i).GetComponent<UIToggle>();
+                EventDelegate.Add(tab.onChange, SwitchTab);
+                this.tabs.Add(tab);
+                this.tabFrames.Add(transform.Find("page" + i).gameObject);
+                this.tabFrames[i].SetActive(i == TestListFrame.currentTab);
+                this.tabFrames[i].transform.Find("itemPrefab").GetComponent<TestListItem>();
+                this.listPopulator.Add(this.tabFrames[i].GetComponent<InfiniteListPopulator>());
+            }
+        }
         // Delays the refresh by 0.1 s so the list is built after activation.
         StartCoroutine(DelayCallFun.DoDelay(delegate ()
         {

@@ -38,7 +38,8 @@ namespace UnityEngine
                     s_Entries.Remove(e);
                     continue;
                 }
-                if (e.frame >= Time.frameCount || e.due > Time.time || !e.owner.gameObject.activeInHierarchy) continue;
+                // As in Unity, an invoke runs on an inactive object too (only Destroy or CancelInvoke stops it).
+                if (e.frame >= Time.frameCount || e.due > Time.time) continue;
                 if (e.rate > 0f)
                 {
                     e.due += e.rate;

@@ -1,0 +1,74 @@
+using UnityEngine;
+using Xunit;
+
+public class GuideTests
+{
+    static DataSysUser User => (DataSysUser)App.Game.DataMgr.GetDataSys(DataSysID.User);
+    static NewbieGuideMgr Guide => App.Game.NewbieGuideMgr;
+
+    [Fact]
+    public void ANewGameWithTheGuideOnShowsItsStoryOnDayOneAndTheStartButtonEndsIt()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        Assert.Equal(52005, Guide.CurrentNewbieGuideGid);
+        Assert.Equal(0, Guide.ActiveIndex);
+        Assert.Contains("[333333]This is your own tea shop![-]", game.Labels("NBGuideFrame(Clone)"));
+        Assert.False(GameDriver.Comp<UISprite>(game.Find("NBGuideFrame(Clone)/ClickHint")).enabled);
+
+        game.Send("OnNBGDialogueClick");
+        game.Run(0.1f);
+        Assert.Contains("[333333]Check the menu, then open for the day.[-]", game.Labels("NBGuideFrame(Clone)"));
+        game.Send("OnNBGDialogueClick");
+        game.Run(0.1f);
+        // The story ran out: the click step on the main screen's start button is shown.
+        Assert.Equal(1, Guide.ActiveIndex);
+        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.NBGuideFrame));
+        Assert.True(GameDriver.Comp<UISprite>(game.Find("NBGuideFrame(Clone)/ClickHint")).enabled);
+
+        game.Click("MainUIFrame(Clone)/commonBtnGroup/btn_start");
+        Assert.Null(Guide.CurrentNewbieGuideList);
+        Assert.False(App.Game.GUIFrameMgr.IsActive(GUIFrameID.NBGuideFrame));
+        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.InstanceDetail));
+        Assert.True(User.viewUser.bGuideEnabled);
+        Assert.True(SaveLoadMgr.GetSaveSloViewUser(1).bGuideEnabled);
+    }
+
+    [Fact]
+    public void WithTheGuideTurnedOffAtRoleCreationNoGuideStartsNowOrWhenTheGameIsContinued()
+    {
+        GameDriver game = new GameDriver();
+        game.Send("StartGameSlotMsg", 1);
+        game.Send("ClickGuideOptionMsg");
+        game.Send("BtnDecidePlayerRoleMsg");
+        game.RunUntil(() => game.State is BuildState, 10f);
+        game.Run(1f);
+        Assert.Null(Guide.CurrentNewbieGuideList);
+        Assert.False(App.Game.GUIFrameMgr.IsActive(GUIFrameID.NBGuideFrame));
+        Assert.False(SaveLoadMgr.GetSaveSloViewUser(1).bGuideEnabled);
+
+        // A fresh game starts with the guide on; the saved player turns it off again.
+        game = new GameDriver(keepSaves: true);
+        game.Send("StartGameSlotMsg", 1);
+        game.RunUntil(() => game.State is BuildState, 10f);
+        game.Run(1f);
+        Assert.False(Guide.bEnable);
+        Assert.Null(Guide.CurrentNewbieGuideList);
+    }
+
+    [Fact]
+    public void AReportedClickPassesOnlyTheStepWhoseTargetItNames()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        // A click reported on another object's name does not pass the story step (it has no target).
+        Assert.False(NewbieGuideMgr.CheckNewbieGuide("btn_start"));
+        Assert.Equal(0, Guide.ActiveIndex);
+
+        game.Send("OnNBGDialogueClick");
+        game.Send("OnNBGDialogueClick");
+        game.Run(0.1f);
+        Assert.Equal(1, Guide.ActiveIndex);
+        // The click step names its target: a click reported on it passes the last step.
+        Assert.True(NewbieGuideMgr.CheckNewbieGuide("btn_start"));
+        Assert.Null(Guide.CurrentNewbieGuideList);
+    }
+}

@@ -1,0 +1,211 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MarketTests
+{
+    static DataSysUser User => App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+
+    static double Cash => User.viewUser.myCompany.cash;
+
+    static bool IsActive(int frame) => App.Game.GUIFrameMgr.IsActive(frame);
+
+    static string Toast(GameDriver game) => GameDriver.Comp<UILabel>(game.Find("ToastUI(Clone)/MessageLabel")).text;
+
+    /// <summary>From the main screen into the player's city block, then into its first building of that shop type.</summary>
+    static Sandbox.CityBuilding EnterShop(GameDriver game, int shopType)
+    {
+        game.Send("BtnCitysMsg");
+        game.RunUntil(() => IsActive(GUIFrameID.CityBlockFrame), 10f);
+        Sandbox.CityBuilding building = CityBlockFrame.blockToShowDetail.buildings.First(b => b.shopType == shopType);
+        game.Send("SelectBuildingMsg", building.houseId);
+        game.Send("BtnShoppingMsg");
+        game.Run(0.2f);
+        return building;
+    }
+
+    static void CloseDialog(GameDriver game)
+    {
+        game.Run(0.1f);
+        for (int i = 0; i < 10 && IsActive(GUIFrameID.NPCDialogFrame); i++)
+            game.Send("EvtSpeedUpDialogMsg");
+        Assert.False(IsActive(GUIFrameID.NPCDialogFrame));
+    }
+
+    /// <summary>Starts the reels, stops them one by one and waits until the bargain frame has closed on its result.</summary>
+    static int PlayReels(GameDriver game)
+    {
+        Assert.True(IsActive(GUIFrameID.BargainFrame));
+        game.Send("BarginStartMsg");
+        for (int i = 0; i < 3; i++)
+        {
+            game.Run(0.4f);
+            game.Send("BarginStartMsg");
+        }
+        game.RunUntil(() => !IsActive(GUIFrameID.BargainFrame), 10f);
+        return BargainFrame.instance.result;
+    }
+
+    static int Shelf(PBViewShop shop, int type) => shop.ingredients.Where(i => i.type == type).Sum(i => i.count);
+
+    static Market.goodsItem Goods(string name) =>
+        MarketFrame.Instance.Goods2Sell.First(g => App.Game.GDHolder.GetIngredientConfig(g.type).name == name);
+
+    [Fact]
+    public void BuyingAtACityMarketFillsTheCartAndStoresThePaidGoodsInTheShop()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        EnterShop(game, ShopType.IngredientShop);
+        Assert.True(IsActive(GUIFrameID.MarketFrame));
+        CloseDialog(game);
+        Market.goodsItem lemon = Goods("Lemon");
+        PBViewShop shop = MarketFrame.Instance.curShop;
+        double cash = Cash;
+
+        game.Click("MarketFrame(Clone)/goodsGroupGo/itemsGrid/Lemon");
+        Assert.True(IsActive(GUIFrameID.BuyItemFrame));
+        game.Send("buyItemPlusMsg");
+        game.Send("buyItemPlusMsg");
+        game.Send("buyItemMinusMsg");
+        game.Send("buyItemConfirmMsg");
+        game.Click("MarketFrame(Clone)/goodsGroupGo/itemsGrid/Sugar");
+        game.Send("buyItemConfirmMsg");
+        game.Send("MarketShowCartMsg");
+        game.Click("MarketFrame(Clone)/cartGroupGo/cartGrid/CartItem Lemon/addBtn");
+        game.Click("MarketFrame(Clone)/cartGroupGo/cartGrid/CartItem Sugar/removeBtn");
+        game.Click("MarketFrame(Clone)/cartGroupGo/cartGrid/CartItem Lemon/minusBtn");
+        Assert.Equal(new[] { "Lemon", "$" + lemon.price, "2" }, game.Labels("MarketFrame(Clone)/cartGroupGo/cartGrid"));
+
+        game.Send("MarketBuyItemMsg");
+        Assert.Equal(cash - 2 * lemon.price, Cash);
+        Assert.Equal(2, Shelf(shop, lemon.type));
+        Assert.Equal("购买成功!", Toast(game));
+        Assert.Empty(MarketFrame.Instance.purchaseItems);
+    }
+
+    [Fact]
+    public void BuyingForMoreThanTheCashIsRefusedAndKeepsTheCart()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        game.Send("OpenDebugToolMsg");
+        game.Type("DebugToolFrame(Clone)/input_money", "3");
+        game.Send("DebugChangeMoneyMsg");
+        game.Send("CloseDebugToolMsg");
+        EnterShop(game, ShopType.IngredientShop);
+        CloseDialog(game);
+        PBViewShop shop = MarketFrame.Instance.curShop;
+
+        game.Click("MarketFrame(Clone)/goodsGroupGo/itemsGrid/Lemon");
+        game.Send("buyItemPlusMsg");
+        game.Send("buyItemConfirmMsg");
+        game.Send("MarketBuyItemMsg");
+
+        Assert.Equal("糟糕，钱不够了", Toast(game));
+        Assert.Equal(3.0, Cash);
+        Assert.Equal(0, Shelf(shop, Goods("Lemon").type));
+        Assert.Equal(2, MarketFrame.Instance.purchaseItems.Single().count);
+    }
+
+    [Fact]
+    public void BargainingLowersThePriceByFivePercentAMatchedReel()
+    {
+        var w = new System.IO.StreamWriter("/tmp/h15-testout.txt"); w.AutoFlush = true; System.Console.SetOut(w);
+        GameDriver game = new GameDriver().NewGame();
+        // Bargaining unlocks on day 8 of the first month; the flag stands in for seven business days.
+        User.viewUser.bBargain = true;
+        EnterShop(game, ShopType.IngredientShop);
+        CloseDialog(game);
+        Market.goodsItem lemon = Goods("Lemon");
+        double cash = Cash;
+
+        game.Click("MarketFrame(Clone)/goodsGroupGo/itemsGrid/Lemon");
+        game.Send("buyItemMaxMsg");
+        game.Send("buyItemConfirmMsg");
+        int total = MarketFrame.Instance.purchaseItems.Single().count * lemon.price;
+        Assert.True(total >= 10);
+        game.Send("MarketBuyItemMsg");
+        Assert.True(IsActive(GUIFrameID.NPCDialogFrame));
+        CloseDialog(game);
+
+        int result = PlayReels(game);
+        Assert.InRange(result, 0, 3);
+        CloseDialog(game);
+        Assert.Equal(cash - Mathf.FloorToInt(total * (1f - result * 0.05f)), Cash);
+    }
+
+    [Fact]
+    public void BuyingByPhoneDeliversToTheCurrentShop()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        PBViewShop shop = ((BuildState)game.State).currentShop;
+        double cash = Cash;
+        game.Send("CheckPhoneMsg");
+        Assert.True(IsActive(GUIFrameID.PhoneFrame));
+        game.Run(0.1f);
+
+        game.Click("PhoneFrame(Clone)/page0/goodsGroupGo/itemsGrid/Lemon");
+        game.Send("buyItemPlusMsg");
+        game.Send("buyItemConfirmMsg");
+        Market.goodsItem lemon = PhoneFrame.Instance.purchaseItems.Single();
+        game.Send("MarketBuyItemMsg");
+
+        Assert.Equal(cash - 2 * lemon.price, Cash);
+        Assert.Equal(2, Shelf(shop, lemon.type));
+        Assert.Equal("购买成功！货物马上配送", Toast(game));
+        game.Send("BtnClosePhoneMsg");
+        Assert.True(IsActive(GUIFrameID.MainUIFrame));
+    }
+
+    [Fact]
+    public void GoodsOfAGiftShopGoToThePlayersBagAndAnNPCsBagListsItsItems()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        Sandbox.CityBuilding building = EnterShop(game, 2);
+        CloseDialog(game);
+        int type = MarketFrame.Instance.Goods2Sell[0].type;
+        string name = App.Game.GDHolder.GetBagItemConfig(type).name;
+        game.Click("MarketFrame(Clone)/goodsGroupGo/itemsGrid/" + name);
+        game.Send("buyItemConfirmMsg");
+        game.Send("MarketBuyItemMsg");
+        Assert.Equal(1, User.viewUser.myCharacter.itemsInBag[type]);
+        game.Send("BtnCloseMarketMsg");
+
+        Sandbox.Character owner = App.Game.World.GetCharacterByID(building.owner);
+        game.Click("CityBlockFrame(Clone)/buildingOwner");
+        Assert.True(IsActive(GUIFrameID.CityBlockNPCDetailFrame));
+        game.Send("ShowNPCBagMsg");
+        Assert.True(IsActive(GUIFrameID.BagFrame));
+        game.Run(0.1f);
+        Assert.Equal(owner.itemsInBag.Count, game.Find("BagFrame(Clone)/itemsGrid").transform.childCount);
+        foreach (var item in owner.itemsInBag)
+            Assert.Contains("X" + item.Value, game.Labels("BagFrame(Clone)/itemsGrid"));
+        game.Send("CloseBagMsg");
+        Assert.False(IsActive(GUIFrameID.BagFrame));
+    }
+
+    [Fact]
+    public void TheSlotMachineTakesTicketAndCashAndPaysAHundredAMatchedReel()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        EnterShop(game, 4);
+        Assert.True(IsActive(GUIFrameID.TigerMachineFrame));
+        double cash = Cash;
+        Assert.Equal(1, User.viewUser.tigerMachineTickets);
+
+        game.Send("BtnStartTigerMachineMsg");
+        GameDriver.Comp<CommonDialogWrapper>(game.Find("commonDlg(Clone)")).OnConfirm();
+        Assert.Equal(cash - 100, Cash);
+        Assert.Equal(0, User.viewUser.tigerMachineTickets);
+        int result = PlayReels(game);
+        CloseDialog(game);
+        Assert.Equal(cash - 100 + 100 * result, Cash);
+        Assert.Equal(100 * result, User.viewUser.tigerMachineTodayRewards);
+
+        game.Run(0.5f);
+        game.Send("BtnStartTigerMachineMsg");
+        GameDriver.Comp<CommonDialogWrapper>(game.Find("commonDlg(Clone)")).OnConfirm();
+        Assert.Equal("糟糕，今天的入场券不够了", Toast(game));
+        Assert.Equal(cash - 100 + 100 * result, Cash);
+        Assert.False(IsActive(GUIFrameID.BargainFrame));
+    }
+}

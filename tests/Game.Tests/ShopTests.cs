@@ -1,0 +1,268 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// The player's shops: browser, storage, promotion, drinks, kitchen, staff, history, stars and the
+/// company review, each driven from the main screen of a new game.
+/// </summary>
+public class ShopTests
+{
+    static DataSysUser User => App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+    static PBViewShop Shop => User.viewUser.myCompany.allShops[0];
+    static double Cash => User.viewUser.myCompany.cash;
+
+    static GameDriver Browser()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        game.Send("BtnChaptersMsg");
+        game.Run(0.5f);
+        return game;
+    }
+
+    static void Confirm(GameDriver game)
+    {
+        GameDriver.Comp<CommonDialogWrapper>(game.Find("commonDlg(Clone)")).OnConfirm();
+        game.Run(GameDriver.Step);
+    }
+
+    [Fact]
+    public void TheBrowserShowsTheShopItsTabsAndADishRecipe()
+    {
+        GameDriver game = Browser();
+        Assert.Contains("奶茶店", game.Labels("ShopBrowserFrame(Clone)"));
+        game.Click("ShopBrowserFrame(Clone)/tab1");
+        Assert.Contains("Milk Tea", game.Labels("ShopBrowserFrame(Clone)/priceListGrid"));
+        game.Click("ShopBrowserFrame(Clone)/tab2");
+        Assert.Contains("Black Tea Leaves X20", game.Labels("ShopBrowserFrame(Clone)/storageGrid"));
+
+        // Travelling to the shop the player is already in keeps the browser open.
+        game.Send("BtnSelectShopMsg", 0);
+        game.Send("BtnGotoShopMsg");
+        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.ShopBrowserFrame));
+
+        game.Click("ShopBrowserFrame(Clone)/priceListGrid/priceListPrefab(Clone)");
+        game.Run(0.5f);
+        Assert.Contains("Milk Tea 详情", game.Labels("CheckDishDetailFrame(Clone)"));
+    }
+
+    [Fact]
+    public void RefillingTheStorageBuysWhatIsMissingAndAnUpgradeNeedsTheCash()
+    {
+        GameDriver game = Browser();
+        game.Send("ShopTry2CreateItem", 52001);
+        game.Send("ShopBuyAllFullMsg");
+        Confirm(game);
+        Assert.Equal(20, Shop.ingredients.First(i => i.type == 32001).count);
+        Assert.Equal(998, Cash);
+
+        // Level 2 costs 1000: with 998 the upgrade is refused and nothing changes.
+        game.Send("ShopUpgradeStorageMsg");
+        game.Send("BtnDoUpgradeMsg");
+        Assert.Equal(1, Shop.storageLv);
+        Assert.Equal(998, Cash);
+    }
+
+    [Fact]
+    public void AStorageUpgradeIsPaidAndRaisesTheCapacity()
+    {
+        GameDriver game = Browser();
+        game.Send("ShopUpgradeStorageMsg");
+        game.Run(0.5f);
+        game.Send("BtnDoUpgradeMsg");
+        Assert.Equal(2, Shop.storageLv);
+        Assert.Equal(40, Shop.storageCapacity);
+        Assert.Equal(0, Cash);
+    }
+
+    [Fact]
+    public void APromotionIsPaidOnceADay()
+    {
+        GameDriver game = Browser();
+        game.Click("ShopBrowserFrame(Clone)/tab3");
+        game.Send("DoShopAdvertiseMsg", 1);
+        Confirm(game);
+        Assert.Equal(950, Cash);
+        Assert.Contains(Shop.effects, e => e.effectId == 1);
+        Assert.Equal(App.Game.World.Day, Shop.lastAdvDay);
+
+        game.Send("DoShopAdvertiseMsg", 1);
+        Assert.Throws<System.Exception>(() => game.Find("commonDlg(Clone)"));
+        Assert.Equal(950, Cash);
+    }
+
+    [Fact]
+    public void ADrinkMadeInTheCreateItemFrameUsesTheStockOnce()
+    {
+        GameDriver game = Browser();
+        game.Send("BtnShopCreateItemMsg");
+        game.Send("ShopTry2CreateItem", 52001);
+        Assert.Equal(19, Shop.ingredients.First(i => i.type == 32001).count);
+        Assert.Equal(1, User.viewUser.myCharacter.itemsInBag[501]);
+    }
+
+    [Fact]
+    public void TheKitchenUpgradesAndBuysEquipmentUntilTheCashRunsOut()
+    {
+        GameDriver game = Browser();
+        game.Send("BtnViewShopKitchenMsg");
+        game.Run(0.5f);
+        game.Send("ClickKitchenEquipmentItemMsg", 1);
+        game.Send("UpgradeKitchenEquipmentMsg");
+        Assert.Equal(2, Shop.equipments.First(e => e.type == GameConfig.EquipmentId_Teapot).level);
+        game.Send("ClickKitchenEquipmentItemMsg", 2);
+        game.Send("UpgradeKitchenEquipmentMsg");
+        Assert.Contains(Shop.equipments, e => e.type == GameConfig.EquipmentId_JuiceMaker);
+        Assert.Equal(100, Cash);
+
+        // The blender costs 300: nothing is bought.
+        game.Send("ClickKitchenEquipmentItemMsg", 4);
+        game.Send("UpgradeKitchenEquipmentMsg");
+        Assert.DoesNotContain(Shop.equipments, e => e.type == GameConfig.EquipmentId_Blender);
+        Assert.Equal(100, Cash);
+
+        game.Send("ClickKitchenIngredientItemMsg", 12);
+        game.Send("ClickIngredient2ChooseItemMsg", 32001);
+        Assert.Equal(2, Shop.ingredients.First(i => i.type == 32001).slotID);
+        Assert.Contains("X20", game.Labels("ShopKitchenUI(Clone)/teaSlot2"));
+    }
+
+    [Fact]
+    public void AnEmployeeAssignedAsChefLeavesTheManagerPost()
+    {
+        GameDriver game = Browser();
+        PBViewEmployee player = Shop.manager;
+        game.Send("ShowShopChefMsg");
+        game.Run(0.5f);
+        game.Click("CheckEmployeeFrame(Clone)/roleListGrid/roleBasicInfoItem(Clone)");
+        game.Send("BtnAssignShopManagerMsg");
+        Assert.Same(player, Shop.chef);
+        Assert.Null(Shop.manager);
+        Assert.Contains("无", game.Labels("ShopBrowserFrame(Clone)/managerItem"));
+    }
+
+    [Fact]
+    public void APastDayIsReplayedForOneStaminaInTheKitchenBattle()
+    {
+        GameDriver game = Browser();
+        int stamina = User.viewUser.stemina;
+        game.Send("BtnCheckShopHistoryMsg");
+        game.Run(0.5f);
+        game.Click("ShopHistoryFrame(Clone)/instanceListGrid/instanceListPrefab(Clone)");
+        game.Run(0.5f);
+        Assert.Contains("第1年 1月1日", game.Labels("ShopInstanceDetailFrame(Clone)"));
+        game.Send("BtnStartHistoryShopInstanceMsg");
+        game.RunUntil(() => game.State is BattleState, 10f);
+        Assert.Equal(stamina - 1, User.viewUser.stemina);
+        Assert.Equal(BattleState.BattleType.BattleType_Daily_ReEnter, BattleState.currentBattleType);
+        Assert.Equal("第1年 1月1日", BattleState.dailyReEnterInstance_name);
+    }
+
+    [Fact]
+    public void TheShopsDailyLevelStartsFromTheBrowserForOneStamina()
+    {
+        GameDriver game = Browser();
+        int stamina = User.viewUser.stemina;
+        game.Send("BtnStartShopMsg");
+        game.RunUntil(() => game.State is BattleState, 10f);
+        Assert.Equal(stamina - 1, User.viewUser.stemina);
+        Assert.Equal(BattleState.BattleType.BattleType_Daily, BattleState.currentBattleType);
+    }
+
+    [Fact]
+    public void TheDifficultyIsConfirmedIntoTheUserSettings()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        game.Send("BtnChangeHardnessMsg");
+        game.Run(0.5f);
+        ChangeHardnessFrameWrapper hardness = GameDriver.Comp<ChangeHardnessFrameWrapper>(game.Find("ChangeHardnessFrame(Clone)"));
+        hardness.IncreaseHardness();
+        hardness.IncreaseHardness();
+        Assert.Contains("2", game.Labels("ChangeHardnessFrame(Clone)"));
+        hardness.ConfirmHardnessAndClose();
+        game.Run(GameDriver.Step);
+        Assert.False(App.Game.GUIFrameMgr.IsActive(GUIFrameID.ChangeHardnessFrame));
+        Assert.True(File.Exists(ResMgr.locaResPath + "userSetting.data"));
+    }
+
+    [Fact]
+    public void TheCafeStarResultShowsOnTheDayOfTheRating()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        // Each finished day's battle moves the world on a day; the rating comes on day 30, and the
+        // main screen shows it when it opens again.
+        while (App.Game.World.Day < 30)
+            App.Game.World.TimeElipse();
+        App.Game.GUIFrameMgr.Active(GUIFrameID.MainUIFrame);
+        game.Run(0.5f);
+        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.CafeStarResultFrame));
+        for (int i = 0; i < 5; i++)
+            game.Send("EvtSpeedUpDialogMsg");
+        Assert.Contains("奶茶店(自店)", game.Labels("CafeStarResultFrame(Clone)"));
+        game.Send("BtnCloseMsg");
+        Assert.False(App.Game.GUIFrameMgr.IsActive(GUIFrameID.CafeStarResultFrame));
+    }
+
+    [Fact]
+    public void TheCompanyReviewQueuesServiceTimeAndMenuChangesAndListsThem()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        // Nothing in the game opens the review: it is opened by its public call.
+        App.Game.GUIFrameMgr.Active(GUIFrameID.ReviewCompanyFrame);
+        game.Run(0.5f);
+        Assert.Contains("Lizard Food Inc.", game.Labels("ReviewCompanyUIFrame(Clone)"));
+        Shop shop = ReviewCompanyFrame.currentShop;
+
+        game.Send("ShowChangeServiceTimeUIMsg");
+        game.Run(0.5f);
+        ChangeServiceTimeFrameWrapper time = GameDriver.Comp<ChangeServiceTimeFrameWrapper>(game.Find("ChangeServiceTimeFrame(Clone)"));
+        time.AddOneStartTime();
+        time.ConfirmNewPrice();
+        game.Send("ConfirmChangeServiceTimeMsg");
+        Assert.Equal(new[] { 8, 20 }, shop.Modifier.GetInstruction(InstructionType.Ins_shop_ServiceTime)._intValue);
+
+        GameDriver.Comp<ReviewCompanyFrameWrapper>(game.Find("ReviewCompanyUIFrame(Clone)")).AddDish();
+        game.Run(0.5f);
+        game.Send("NewDishToBeAddedOnMenu", 52003);
+        game.Send("AddDishOnMenuConfirmMsg");
+        Assert.Equal(52003, shop.Modifier.GetInstruction(InstructionType.Ins_shop_AddDishOnMenu)._intValue[0]);
+        Assert.Contains("To Add", game.Labels("ReviewCompanyUIFrame(Clone)/t_menuGrid"));
+
+        // The pending dish's price is changed in its queued entry.
+        game.Click("ReviewCompanyUIFrame(Clone)/t_menuGrid/DishItem(Clone)");
+        game.Run(0.5f);
+        GameDriver.Comp<DishDetailFrameWrapper>(game.Find("DishDetailFrame(Clone)")).TryToChangePrice();
+        game.Run(0.5f);
+        ChangeDishPriceFrameWrapper price = GameDriver.Comp<ChangeDishPriceFrameWrapper>(game.Find("ChangeDishPriceFrame(Clone)"));
+        price.AddOne();
+        price.ConfirmNewPrice();
+        game.Send("ConfirmChangeDishPriceMsg");
+        Assert.Equal(4, shop.Modifier.GetInstruction(InstructionType.Ins_shop_AddDishOnMenu)._intValue[1]);
+        game.Send("DishDetailCloseMsg");
+
+        game.Click("ReviewCompanyUIFrame(Clone)/t_employeeGrid/EmployeeItem(Clone)");
+        game.Run(0.5f);
+        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.EmployeeDetailFrame));
+        game.Send("EmployeeDetailCloseMsg");
+
+        game.Send("CheckInstructionsMsg");
+        game.Run(0.5f);
+        Assert.Contains("Iced Jasmine Tea", game.Labels("CheckInstructionsFrame(Clone)"));
+    }
+
+    [Fact]
+    public void TheMenuPriceEditorSetsTheDishPriceAndReturnsToTheMenu()
+    {
+        GameDriver game = Browser();
+        game.Send("BtnCheckShopMenuMsg");
+        game.Run(0.5f);
+        // Nothing in the game opens the editor: it is opened by its public call.
+        ChangePriceFrame.instance.item = Shop.dishesOnMenu[0];
+        App.Game.GUIFrameMgr.Active(GUIFrameID.ShopChangePriceFrame);
+        game.Run(GameDriver.Step);
+        game.Send("changePricePlusMsg");
+        game.Send("changePriceConfirmMsg");
+        Assert.Equal(11, Shop.dishesOnMenu[0].price);
+        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.ShopMenuFrame));
+    }
+}
