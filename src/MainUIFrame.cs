@@ -291,20 +291,6 @@ public class MainUIFrame : GUIFrame
         }
         App.Game.GUIFrameMgr.Active(GUIFrameID.SettingsUIFrame);
     }
-
-    /// <summary>
-    /// Opens the game-mode menu (InstanceEntranceFrame), whose close button returns to this frame.
-    /// </summary>
-    void HandleInstanceEntranceMsg(GUIMsg msg)
-    {
-        if (IsActive == false)
-        {
-            return;
-        }
-
-        App.Game.GUIFrameMgr.DeActive(GUIFrameID.MainUIFrame, false);
-        App.Game.GUIFrameMgr.Active(GUIFrameID.InstanceEntranceFrame);
-    }
     void HandleCheckPhoneMsg(GUIMsg msg)
     {
         if (IsActive == false)
@@ -446,7 +432,6 @@ public class MainUIFrame : GUIFrame
         mgr.RegisterHandler(SysUtil.StringToHash("StartRunShopMsg"), HandleStartRunShopMsg);
         mgr.RegisterHandler(SysUtil.StringToHash("BtnChaptersMsg"), HandleShopMsg);
         mgr.RegisterHandler(SysUtil.StringToHash("BtnCitysMsg"), HandleCitysMsg);
-        mgr.RegisterHandler(SysUtil.StringToHash("BtnInstanceEntranceMsg"), HandleInstanceEntranceMsg);
         
         mgr.RegisterHandler(SysUtil.StringToHash("NextMonthMsg"), HandleNextMonthMsgMsg);
 
@@ -477,7 +462,6 @@ public class MainUIFrame : GUIFrame
         mgr.UnRegisterHandler(SysUtil.StringToHash("StartRunShopMsg"), HandleStartRunShopMsg);
         mgr.UnRegisterHandler(SysUtil.StringToHash("BtnChaptersMsg"), HandleShopMsg);
         mgr.UnRegisterHandler(SysUtil.StringToHash("BtnCitysMsg"), HandleCitysMsg);
-        mgr.UnRegisterHandler(SysUtil.StringToHash("BtnInstanceEntranceMsg"), HandleInstanceEntranceMsg);
         
         mgr.UnRegisterHandler(SysUtil.StringToHash("NextMonthMsg"), HandleNextMonthMsgMsg);
 

@@ -60,9 +60,9 @@ public class TweenLightRange : UITweener
     /// Start the tweening operation.
     /// </summary>
 
-    static public TweenLightIntensity Begin(GameObject go, float duration, float angle)
+    static public TweenLightRange Begin(GameObject go, float duration, float angle)
     {
-        TweenLightIntensity comp = UITweener.Begin<TweenLightIntensity>(go, duration);
+        TweenLightRange comp = UITweener.Begin<TweenLightRange>(go, duration);
         comp.from = comp.value;
         comp.to = angle;
 

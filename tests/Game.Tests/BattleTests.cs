@@ -134,7 +134,7 @@ public class BattleTests
     public void ServingADishTheCustomerDidNotOrderIsRefusedAndTheDishKept()
     {
         GameDriver game = new GameDriver().NewGame();
-        game.Send("BtnInstanceEntranceMsg");
+        game.OpenInstanceEntrance();
         game.Send("BtnInstanceActivityMsg");
         game.Send("BtnSelectChapterMsg", 1);
         game.Send("BtnStartInstanceMsg");
@@ -163,7 +163,7 @@ public class BattleTests
         GameDriver game = new GameDriver().NewGame();
         PBViewShop shop = User.viewUser.myCompany.allShops[0];
         var points = shop.pointsCurMonth;
-        game.Send("BtnInstanceEntranceMsg");
+        game.OpenInstanceEntrance();
         game.Send("BtnInstanceActivityMsg");
         game.Send("BtnSelectChapterMsg", 1);
         Assert.Equal(910101, InstancesBrowserFrame.Instance.SelectedInstanceID);
@@ -241,7 +241,7 @@ public class BattleTests
     public void TheInstanceKitchenListsTheShopsItemsAndOffersAnUpgrade()
     {
         GameDriver game = new GameDriver().NewGame();
-        game.Send("BtnInstanceEntranceMsg");
+        game.OpenInstanceEntrance();
         game.Send("BtnInstanceActivityMsg");
         game.Send("BtnSelectChapterMsg", 1);
         game.Send("BtnViewInstanceKitchenMsg");

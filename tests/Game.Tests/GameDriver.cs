@@ -47,6 +47,13 @@ public class GameDriver
         return this;
     }
 
+    /// <summary>Nothing in the game opens the mode menu: its public call, as README says.</summary>
+    public void OpenInstanceEntrance()
+    {
+        App.Game.GUIFrameMgr.Active(GUIFrameID.InstanceEntranceFrame);
+        Run(Step);
+    }
+
     public void Run(float seconds)
     {
         for (float t = 0; t < seconds - 0.0001f; t += Step)

@@ -75,7 +75,7 @@ public class MainScreenTests
     public void TheInstanceBrowserShowsTheChosenInstanceAndItsKitchenAndStartsThatInstance()
     {
         GameDriver game = new GameDriver().NewGame();
-        game.Send("BtnInstanceEntranceMsg");
+        game.OpenInstanceEntrance();
         Assert.True(Active(GUIFrameID.InstanceEntranceFrame));
         game.Send("BtnInstanceActivityMsg");
         game.Send("BtnSelectChapterMsg", 1);
@@ -103,7 +103,7 @@ public class MainScreenTests
     public void TheBrowserClosesToTheEntranceAndTheEntranceToTheMainScreenAndNoStaminaStartsNothing()
     {
         GameDriver game = new GameDriver().NewGame();
-        game.Send("BtnInstanceEntranceMsg");
+        game.OpenInstanceEntrance();
         game.Send("BtnInstanceAdditionalMsg");
         game.Run(0.2f);
         Assert.Contains("暂未开放", game.Labels("ToastUI(Clone)"));

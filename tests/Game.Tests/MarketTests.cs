@@ -109,7 +109,6 @@ public class MarketTests
     [Fact]
     public void BargainingLowersThePriceByFivePercentAMatchedReel()
     {
-        var w = new System.IO.StreamWriter("/tmp/h15-testout.txt"); w.AutoFlush = true; System.Console.SetOut(w);
         GameDriver game = new GameDriver().NewGame();
         // Bargaining unlocks on day 8 of the first month; the flag stands in for seven business days.
         User.viewUser.bBargain = true;

@@ -9,10 +9,12 @@ public class VisualTests
     static rolePartsNew Parts => App.Game.World.bodyPartsDB;
 
     /// <summary>The sprite a part of the look shows: its table entry, or none when not worn.</summary>
-    static string PartSprite(Sandbox.Character c, int part, string suffix = "")
+    static string PartSprite(Sandbox.Character c, int part) => PartSprite(c.bodyParam, c.gender, part);
+
+    static string PartSprite(rolePartsNew.BodyPartParam look, int gender, int part, string suffix = "")
     {
-        int index = rolePartsNew.GetPartIndex(c.bodyParam, part);
-        List<rolePartsNew.PartsDB> db = c.gender == 0 ? Parts.partsDBMale : Parts.partsDBFemale;
+        int index = rolePartsNew.GetPartIndex(look, part);
+        List<rolePartsNew.PartsDB> db = gender == 0 ? Parts.partsDBMale : Parts.partsDBFemale;
         return index == 0 ? null : db[part].data[index - 1] + suffix;
     }
 
@@ -55,14 +57,34 @@ public class VisualTests
     }
 
     [Fact]
-    public void ThePlayersPortraitOnTheMainScreenShowsTheLookOfTheRole()
+    public void PortraitsShowTheLookAndNameTheyWereGiven()
     {
         GameDriver game = new GameDriver().NewGame();
         game.Run(1f);
         Sandbox.Character me = ((DataSysUser)App.Game.DataMgr.GetDataSys(DataSysID.User)).viewUser.myCharacter;
-        roleImageNGUINew img = GameDriver.Comp<roleImageNGUINew>(game.Find("MainUIFrame(Clone)/playerImg"));
-        AssertShows(img, me);
-        Assert.False(img.nameLabel.gameObject.activeSelf);
+        roleImageNGUINew mine = GameDriver.Comp<roleImageNGUINew>(game.Find("MainUIFrame(Clone)/playerImg"));
+        AssertShows(mine, me);
+        Assert.False(mine.nameLabel.gameObject.activeSelf);
+
+        // An NPC with parents, from the owner card of a building in the city.
+        game.Send("BtnCitysMsg");
+        game.RunUntil(() => App.Game.GUIFrameMgr.IsActive(GUIFrameID.CityBlockFrame), 10f);
+        List<Sandbox.CityBuilding> buildings = CityBlockFrame.blockToShowDetail.buildings;
+        int b = buildings.FindIndex(x => App.Game.World.GetCharacterByID(x.owner)?.Father != null);
+        Sandbox.Character npc = App.Game.World.GetCharacterByID(buildings[b].owner);
+        game.Send("SelectBuildingMsg", b);
+        game.Click("CityBlockFrame(Clone)/buildingOwner");
+        game.Run(GameDriver.Step);
+        Assert.Same(npc, CityBlockNPCDetailFrame.info);
+        roleImageNGUINew self = GameDriver.Comp<roleImageNGUINew>(game.Find("CityBlockNPCDetailFrame(Clone)/page0/selfImg"));
+        AssertShows(self, npc);
+        Assert.False(self.nameLabel.gameObject.activeSelf);
+
+        game.Click("CityBlockNPCDetailFrame(Clone)/tab3");
+        roleImageNGUINew father = GameDriver.Comp<roleImageNGUINew>(game.Find("CityBlockNPCDetailFrame(Clone)/page3/parents").transform.GetChild(0).gameObject);
+        AssertShows(father, npc.Father);
+        Assert.True(father.nameLabel.gameObject.activeInHierarchy);
+        Assert.Equal(npc.Father.GetFullName(), father.nameLabel.text);
     }
 
     [Fact]
@@ -71,16 +93,16 @@ public class VisualTests
         GameDriver game = new GameDriver().NewGame();
         CustomerComp customer = StartDayUntilACustomerWaits(game);
         roleImageNew img = GameDriver.Comp<roleImageNew>(customer.gameObject);
-        Sandbox.Character who = App.Game.World.characterList.First(c => c.GetFullName() == customer.Owner.Name);
-        Assert.Equal(PartSprite(who, rolePartsNew.PART_EYE), img.eye.sprite.name);
+        PeopleConfig who = customer.Owner.Config;
+        Assert.Equal(PartSprite(who.bodyParam, who.gender, rolePartsNew.PART_EYE), img.eye.sprite.name);
 
         Play(game, () => customer.Owner.CurExpression == Customer.ExpressionType.Exp_Bored, 30f);
-        Assert.Equal(PartSprite(who, rolePartsNew.PART_EYE, "_bored"), img.eye.sprite.name);
-        Assert.Equal(PartSprite(who, rolePartsNew.PART_MOUTH, "_bored"), img.mouth.sprite.name);
-        Assert.Equal(PartSprite(who, rolePartsNew.PART_HAIR), img.hair.sprite.name);
+        Assert.Equal(PartSprite(who.bodyParam, who.gender, rolePartsNew.PART_EYE, "_bored"), img.eye.sprite.name);
+        Assert.Equal(PartSprite(who.bodyParam, who.gender, rolePartsNew.PART_MOUTH, "_bored"), img.mouth.sprite.name);
+        Assert.Equal(PartSprite(who.bodyParam, who.gender, rolePartsNew.PART_HAIR), img.hair.sprite.name);
 
         Play(game, () => customer.Owner.CurExpression == Customer.ExpressionType.Exp_Angry, 30f);
-        Assert.Equal(PartSprite(who, rolePartsNew.PART_EYEBOW, "_angry"), img.eyeBow.sprite.name);
+        Assert.Equal(PartSprite(who.bodyParam, who.gender, rolePartsNew.PART_EYEBOW, "_angry"), img.eyeBow.sprite.name);
 
         Assert.True(img.body.transform.localScale.x > 0);
         Play(game, () => customer.Owner.CurState == Customer.Status.leaving, 30f);
@@ -95,6 +117,8 @@ public class VisualTests
         // What the kitchen's drop on a customer calls.
         while (customer.Owner.dishesWanted.Count > 0)
             Assert.True(customer.Owner.FeedWithDishDirectly(customer.Owner.dishesWanted[0].id));
+        PeopleConfig who = customer.Owner.Config;
+        Assert.Equal(PartSprite(who.bodyParam, who.gender, rolePartsNew.PART_MOUTH, "_satisfied"), GameDriver.Comp<roleImageNew>(customer.gameObject).mouth.sprite.name);
         List<BezierVFX2D> coins = game.Find("UI Root").GetComponentsInChildren<BezierVFX2D>().ToList();
         Assert.Equal(3, coins.Count);
         UILabel money = GameDriver.Comp<UILabel>(game.Find("BattleUIFrame(Clone)/moneyEarned"));

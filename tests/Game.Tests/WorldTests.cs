@@ -6,6 +6,17 @@ public class WorldTests
 {
     static DataSysUser User => App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
+    // A new game with the new-player guide switched off on the role screen (the guide holds back greetings).
+    static GameDriver NewGameWithoutGuide()
+    {
+        GameDriver game = new GameDriver();
+        game.Send("StartGameSlotMsg", 1);
+        game.Send("ClickGuideOptionMsg");
+        game.Send("BtnDecidePlayerRoleMsg");
+        game.RunUntil(() => game.State is BuildState, 10f);
+        return game;
+    }
+
     // The main screen's city button, then the block list's jump when the block is another one.
     static void OpenBlock(GameDriver game, int blockId)
     {
@@ -72,6 +83,10 @@ public class WorldTests
         GameDriver game = new GameDriver().NewGame();
         OpenBlock(game, 1);
         Assert.Contains("街区1", game.Labels("CityBlockFrame(Clone)"));
+        UnityEngine.Transform map = game.Find("cityMap").transform;
+        Assert.Equal(CityBlockFrame.blockToShowDetail.buildings.Count, Enumerable.Range(0, map.childCount)
+            .Count(i => map.GetChild(i).name.StartsWith("tile ") || map.GetChild(i).name.StartsWith("road ")));
+        Assert.Contains("我的店铺", game.Labels("cityMap"));
 
         OpenBlock(game, 2);
         Assert.Contains("街区2", game.Labels("CityBlockFrame(Clone)"));
@@ -129,24 +144,69 @@ public class WorldTests
         Assert.True(User.IsPlayerEmployee(npc.characterID));
     }
 
-    [Fact(Skip = "CityBlockNPCDetailWrapper.Start indexes choosetoggles/tagPages/chooseSprite, lists the prefab held: empty on the placeholder")]
-    public void TheNPCDetailShowsTheInfoTabLogAndBag()
+    [Fact]
+    public void TheNPCDetailShowsItsTabsLogAndBag()
     {
         GameDriver game = new GameDriver().NewGame();
-        OpenBlock(game, 1);
-        int shop = CityBlockFrame.blockToShowDetail.buildings.FindIndex(b => b.buildingType == CityBuildingType.ingredientShop);
-        game.Send("SelectBuildingMsg", shop);
-        game.Click("CityBlockFrame(Clone)/buildingOwner");
-        Assert.Contains(CityBlockNPCDetailFrame.info.GetFullName(), game.Labels("CityBlockNPCDetailFrame(Clone)"));
+        Sandbox.Character npc = App.Game.World.cityList[0].blockList.SelectMany(b => b.residentList)
+            .Select(App.Game.World.GetCharacterByID).First(c => c.log.Count > 0 && c.itemsInBag.Count > 0);
+        VisitAndTalk(game, npc);
+        game.Send("DatingCheckNPCDetailMsg");
+        Assert.Contains(npc.GetFullName(), game.Labels("CityBlockNPCDetailFrame(Clone)/page0"));
+        Assert.False(game.Find("CityBlockNPCDetailFrame(Clone)/page1").activeInHierarchy);
+        game.Click("CityBlockNPCDetailFrame(Clone)/tab1");
+        Assert.False(game.Find("CityBlockNPCDetailFrame(Clone)/page0").activeInHierarchy);
+        Assert.Equal(npc.skills.Count, game.Find("CityBlockNPCDetailFrame(Clone)/page1/skillGrid").transform.childCount);
+
+        game.Send("ShowNPCLogMsg");
+        Assert.Equal(npc.log, game.Labels("NPCLogFrame(Clone)/ListGrid"));
+        game.Send("BtnCloseNPCLogMsg");
+        game.Send("ShowNPCBagMsg");
+        Assert.Same(npc, BagFrame.instance.bagOwner);
+        Assert.All(npc.itemsInBag.Keys, id => Assert.Contains(App.Game.GDHolder.GetBagItemConfig(id).name, game.Labels("BagFrame(Clone)")));
     }
 
-    [Fact(Skip = "PhoneFrameWrapper.Start indexes choosetoggles, a list the prefab held: empty on the placeholder, so the friend list is never built")]
-    public void ThePhoneListsFriendsAndAsksOneOnADateOnceADay()
+    [Fact]
+    public void ThePhoneListsFriendsChatsAndAsksOneOnADateOnceADay()
     {
         GameDriver game = new GameDriver().NewGame();
-        game.Send("CheckPhoneMsg");
         Sandbox.Character friend = App.Game.World.GetCharacterByID(User.viewUser.childhoodFriendId);
-        Assert.Contains(friend.GetFullName(), game.Labels("PhoneFrame(Clone)"));
+        Relation relation = App.Game.World.GetRelationOf2Char(User.viewUser.myCharacter, friend);
+        game.Send("CheckPhoneMsg");
+        game.Click("PhoneFrame(Clone)/tab1");
+        Assert.Contains(game.Labels("PhoneFrame(Clone)/page1"), t => t.StartsWith(friend.GetFullName()));
+        FriendItem item = GameDriver.Comp<FriendItem>(game.Find("PhoneFrame(Clone)/page1/friendItemsGrid/friendItemPrefab(Clone)"));
+
+        int before = relation.relationship;
+        item.OnClickChat();
+        game.Send("SpeedUpDialogMsg");
+        game.Send("SpeedUpDialogMsg");
+        game.Send("ChatAnswerMsg", 1);
+        game.Send("SpeedUpDialogMsg");
+        game.Send("SpeedUpDialogMsg");
+        int change = relation.relationship - before;
+        Assert.Equal(change > 0 ? "友好度增加了" : change < 0 ? "友好度降低了" : "友好度没有变化",
+            GameDriver.Comp<ToastView>(game.Find("ToastUI(Clone)")).MessageLabel.text);
+        game.Send("PhoneCloseChatMsg");
+
+        UnityEngine.Random.InitState(1);
+        item.OnClickDate();
+        game.Send("SpeedUpDialogMsg");
+        game.Send("SpeedUpDialogMsg");
+        game.Send("ChatAnswerMsg", 1);
+        int place = App.Game.World.GetCityByID(0).blockList[1].buildings.FindIndex(b => CityBuilding.IsDatingBuilding(b.buildingType));
+        game.Send("ChatAnswerMsg", place);
+        game.Send("SpeedUpDialogMsg");
+        game.Run(0.5f);
+        Assert.Contains(game.Labels("PhoneFrame(Clone)/chatItemsGrid"), t => t.Contains("ok，不见不散"));
+        Assert.Equal(2, friend.currentLocation.blockID);
+        Assert.Equal(place, friend.currentLocation.buildingID);
+        Assert.True(User.viewUser.bDatingWithSomeone);
+        Assert.Equal(friend.characterID, User.viewUser.myCharacter.datingCharacterId);
+
+        game.Send("PhoneCloseChatMsg");
+        game.Send("PhoneOpenDateMsg");
+        Assert.Equal("今天已和" + User.viewUser.datingInfoStr + "见面了", GameDriver.Comp<ToastView>(game.Find("ToastUI(Clone)")).MessageLabel.text);
     }
 
     [Fact]
@@ -182,7 +242,7 @@ public class WorldTests
     [Fact]
     public void AShopOwnerGreetsThePlayerInASpeechPopup()
     {
-        GameDriver game = new GameDriver().NewGame();
+        GameDriver game = NewGameWithoutGuide();
         OpenBlock(game, 1);
         int shop = CityBlockFrame.blockToShowDetail.buildings.FindIndex(b => b.buildingType == CityBuildingType.ingredientShop);
         game.Send("SelectBuildingMsg", shop);
@@ -216,5 +276,57 @@ public class WorldTests
         Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.MonthReportFrame));
         game.Send("BtnCloseMsg");
         Assert.Equal(GameConfig.maxSteminaPerMonth, User.viewUser.stemina);
+    }
+
+    [Fact]
+    public void TheDaysWorldEventShowsOnTheMainScreen()
+    {
+        GameDriver game = NewGameWithoutGuide();
+        for (int day = 2; day <= 3; day++)
+        {
+            game.Send("StartRunShopMsg");
+            game.Send("BtnStartInstanceMsg");
+            game.RunUntil(() => App.Game.GUIFrameMgr.IsActive(GUIFrameID.BattleUIFrame), 10f);
+            game.Send("ready2Go");
+            game.RunUntil(() => App.Game.GUIFrameMgr.IsActive(GUIFrameID.BattleResultFrame), 200f);
+            game.Send("BtnReturnFromBattleMsg");
+            game.RunUntil(() => game.State is BuildState && App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame), 10f);
+            Assert.Equal(day, App.Game.World.Day);
+        }
+        // Month 1 day 3 is the "Lemon Craze" event of the data: popular ingredient 32002, told by scenario 3010.
+        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.WorldEventFrame));
+        Assert.Contains("[333333]Everyone in town is crazy about Lemon this week![-]", game.Labels("WorldEventFrame(Clone)"));
+        Assert.Contains(32002, App.Game.World.currentWorldEffect.popularIngredients);
+        for (int i = 0; i < 20 && App.Game.GUIFrameMgr.IsActive(GUIFrameID.WorldEventFrame); i++)
+            game.Send("EvtSpeedUpDialogMsg");
+        Assert.False(App.Game.GUIFrameMgr.IsActive(GUIFrameID.WorldEventFrame));
+    }
+
+    [Fact]
+    public void TheEndOfDemoQuestionnaireIsAnsweredAndSubmitted()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        App.Game.World.month = 2;
+        App.Game.World.day = 2;
+        game.Send("BtnCitysMsg");
+        game.Run(3);
+        game.Send("CloseUIMsg");
+        game.RunUntil(() => game.State is BuildState && App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame), 10f);
+        game.Find("commonDlg(Clone)").GetComponent<CommonDialogWrapper>().OnConfirm();
+        game.Run(GameDriver.Step);
+        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.QueryFrame));
+        Assert.Contains("How do you like the game?", game.Labels("QueryFrame(Clone)"));
+
+        game.Click("QueryFrame(Clone)/btnMsg");
+        Assert.Equal("请点击选择答案", GameDriver.Comp<ToastView>(game.Find("ToastUI(Clone)")).MessageLabel.text);
+        game.Click("QueryFrame(Clone)/answer0");
+        game.Click("QueryFrame(Clone)/btnMsg");
+        Assert.Contains("What should we add next?", game.Labels("QueryFrame(Clone)"));
+        game.Click("QueryFrame(Clone)/answer2");
+        game.Click("QueryFrame(Clone)/btnMsg");
+        Assert.Equal(new[] { 0, 2 }, QueryFrame.answers);
+
+        game.Find("commonDlg(Clone)").GetComponent<CommonDialogWrapper>().OnConfirm();
+        game.RunUntil(() => game.State is LoginState, 10f);
     }
 }
