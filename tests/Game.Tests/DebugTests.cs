@@ -81,4 +81,18 @@ public class DebugTests
         Assert.False(App.Game.GUIFrameMgr.IsActive(GUIFrameID.TestListFrame));
         TestListFrame.currentTab = 0;
     }
+
+    [Fact]
+    public void TheBoardTokenWalksTheRolledCellsClockwiseAndWraps()
+    {
+        GameDriver game = new GameDriver();
+        DFWMgr board = new GameObject("DFW").AddComponent<DFWMgr>();
+        board.playerGridIdx = 0;
+        Random.InitState(7);
+        int roll = Random.Range(1, 7);
+        Random.InitState(7);
+        board.RollDice();
+        game.Run(4f);
+        Assert.Equal(80 - roll, board.playerGridIdx);
+    }
 }

@@ -17,6 +17,11 @@ public class MarketTests
     {
         game.Send("BtnCitysMsg");
         game.RunUntil(() => IsActive(GUIFrameID.CityBlockFrame), 10f);
+        return EnterShopInSameBlock(game, shopType);
+    }
+
+    static Sandbox.CityBuilding EnterShopInSameBlock(GameDriver game, int shopType)
+    {
         Sandbox.CityBuilding building = CityBlockFrame.blockToShowDetail.buildings.First(b => b.shopType == shopType);
         game.Send("SelectBuildingMsg", building.houseId);
         game.Send("BtnShoppingMsg");
@@ -104,6 +109,47 @@ public class MarketTests
         Assert.Equal(3.0, Cash);
         Assert.Equal(0, Shelf(shop, Goods("Lemon").type));
         Assert.Equal(2, MarketFrame.Instance.purchaseItems.Single().count);
+    }
+
+    [Fact]
+    public void QuantitiesStayWithinStorageAndStock()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        EnterShop(game, ShopType.IngredientShop);
+        CloseDialog(game);
+        PBViewShop shop = MarketFrame.Instance.curShop;
+        game.Send("MarketBuyItemMsg");
+        Assert.Equal("您还没有挑选想买的物品", Toast(game));
+
+        // The storage holds a full shelf of black tea: the most it takes is nothing.
+        Assert.Equal(shop.storageCapacity, Shelf(shop, Goods("Black Tea Leaves").type));
+        game.Click("MarketFrame(Clone)/goodsGroupGo/itemsGrid/Black Tea Leaves");
+        game.Send("buyItemMaxMsg");
+        Assert.Equal(0, BuyItemFrame.instance.countToBuy);
+        game.Send("buyItemMinusMsg");
+        Assert.Equal(0, BuyItemFrame.instance.countToBuy);
+        game.Send("buyItemCancelMsg");
+        game.Click("MarketFrame(Clone)/goodsGroupGo/itemsGrid/Lemon");
+        game.Send("buyItemMaxMsg");
+        Assert.Equal(shop.storageCapacity, BuyItemFrame.instance.countToBuy);
+        game.Send("buyItemCancelMsg");
+        game.Send("BtnCloseMarketMsg");
+
+        // A gift shop's stock is counted: the cart cannot go past it.
+        EnterShopInSameBlock(game, 2);
+        CloseDialog(game);
+        Market.goodsItem goods = MarketFrame.Instance.Goods2Sell[0];
+        string name = App.Game.GDHolder.GetBagItemConfig(goods.type).name;
+        game.Click("MarketFrame(Clone)/goodsGroupGo/itemsGrid/" + name);
+        game.Send("buyItemMaxMsg");
+        Assert.Equal(goods.count, BuyItemFrame.instance.countToBuy);
+        game.Send("buyItemPlusMsg");
+        Assert.Equal(goods.count, BuyItemFrame.instance.countToBuy);
+        game.Send("buyItemConfirmMsg");
+        game.Send("MarketShowCartMsg");
+        game.Click("MarketFrame(Clone)/cartGroupGo/cartGrid/CartItem " + name + "/addBtn");
+        Assert.Equal("抱歉，目前只有" + goods.count + "个库存", Toast(game));
+        Assert.Equal(goods.count, MarketFrame.Instance.purchaseItems.Single().count);
     }
 
     [Fact]

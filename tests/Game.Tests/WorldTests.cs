@@ -282,6 +282,7 @@ public class WorldTests
     public void TheDaysWorldEventShowsOnTheMainScreen()
     {
         GameDriver game = NewGameWithoutGuide();
+        System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
         for (int day = 2; day <= 3; day++)
         {
             game.Send("StartRunShopMsg");
@@ -292,13 +293,18 @@ public class WorldTests
             game.Send("BtnReturnFromBattleMsg");
             game.RunUntil(() => game.State is BuildState && App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame), 10f);
             Assert.Equal(day, App.Game.World.Day);
+            game.Run(1f);
+            // The day's events (friends' greetings may come too) are clicked through line by line.
+            shown.Clear();
+            for (int i = 0; i < 20 && App.Game.GUIFrameMgr.IsActive(GUIFrameID.WorldEventFrame); i++)
+            {
+                shown.AddRange(game.Labels("WorldEventFrame(Clone)"));
+                game.Send("EvtSpeedUpDialogMsg");
+            }
         }
         // Month 1 day 3 is the "Lemon Craze" event of the data: popular ingredient 32002, told by scenario 3010.
-        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.WorldEventFrame));
-        Assert.Contains("[333333]Everyone in town is crazy about Lemon this week![-]", game.Labels("WorldEventFrame(Clone)"));
         Assert.Contains(32002, App.Game.World.currentWorldEffect.popularIngredients);
-        for (int i = 0; i < 20 && App.Game.GUIFrameMgr.IsActive(GUIFrameID.WorldEventFrame); i++)
-            game.Send("EvtSpeedUpDialogMsg");
+        Assert.Contains("[333333]Everyone in town is crazy about Lemon this week![-]", shown);
         Assert.False(App.Game.GUIFrameMgr.IsActive(GUIFrameID.WorldEventFrame));
     }
 
