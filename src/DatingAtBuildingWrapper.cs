@@ -72,6 +72,27 @@ public class DatingAtBuildingWrapper : MonoBehaviour
     bool bChatWithPlayerWaitingAnswer = false;
     float chatResultCoef = 0f;
 
+    void Awake()
+    {
+        // A blank placeholder prefab puts every field right under the root; the prefab's groups hold
+        // what they show (the dialog its text and name plate, the role list its grid, the command
+        // area its clipped list, the answer area its grid), and the answers and hearts start hidden.
+        if (roleListGrid.transform.parent == transform)
+        {
+            dialogLabel.transform.parent = dialogGroup.transform;
+            nameGroup.transform.parent = dialogGroup.transform;
+            nameLabel.transform.parent = nameGroup.transform;
+            roleListGrid.transform.parent = roleListGroup.transform;
+            emptyRoleListLabel.transform.parent = roleListGroup.transform;
+            cmdScrollView.transform.parent = commandGroup.transform;
+            cmdBg.transform.parent = commandGroup.transform;
+            cmdListGrid.transform.parent = cmdScrollView.transform;
+            chatAnswersGrid.transform.parent = chatAnswerGroup.transform;
+            chatAnswerGroup.SetActive(false);
+            psHearts.gameObject.SetActive(false);
+        }
+    }
+
     // Use this for initialization
     void Start()
     {

@@ -147,7 +147,7 @@ public class BattleTests
 
         Dish dish = Cook(game, other);
         Assert.False(customer.FeedWithDish(dish));
-        game.Run(0.1f);
+        game.Run(0.2f);
 
         Assert.Equal(Customer.Status.waiting, customer.CurState);
         Assert.Equal(wanted, customer.dishesWanted.Count);

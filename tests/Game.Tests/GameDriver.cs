@@ -15,7 +15,7 @@ public class GameDriver
 {
     public const float Step = 1f / 30f;
 
-    public GameDriver(bool keepSaves = false)
+    public GameDriver(bool keepSaves = false, int seed = 1)
     {
         if (App.Instance != null)
         {
@@ -23,6 +23,8 @@ public class GameDriver
                 UnityEngine.Object.Destroy(go);
             EngineLoop.Tick(Step);
         }
+        // Each run of a test draws the same numbers, whatever ran before it.
+        UnityEngine.Random.InitState(seed);
         App.Game = null;
         Sandbox.World.instance = null;
         // Frames keep the first one built as their static instance: a fresh game builds new ones.

@@ -13,12 +13,12 @@ public class MainScreenTests
     [Fact]
     public void TheMainScreenShowsTheShopAndPlayerAndANewDayOffersWishesToTake()
     {
-        // A new day offers wishes about every other time (the game's dice), so new games are
-        // started until one does.
+        // A new day offers wishes about every other time (the game's dice), so new games with other
+        // seeds are started until one does.
         GameDriver game = null;
         for (int i = 0; i < 12 && (game == null || MainUIFrame.Instance.wishes2Choose.Count == 0); i++)
         {
-            game = new GameDriver().NewGame();
+            game = new GameDriver(seed: i + 1).NewGame();
             game.Run(0.2f);
         }
 

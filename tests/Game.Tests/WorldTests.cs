@@ -42,7 +42,7 @@ public class WorldTests
     // Clicks the NPC in the building's list (items share one name), which opens the command list on them.
     static void Talk(GameDriver game, Sandbox.Character npc)
     {
-        foreach (UnityEngine.Transform t in game.Find("DatingAtBuildingFrame(Clone)/roleListGrid").transform)
+        foreach (UnityEngine.Transform t in game.Find("DatingAtBuildingFrame(Clone)/roleListGroup/roleListGrid").transform)
             if (GameDriver.Comp<CityBlockNPCBasicInfoItem>(t.gameObject).charInfo == npc)
                 UICamera.Click(t.gameObject);
         game.Run(GameDriver.Step);
@@ -108,7 +108,7 @@ public class WorldTests
             .Select(App.Game.World.GetCharacterByID).First(c => c.itemsInBag.Count > 0));
         Assert.Equal(29, User.viewUser.stemina);
         Relation relation = App.Game.World.GetRelationOf2Char(me, npc);
-        Assert.Contains("要求礼物...", game.Labels("DatingAtBuildingFrame(Clone)/cmdListGrid"));
+        Assert.Contains("要求礼物...", game.Labels("DatingAtBuildingFrame(Clone)/commandGroup/cmdScrollView/cmdListGrid"));
 
         int before = relation.relationship;
         game.Send("DatingDoCmdMsg", InteractCmd.chat);
@@ -189,6 +189,7 @@ public class WorldTests
             GameDriver.Comp<ToastView>(game.Find("ToastUI(Clone)")).MessageLabel.text);
         game.Send("PhoneCloseChatMsg");
 
+        // The friend agrees nine times in ten (the game's dice): a fixed seed makes this one agree.
         UnityEngine.Random.InitState(1);
         item.OnClickDate();
         game.Send("SpeedUpDialogMsg");
@@ -223,7 +224,7 @@ public class WorldTests
         Assert.False(wish.bDone);
 
         VisitAndTalk(game, App.Game.World.GetCharacterByID(User.viewUser.childhoodFriendId));
-        Assert.Contains("求教...", game.Labels("DatingAtBuildingFrame(Clone)/cmdListGrid"));
+        Assert.Contains("求教...", game.Labels("DatingAtBuildingFrame(Clone)/commandGroup/cmdScrollView/cmdListGrid"));
         game.Send("DatingDoCmdMsg", InteractCmd.learnSkill);
         game.Send("BagClickItemMsg", 80013);
         game.Send("DoInteractCmdGetDataMsg");
