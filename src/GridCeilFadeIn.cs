@@ -50,6 +50,15 @@ public class GridCeilFadeIn : GridCeilTweenBase
         }
     }
 
+    /// <summary>
+    /// Tweens one cell in; the other reveals built on this one add their own moves.
+    /// </summary>
+    protected virtual void ShowCeil(Transform child, UIWidget ceilWidget)
+    {
+        ceilWidget.alpha = 0f;
+        TweenAlpha.Begin(child.gameObject, tweenDuration, 1f);
+    }
+
     void ItemsTweenStep1()
     {
         ceilIndex++;
@@ -58,8 +67,7 @@ public class GridCeilFadeIn : GridCeilTweenBase
         UIWidget ceilWidget = bGrid ? child.GetComponent<UIWidget>() : effectController.parts2Show[ceilIndex];
         if (ceilWidget != null)
         {
-            ceilWidget.alpha = 0f;
-            TweenAlpha.Begin(child.gameObject, tweenDuration, 1f);
+            ShowCeil(child, ceilWidget);
         }
 
         if (ceilIndex < CeilCount() - 1)
