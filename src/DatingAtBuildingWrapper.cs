@@ -743,7 +743,7 @@ public class DatingAtBuildingWrapper : MonoBehaviour
             return;
         if (DatingAtBuildingFrame.cmdWaitingData.cmdID == 4 || DatingAtBuildingFrame.cmdWaitingData.cmdID == 5) //送礼
         {
-            if (DatingAtBuildingFrame.npcToInteractWith.bAlreadyGotGiftWithPlayer)
+            if (!DatingAtBuildingFrame.npcToInteractWith.bAlreadyGotGiftWithPlayer)
             {
                 DatingAtBuildingFrame.npcToInteractWith.bAlreadyGotGiftWithPlayer = true;
             }

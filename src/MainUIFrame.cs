@@ -140,7 +140,7 @@ public class MainUIFrame : GUIFrame
                 bool hasCafeStars = false;
                 foreach (WorldEventConfig wc in App.Game.World.currentWorldEvents)
                 {
-                    if (wc.effectType == (int)EWorldEventType.eWorldEvent_CafeStar)
+                    if (wc.effectType == (int)WorldEventConfig.EEffectType.CafeStar)
                     {
                         hasCafeStars = true;
                         break;

@@ -25,6 +25,9 @@ public class MonthReportFrame : GUIFrame
 
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.MonthReportFrame);
 
+        // Opened by "NextMonthMsg", the report closed the main screen, which comes back now.
+        if (!App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame))
+            App.Game.GUIFrameMgr.Active(GUIFrameID.MainUIFrame);
         MainUIFrame.Instance.ShowButtons(true);
     }
 

@@ -6,7 +6,7 @@ using System;
 [Serializable]
 public class WorldEventConfig {
   /// <summary>
-  /// effectType values the world-event frame shows. 4, 5 and 11 are the ones Sandbox.World
+  /// effectType values the world-event frame shows. 4, 5, 9 and 11 are the ones Sandbox.World
   /// executes; the others have no effect there.
   /// </summary>
   public enum EEffectType {
@@ -16,6 +16,7 @@ public class WorldEventConfig {
     TrendyIngredientInceasedEvent = 5,
     FriendEvent = 6,
     StrangerConsultEvent = 7,
+    CafeStar = 9,
     ChatWorldEvent = 11,
   }
 

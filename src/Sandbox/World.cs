@@ -1806,8 +1806,8 @@ namespace Sandbox
 	            }
 	
 	            // The day is already reset to 1 here, but the month and year move on only after
-	            // the daily update has run.
-	            OnStartNewDay();
+	            // the daily update has run (the first day of a month also runs the monthly part).
+	            UpdateWorld(bNewMonth);
 	
 	            if (bNewMonth)
 	            {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Sandbox;
 using Xunit;
@@ -15,6 +16,31 @@ public class WorldTests
         game.Send("BtnDecidePlayerRoleMsg");
         game.RunUntil(() => game.State is BuildState, 10f);
         return game;
+    }
+
+    // One business day from the main screen: the day's run starts, plays to its result and returns to
+    // the main screen; the day's world events are clicked through and their lines returned.
+    static List<string> BusinessDay(GameDriver game)
+    {
+        game.Send("StartRunShopMsg");
+        game.Send("BtnStartInstanceMsg");
+        game.RunUntil(() => App.Game.GUIFrameMgr.IsActive(GUIFrameID.BattleUIFrame), 10f);
+        game.Send("ready2Go");
+        game.RunUntil(() => App.Game.GUIFrameMgr.IsActive(GUIFrameID.BattleResultFrame), 200f);
+        for (int i = 0; i < 20 && game.State is BattleState; i++)
+        {
+            game.Send("BtnReturnFromBattleMsg");
+            game.Run(0.5f);
+        }
+        game.RunUntil(() => game.State is BuildState && App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame), 10f);
+        game.Run(1f);
+        List<string> shown = new List<string>();
+        for (int i = 0; i < 20 && App.Game.GUIFrameMgr.IsActive(GUIFrameID.WorldEventFrame); i++)
+        {
+            shown.AddRange(game.Labels("WorldEventFrame(Clone)"));
+            game.Send("EvtSpeedUpDialogMsg");
+        }
+        return shown;
     }
 
     // The main screen's city button, then the block list's jump when the block is another one.
@@ -59,7 +85,7 @@ public class WorldTests
     [Fact]
     public void ANewGameGeneratesTheCityAndABusinessDayPassesADay()
     {
-        GameDriver game = new GameDriver().NewGame();
+        GameDriver game = NewGameWithoutGuide();
         World world = App.Game.World;
         Assert.Single(world.cityList);
         Assert.Equal(5, world.cityList[0].blockList.Count);
@@ -69,12 +95,11 @@ public class WorldTests
         Assert.Equal(1, User.viewUser.myCharacter.currentLocation.blockID);
         Assert.Equal("第1年 1月1日", world.GetDateTimeString());
 
-        game.Send("StartRunShopMsg");
-        game.Send("BtnStartInstanceMsg");
-        game.RunUntil(() => world.Day == 2, 10f);
-        Assert.IsType<BattleState>(game.State);
+        BusinessDay(game);
         Assert.Equal("第1年 1月2日", world.GetDateTimeString());
+        Assert.Contains("第1年 1月2日", game.Labels("MainUIFrame(Clone)"));
         Assert.Equal(29, User.viewUser.stemina);
+        Assert.Equal(1, world.lastDate_day);
     }
 
     [Fact]
@@ -104,11 +129,13 @@ public class WorldTests
     {
         GameDriver game = new GameDriver().NewGame();
         Sandbox.Character me = User.viewUser.myCharacter;
-        Sandbox.Character npc = VisitAndTalk(game, App.Game.World.cityList[0].blockList.SelectMany(b => b.residentList)
-            .Select(App.Game.World.GetCharacterByID).First(c => c.itemsInBag.Count > 0));
+        List<Sandbox.Character> residents = App.Game.World.cityList[0].blockList
+            .SelectMany(b => b.residentList).Select(App.Game.World.GetCharacterByID).ToList();
+        Sandbox.Character npc = VisitAndTalk(game, residents.First(c => c.itemsInBag.Count > 0));
         Assert.Equal(29, User.viewUser.stemina);
         Relation relation = App.Game.World.GetRelationOf2Char(me, npc);
-        Assert.Contains("要求礼物...", game.Labels("DatingAtBuildingFrame(Clone)/commandGroup/cmdScrollView/cmdListGrid"));
+        string cmdList = "DatingAtBuildingFrame(Clone)/commandGroup/cmdScrollView/cmdListGrid";
+        Assert.Contains("要求礼物...", game.Labels(cmdList));
 
         int before = relation.relationship;
         game.Send("DatingDoCmdMsg", InteractCmd.chat);
@@ -128,20 +155,26 @@ public class WorldTests
         Assert.True(me.itemsInBag.ContainsKey(item));
         Assert.False(npc.itemsInBag.ContainsKey(item));
         Assert.True(relation.relationship < before);
-
+        // Gifts go once a day each way: the gift commands leave the list.
         game.Send("SpeedUpDialogMsg");
+        Assert.Contains("聊天 （今天已经做过了）", game.Labels(cmdList));
+        Assert.DoesNotContain("要求礼物...", game.Labels(cmdList));
+        Assert.DoesNotContain("赠送礼物...", game.Labels(cmdList));
+
+        game.Send("DatingDoCmdMsg", 20);
+        game.Find("commonDlg(Clone)").GetComponent<CommonDialogWrapper>().OnConfirm();
+        game.Run(GameDriver.Step);
+        Assert.True(User.IsPlayerEmployee(npc.characterID));
+
+        game.Send("CloseUIMsg");
+        Sandbox.Character other = VisitAndTalk(game, residents.First(c => c != npc));
+        relation = App.Game.World.GetRelationOf2Char(me, other);
         before = relation.relationship;
         game.Send("DatingDoCmdMsg", InteractCmd.giveGift);
         game.Send("BagClickItemMsg", item);
         game.Send("DoInteractCmdGetDataMsg");
         Assert.False(me.itemsInBag.ContainsKey(item));
         Assert.True(relation.relationship > before);
-
-        game.Send("SpeedUpDialogMsg");
-        game.Send("DatingDoCmdMsg", 20);
-        game.Find("commonDlg(Clone)").GetComponent<CommonDialogWrapper>().OnConfirm();
-        game.Run(GameDriver.Step);
-        Assert.True(User.IsPlayerEmployee(npc.characterID));
     }
 
     [Fact]
@@ -223,11 +256,16 @@ public class WorldTests
         RoleWish wish = Assert.Single(User.viewUser.wishes);
         Assert.False(wish.bDone);
 
+        // The childhood friend (a friend, so he teaches) always knows Fruit Tea, one of the player's
+        // four starting skills, which are all the skills of the data: the player forgets it first.
+        User.viewUser.myCharacter.skills.Remove(80013);
         VisitAndTalk(game, App.Game.World.GetCharacterByID(User.viewUser.childhoodFriendId));
         Assert.Contains("求教...", game.Labels("DatingAtBuildingFrame(Clone)/commandGroup/cmdScrollView/cmdListGrid"));
         game.Send("DatingDoCmdMsg", InteractCmd.learnSkill);
-        game.Send("BagClickItemMsg", 80013);
+        game.Click("InteractCmdGetDataFrame(Clone)/objectGrid/SkillItemForCmd(Clone)");
+        Assert.Contains("想学习Fruit Tea么？", game.Labels("InteractCmdGetDataFrame(Clone)"));
         game.Send("DoInteractCmdGetDataMsg");
+        Assert.Contains(80013, User.viewUser.myCharacter.skills);
         Assert.True(wish.bDone);
 
         game.Send("CloseUIMsg");
@@ -255,7 +293,7 @@ public class WorldTests
     }
 
     [Fact]
-    public void WithNoStaminaLeftAVisitIsRefusedAndTheMonthReportRefillsIt()
+    public void WithNoStaminaLeftAVisitIsRefusedWithANotice()
     {
         GameDriver game = new GameDriver().NewGame();
         OpenBlock(game, 1);
@@ -270,39 +308,15 @@ public class WorldTests
         Assert.Equal("本月的行动力已经不足！", GameDriver.Comp<ToastView>(game.Find("ToastUI(Clone)")).MessageLabel.text);
         Assert.False(App.Game.GUIFrameMgr.IsActive(GUIFrameID.DatingAtBuildingFrame));
         Assert.Equal(0, User.viewUser.stemina);
-
-        game.Send("CloseUIMsg");
-        game.RunUntil(() => game.State is BuildState && App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame), 10f);
-        game.Send("NextMonthMsg");
-        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.MonthReportFrame));
-        game.Send("BtnCloseMsg");
-        Assert.Equal(GameConfig.maxSteminaPerMonth, User.viewUser.stemina);
     }
 
     [Fact]
     public void TheDaysWorldEventShowsOnTheMainScreen()
     {
         GameDriver game = NewGameWithoutGuide();
-        System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
-        for (int day = 2; day <= 3; day++)
-        {
-            game.Send("StartRunShopMsg");
-            game.Send("BtnStartInstanceMsg");
-            game.RunUntil(() => App.Game.GUIFrameMgr.IsActive(GUIFrameID.BattleUIFrame), 10f);
-            game.Send("ready2Go");
-            game.RunUntil(() => App.Game.GUIFrameMgr.IsActive(GUIFrameID.BattleResultFrame), 200f);
-            game.Send("BtnReturnFromBattleMsg");
-            game.RunUntil(() => game.State is BuildState && App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame), 10f);
-            Assert.Equal(day, App.Game.World.Day);
-            game.Run(1f);
-            // The day's events (friends' greetings may come too) are clicked through line by line.
-            shown.Clear();
-            for (int i = 0; i < 20 && App.Game.GUIFrameMgr.IsActive(GUIFrameID.WorldEventFrame); i++)
-            {
-                shown.AddRange(game.Labels("WorldEventFrame(Clone)"));
-                game.Send("EvtSpeedUpDialogMsg");
-            }
-        }
+        BusinessDay(game);
+        List<string> shown = BusinessDay(game);
+        Assert.Equal(3, App.Game.World.Day);
         // Month 1 day 3 is the "Lemon Craze" event of the data: popular ingredient 32002, told by scenario 3010.
         Assert.Contains(32002, App.Game.World.currentWorldEffect.popularIngredients);
         Assert.Contains("[333333]Everyone in town is crazy about Lemon this week![-]", shown);
@@ -310,15 +324,65 @@ public class WorldTests
     }
 
     [Fact]
-    public void TheEndOfDemoQuestionnaireIsAnsweredAndSubmitted()
+    public void AMonthEndsWithTheCafeStarsAndTheMonthReportThatRefillsTheStamina()
     {
-        GameDriver game = new GameDriver().NewGame();
-        App.Game.World.month = 2;
-        App.Game.World.day = 2;
-        game.Send("BtnCitysMsg");
-        game.Run(3);
+        GameDriver game = NewGameWithoutGuide();
+        List<Sandbox.Character> residents = App.Game.World.cityList[0].blockList
+            .SelectMany(b => b.residentList).Select(App.Game.World.GetCharacterByID).ToList();
+        Sandbox.Character giver = VisitAndTalk(game, residents.First(c => c.itemsInBag.Count > 0));
+        int item = giver.itemsInBag.Keys.First();
+        game.Send("DatingDoCmdMsg", InteractCmd.giveGift_reject);
+        game.Send("BagClickItemMsg", item);
+        game.Send("DoInteractCmdGetDataMsg");
+        game.Send("CloseUIMsg");
+        Sandbox.Character taker = VisitAndTalk(game, residents.First(c => c != giver));
+        game.Send("DatingDoCmdMsg", InteractCmd.giveGift);
+        game.Send("BagClickItemMsg", item);
+        game.Send("DoInteractCmdGetDataMsg");
+        Assert.Equal(4, taker.GetTimesLeftForPlayerGift());
+        game.Send("CloseUIMsg");
         game.Send("CloseUIMsg");
         game.RunUntil(() => game.State is BuildState && App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame), 10f);
+
+        // Two visits spent two of the month's 30 stamina, so the business days end on day 29 and the
+        // month is ended by hand; its report gives the stamina back and returns to the main screen.
+        while (User.viewUser.stemina > 0)
+            BusinessDay(game);
+        Assert.Equal(29, App.Game.World.Day);
+        game.Send("NextMonthMsg");
+        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.MonthReportFrame));
+        game.Send("BtnCloseMsg");
+        Assert.Equal(30, User.viewUser.stemina);
+        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame));
+
+        // Day 30 brings the Food Association's cafe stars.
+        BusinessDay(game);
+        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.CafeStarResultFrame));
+        Assert.Contains("[333333]The Food Association has rated the cafes this month.[-]", game.Labels("CafeStarResultFrame(Clone)"));
+        game.Send("BtnCloseMsg");
+
+        // The next business day starts month 2: the report of month 1 opens, the NPCs take gifts again.
+        BusinessDay(game);
+        Assert.Equal("第1年 2月1日", App.Game.World.GetDateTimeString());
+        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.MonthReportFrame));
+        Assert.Contains("第1年1月", game.Labels("MonthReportFrame(Clone)"));
+        game.Send("BtnCloseMsg");
+        Assert.Equal(30, User.viewUser.stemina);
+        Assert.Equal(5, taker.GetTimesLeftForPlayerGift());
+    }
+
+    [Fact]
+    public void TheEndOfDemoQuestionnaireIsAnsweredAndSubmitted()
+    {
+        // The demo ends on day 2 of month 2: business days up to it, closing the cafe stars of day 30
+        // and the month report of month 2 day 1 on the way.
+        GameDriver game = NewGameWithoutGuide();
+        while (App.Game.World.Month == 1 || App.Game.World.Day < 2)
+        {
+            BusinessDay(game);
+            game.Send("BtnCloseMsg");
+        }
+        Assert.Contains("[333333]您已经游玩了DEMO的所有内容。如果有任何意见建议，请通过QQ群[f56b0e]100000000[-]反馈[-]", game.Labels("commonDlg(Clone)"));
         game.Find("commonDlg(Clone)").GetComponent<CommonDialogWrapper>().OnConfirm();
         game.Run(GameDriver.Step);
         Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.QueryFrame));
@@ -330,10 +394,15 @@ public class WorldTests
         game.Click("QueryFrame(Clone)/btnMsg");
         Assert.Contains("What should we add next?", game.Labels("QueryFrame(Clone)"));
         game.Click("QueryFrame(Clone)/answer2");
-        game.Click("QueryFrame(Clone)/btnMsg");
-        Assert.Equal(new[] { 0, 2 }, QueryFrame.answers);
-
-        game.Find("commonDlg(Clone)").GetComponent<CommonDialogWrapper>().OnConfirm();
-        game.RunUntil(() => game.State is LoginState, 10f);
+        using (SurveyServer server = new SurveyServer())
+        {
+            System.Environment.SetEnvironmentVariable("GAME_SURVEY_URL", server.Url);
+            game.Click("QueryFrame(Clone)/btnMsg");
+            Assert.Equal(new[] { 0, 2 }, QueryFrame.answers);
+            game.Find("commonDlg(Clone)").GetComponent<CommonDialogWrapper>().OnConfirm();
+            game.RunUntil(() => game.State is LoginState && server.Forms.Count == 1, 10f);
+            System.Environment.SetEnvironmentVariable("GAME_SURVEY_URL", null);
+            Assert.Equal("[0,2]", server.Forms[0]["list"]);
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.WWWForm: the fields of a form to post (kept; nothing is sent anywhere here).
+// Stand-in for UnityEngine.WWWForm: the fields of a form to post (UnityWebRequest sends them to this machine only).
 using System.Collections.Generic;
 
 namespace UnityEngine
