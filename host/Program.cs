@@ -1,7 +1,7 @@
 // The host: does Unity's part and no more. It creates the GameObject that carries the game's start
 // component (App), runs the frame loop in steps of 1/30 s and feeds it a person's input, one line each:
 //   wait <seconds> | click <object path> | send <message name> [int] | call <object path> <method> [argument]
-//   type <object path> <text> | screen
+//   type <object path> <text> | screen   (in call and type, a path with spaces stands in double quotes)
 // With no input it runs a few seconds of frames, prints the screen and ends.
 using System;
 using System.Collections.Generic;
@@ -69,12 +69,12 @@ public static class Program
                 Run(Step);
                 break;
             case "call":
-                string[] c = rest.Split(' ', 3);
+                string[] c = PathFirst(rest, 3);
                 Call(Need(c[0]), c[1], c.Length > 2 ? c[2] : null);
                 Run(Step);
                 break;
             case "type":
-                string[] p = rest.Split(' ', 2);
+                string[] p = PathFirst(rest, 2);
                 Comp<UIInput>(Need(p[0])).value = p.Length > 1 ? p[1] : "";
                 Run(Step);
                 break;
@@ -85,6 +85,19 @@ public static class Program
                 Console.WriteLine("! unknown: " + w[0]);
                 break;
         }
+    }
+
+    // Splits off the object path first; a path with spaces stands in double quotes.
+    static string[] PathFirst(string rest, int count)
+    {
+        if (!rest.StartsWith("\""))
+            return rest.Split(' ', count);
+        int end = rest.IndexOf('"', 1);
+        List<string> parts = new List<string> { rest.Substring(1, end - 1) };
+        string after = rest.Substring(end + 1).Trim();
+        if (after.Length > 0)
+            parts.AddRange(after.Split(' ', count - 1));
+        return parts.ToArray();
     }
 
     // Finds an object by its path under the UI root, or from a root object, without making any.
