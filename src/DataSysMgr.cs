@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// Holds the data systems by id. They are built at Start, and again on the next lookup after
@@ -7,14 +8,30 @@ using System.Collections.Generic;
 public class DataSysMgr
 {
     private Dictionary<int, DataSys> dataSysDic = new Dictionary<int, DataSys>();
+    private float timeToNextSec = 1f;
 
     public void Start()
     {
         DataSysFact.Build(this);
     }
 
+    /// <summary>
+    /// Once a second of game time, runs the systems' per-second countdowns (UpdataPerSec is not
+    /// virtual, so each is called through its own type).
+    /// </summary>
     public void Update()
     {
+        timeToNextSec -= Time.deltaTime;
+        if (timeToNextSec > 0f)
+            return;
+        timeToNextSec += 1f;
+        foreach (DataSys ds in dataSysDic.Values)
+        {
+            if (ds is DataSysUser)
+                (ds as DataSysUser).UpdataPerSec(1);
+            else if (ds is DataSysShop)
+                (ds as DataSysShop).UpdataPerSec(1);
+        }
     }
 
     public void Shutdown()

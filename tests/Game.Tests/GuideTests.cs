@@ -71,4 +71,23 @@ public class GuideTests
         Assert.True(NewbieGuideMgr.CheckNewbieGuide("btn_start"));
         Assert.Null(Guide.CurrentNewbieGuideList);
     }
+
+    [Fact]
+    public void TheGuidedTourStartedOnTheReviewScreenHintsEachStepAndEndsAfterTheLastClick()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        // Nothing in the game opens the review screen or starts the tour: their public calls, as README says.
+        App.Game.GUIFrameMgr.Active(GUIFrameID.ReviewCompanyFrame);
+        game.Run(GameDriver.Step);
+        App.Game.GUIFrameMgr.AccwizMgr.StartAccwiz(EAccwizType.eTest);
+        // Each step's hint shows once the spotlight has moved onto its target (1 s).
+        foreach (string hint in new[] { "仅限方形屏幕", "中文", "仅限方形屏幕" })
+        {
+            game.Run(1.5f);
+            Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.AccwizFrame));
+            Assert.Contains(hint, game.Labels("AccwizFrame(Clone)"));
+            game.Send("OnAccwizBtnClick");
+        }
+        Assert.False(App.Game.GUIFrameMgr.IsActive(GUIFrameID.AccwizFrame));
+    }
 }

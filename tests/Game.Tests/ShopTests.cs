@@ -248,6 +248,27 @@ public class ShopTests
         game.Send("CheckInstructionsMsg");
         game.Run(0.5f);
         Assert.Contains("Iced Jasmine Tea", game.Labels("CheckInstructionsFrame(Clone)"));
+        game.Send("CloseCheckInstructionsMsg");
+
+        // The queue is counted down once a second for the shops in the shop data system; nothing
+        // in the game puts them there, so the shop goes in by its public call.
+        (App.Game.DataMgr.GetDataSys(DataSysID.Shop) as DataSysShop).UpdateShop(shop.Data);
+        game.RunUntil(() => shop.Data.serviceStartTime == 8, 61f);
+        Assert.Equal(20, shop.Data.serviceEndTime);
+        PBViewDish added = shop.Data.dishesOnMenu.Last();
+        Assert.Equal(new[] { 52003, 4 }, new[] { added.type, added.price });
+
+        // The added dish has an id, so its new price is queued (121) and applied when due.
+        game.Click("ReviewCompanyUIFrame(Clone)/t_menuGrid/DishItem(Clone)");
+        game.Run(0.5f);
+        GameDriver.Comp<DishDetailFrameWrapper>(game.Find("DishDetailFrame(Clone)")).TryToChangePrice();
+        game.Run(0.5f);
+        price = GameDriver.Comp<ChangeDishPriceFrameWrapper>(game.Find("ChangeDishPriceFrame(Clone)"));
+        price.AddOne();
+        price.ConfirmNewPrice();
+        game.Send("ConfirmChangeDishPriceMsg");
+        Assert.Equal(4, added.price);
+        game.RunUntil(() => added.price == 5, 61f);
     }
 
     [Fact]

@@ -1,7 +1,8 @@
 // Part of the engine stand-in: the scenes. No scene is written, so each one (the first too) is a
 // blank placeholder: GameObject.Find of a missing name or path makes it there as a lenient
-// placeholder object, except copies ("...(Clone)"), which only code makes. Loading a scene
-// destroys what DontDestroyOnLoad did not keep, and finishes on the next frame.
+// placeholder object, except copies ("...(Clone)"), which only code makes (below a copy, the copy's
+// Transform.Find answers). Loading a scene destroys what DontDestroyOnLoad did not keep, and
+// finishes on the next frame.
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 
@@ -20,8 +21,14 @@ namespace UnityEngine
         internal static GameObject Find(string path)
         {
             GameObject found = FindExisting(path);
-            if (found != null || path.Contains("(Clone)")) return found;
-            return Create(path);
+            if (found != null) return found;
+            int clone = path.LastIndexOf("(Clone)");
+            if (clone < 0) return Create(path);
+            int end = clone + "(Clone)".Length;
+            // Below an existing copy, its Transform.Find gives what its prefab held.
+            GameObject copy = end < path.Length ? FindExisting(path.Substring(0, end)) : null;
+            Transform t = copy != null ? copy.transform.Find(path.Substring(end)) : null;
+            return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
         }
 
         // The object at that path, made in the active scene when missing (Camera.main uses "Main Camera").
