@@ -90,4 +90,33 @@ public class GuideTests
         }
         Assert.False(App.Game.GUIFrameMgr.IsActive(GUIFrameID.AccwizFrame));
     }
+
+    [Fact]
+    public void TheFirstBusinessDaysBattleTellsGuide52006sStoryWhileThePausedBattleWaits()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        game.Send("OnNBGDialogueClick");
+        game.Run(0.1f);
+        game.Send("OnNBGDialogueClick");
+        game.Run(0.1f);
+        game.Click("MainUIFrame(Clone)/commonBtnGroup/btn_start");
+        game.Send("BtnStartInstanceMsg");
+        game.RunUntil(() => game.State is BattleState && BattleMgr.Instance.CurLevelInfo != null, 10f);
+        game.Run(2f);
+        game.Send("ready2Go");
+        game.Run(1f);
+        Assert.Equal(52006, Guide.CurrentNewbieGuideGid);
+        Assert.Contains("[333333]Customers are here![-]", game.Labels("NBGuideFrame(Clone)"));
+        Assert.True(BattleState.Instance.IsPause());
+
+        game.Send("OnNBGDialogueClick");
+        game.Run(0.1f);
+        Assert.Contains("[333333]Tap the tea leaves, add ice or milk, drag the tea into a cup and give it to the customer.[-]", game.Labels("NBGuideFrame(Clone)"));
+        game.Send("OnNBGDialogueClick");
+        game.Run(0.1f);
+        Assert.Null(Guide.CurrentNewbieGuideList);
+        Assert.False(App.Game.GUIFrameMgr.IsActive(GUIFrameID.NBGuideFrame));
+        Assert.False(BattleState.Instance.IsPause());
+        Assert.True(BattleMgr.Instance.IsFighting());
+    }
 }
