@@ -244,6 +244,7 @@ public class CityBlockFrame : GUIFrame
 		{
 			return;
 		}
+		dataSysUser.CostMoney(shopConfig.newShopCost);
 		pbviewShop.id = SysUtil.GenFakeServerID();
 		GeoInfo geoInfo = new GeoInfo();
 		geoInfo.latitude = 1;

@@ -178,6 +178,8 @@ public class ShopBrowserFrame : GUIFrame {
         dataSysUser.viewUser.myCompany.currentShopIdx = currentSelectShopIdx;
 
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.ShopBrowserFrame, false);
+        // The main UI stays open under the browser and sets its shop label when made: it is made again.
+        App.Game.GUIFrameMgr.DeActive(GUIFrameID.MainUIFrame, false);
         App.Game.GUIFrameMgr.Active(GUIFrameID.MainUIFrame);
         UIUtil.ShowToast( "抵达 " + currentSelectedShop.name);
     }

@@ -286,4 +286,33 @@ public class ShopTests
         Assert.Equal(11, Shop.dishesOnMenu[0].price);
         Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.ShopMenuFrame));
     }
+
+    [Fact]
+    public void ASecondShopOpenedInTheCityIsTravelledToFromTheBrowser()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        User.viewUser.myCompany.cash = 20000;
+        game.Send("BtnCitysMsg");
+        game.Run(3);
+        game.Send("Go2CityBlock", 2);
+        game.Run(3);
+        game.Send("SelectBuildingMsg", CityBlockFrame.blockToShowDetail.buildings.FindIndex(b => b.bIdleForPlayerUse));
+        game.Send("BtnOpenNewShopMsg");
+        Confirm(game);
+        PBViewShop second = User.viewUser.myCompany.allShops[1];
+        Assert.Equal(20000 - App.Game.GDHolder.GetShopConfig(40003).newShopCost, User.viewUser.myCompany.cash);
+        Assert.Equal(2, second.blockID);
+        game.Send("CloseUIMsg");
+        game.RunUntil(() => game.State is BuildState && App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame), 10f);
+
+        game.Send("BtnChaptersMsg");
+        game.Run(0.5f);
+        game.Send("BtnSelectShopMsg", 1);
+        Assert.Contains("街区2", game.Labels("ShopBrowserFrame(Clone)"));
+        game.Send("BtnGotoShopMsg");
+        Assert.Same(second, ((BuildState)game.State).currentShop);
+        Assert.Equal(1, User.viewUser.myCompany.currentShopIdx);
+        Assert.False(App.Game.GUIFrameMgr.IsActive(GUIFrameID.ShopBrowserFrame));
+        Assert.Contains("街区2  奶茶店", game.Labels("MainUIFrame(Clone)"));
+    }
 }
