@@ -82,8 +82,7 @@ public class CityBlockNPCDetailWrapper : MonoBehaviour {
         // made here; the empty-bag note starts hidden.
         if (choosetoggles.Count == 0)
         {
-            chooseSprite = new UISprite[5];
-            tagPages = new UIWidget[5];
+            UIUtil.MakeTabs(transform, 5, choosetoggles, out chooseSprite, out tagPages, changeType);
             Component[][] content = {
                 new Component[] { fullName, gender, age, birthDay, career, looking, charm, disposition, goodness, marrage, flavour, selfImg,
                     relationTypeWithPlayer, relationValueWithPlayer, giftTimesFromPlayerThisMonth, relationBar, relationSprite,
@@ -94,11 +93,6 @@ public class CityBlockNPCDetailWrapper : MonoBehaviour {
                 new Component[] { expGrid } };
             for (int i = 0; i < 5; i++)
             {
-                Transform tab = transform.Find("tab" + i);
-                choosetoggles.Add(tab.GetComponent<UIToggle>());
-                EventDelegate.Add(choosetoggles[i].onChange, changeType);
-                chooseSprite[i] = tab.GetComponent<UISprite>();
-                tagPages[i] = transform.Find("page" + i).GetComponent<UIWidget>();
                 foreach (Component c in content[i])
                     c.transform.parent = tagPages[i].transform;
             }

@@ -75,6 +75,20 @@ public class CommonFunc
 	/// <summary>
 	/// 给物体增加单个MonoBehaviour
 	/// </summary>
+	/// <summary>
+	/// Mirrors a part left to right about its parent's centre: it moves to the other side and is
+	/// turned over.
+	/// </summary>
+	public static void MirrorX(Transform t)
+	{
+		Vector3 pos = t.localPosition;
+		pos.x = -pos.x;
+		t.localPosition = pos;
+		Vector3 scale = t.localScale;
+		scale.x = -scale.x;
+		t.localScale = scale;
+	}
+
 	public static T AddSingleComponent<T> (GameObject go) where T:Component
 	{
 		// Returns the existing component if there is one, so repeated calls never stack

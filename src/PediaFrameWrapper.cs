@@ -37,18 +37,12 @@ public class PediaFrameWrapper : MonoBehaviour
         // a clipped scroll view, are made here.
         if (choosetoggles.Count == 0)
         {
-            chooseSprite = new UISprite[3];
+            UIUtil.MakeTabs(transform, 3, choosetoggles, out chooseSprite, out tagPages, changeType);
             chooseLabel = new UILabel[3];
-            tagPages = new UIWidget[3];
             UIGrid[] grids = { itemsGrid, skillsGrid, dishGrid };
             for (int i = 0; i < 3; i++)
             {
-                Transform tab = transform.Find("tab" + i);
-                choosetoggles.Add(tab.GetComponent<UIToggle>());
-                EventDelegate.Add(choosetoggles[i].onChange, changeType);
-                chooseSprite[i] = tab.GetComponent<UISprite>();
-                chooseLabel[i] = tab.Find("label").GetComponent<UILabel>();
-                tagPages[i] = transform.Find("page" + i).GetComponent<UIWidget>();
+                chooseLabel[i] = transform.Find("tab" + i + "/label").GetComponent<UILabel>();
                 Transform view = tagPages[i].transform.Find("scrollView");
                 view.GetComponent<UIPanel>();
                 grids[i].transform.parent = view;

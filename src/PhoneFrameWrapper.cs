@@ -22,15 +22,10 @@ public class PhoneFrameWrapper : MonoBehaviour {
 		// calling changeType with its "Label", pages "page0"/"page1") are made here; the market
 		// page's goods list and cart hold itemsGrid and cartGrid, and the cart starts hidden.
 		if (choosetoggles.Count == 0) {
-			chooseSprite = new UISprite[2];
+			UIUtil.MakeTabs(transform, 2, choosetoggles, out chooseSprite, out tagPages, changeType);
 			chooseLabel = new UILabel[2];
-			tagPages = new UIWidget[2];
 			for (int i = 0; i < 2; i++) {
-				choosetoggles.Add(transform.Find("tab" + i).GetComponent<UIToggle>());
-				EventDelegate.Add(choosetoggles[i].onChange, changeType);
-				chooseSprite[i] = choosetoggles[i].GetComponent<UISprite>();
 				chooseLabel[i] = transform.Find("tab" + i + "/Label").GetComponent<UILabel>();
-				tagPages[i] = transform.Find("page" + i).GetComponent<UIWidget>();
 			}
 			goodsGroupGo.transform.parent = tagPages[0].transform;
 			cartGroupGo.transform.parent = tagPages[0].transform;

@@ -93,15 +93,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
 		// clipped scroll view) and relations widgets are made here.
 		if (this.choosetoggles.Count == 0)
 		{
-			this.tagPages = new UIWidget[5];
-			this.chooseSprite = new UISprite[5];
-			for (int i = 0; i < 5; i++)
-			{
-				this.choosetoggles.Add(base.transform.Find("tab" + i).GetComponent<UIToggle>());
-				EventDelegate.Add(this.choosetoggles[i].onChange, new EventDelegate.Callback(this.changeType));
-				this.chooseSprite[i] = this.choosetoggles[i].GetComponent<UISprite>();
-				this.tagPages[i] = base.transform.Find("page" + i).GetComponent<UIWidget>();
-			}
+			UIUtil.MakeTabs(base.transform, 5, this.choosetoggles, out this.chooseSprite, out this.tagPages, new EventDelegate.Callback(this.changeType));
 			Component[][] pageContent = new Component[][]
 			{
 				new Component[] { this.fullName, this.gender, this.age, this.looking, this.charm, this.disposition, this.goodness, this.selfImg, this.goalLabel, this.goalComplete },

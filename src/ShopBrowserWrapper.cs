@@ -84,15 +84,7 @@ public class ShopBrowserWrapper : MonoBehaviour
         // pages "page0".."page4", each toggle calling changeType) are made here.
         if (choosetoggles.Count == 0)
         {
-            tagPages = new UIWidget[5];
-            chooseSprite = new UISprite[5];
-            for (int i = 0; i < 5; i++)
-            {
-                choosetoggles.Add(transform.Find("tab" + i).GetComponent<UIToggle>());
-                EventDelegate.Add(choosetoggles[i].onChange, changeType);
-                chooseSprite[i] = choosetoggles[i].GetComponent<UISprite>();
-                tagPages[i] = transform.Find("page" + i).GetComponent<UIWidget>();
-            }
+            UIUtil.MakeTabs(transform, 5, choosetoggles, out chooseSprite, out tagPages, changeType);
         }
 
         // The shop list is built only when the player owns more than one shop. With a single shop

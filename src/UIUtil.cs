@@ -9,6 +9,25 @@ public class CommonDlg
 public class UIUtil
 {
     /// <summary>
+    /// Makes the tabs a blank placeholder prefab holds none of: toggle and sprite "tab0".."tab<n-1>",
+    /// each toggle calling onChange, and their pages "page0".."page<n-1>".
+    /// </summary>
+    public static void MakeTabs(Transform root, int count, System.Collections.Generic.List<UIToggle> toggles,
+        out UISprite[] sprites, out UIWidget[] pages, EventDelegate.Callback onChange)
+    {
+        sprites = new UISprite[count];
+        pages = new UIWidget[count];
+        for (int i = 0; i < count; i++)
+        {
+            Transform tab = root.Find("tab" + i);
+            toggles.Add(tab.GetComponent<UIToggle>());
+            EventDelegate.Add(toggles[i].onChange, onChange);
+            sprites[i] = tab.GetComponent<UISprite>();
+            pages[i] = root.Find("page" + i).GetComponent<UIWidget>();
+        }
+    }
+
+    /// <summary>
     /// Only the latest toast is tracked; ShowCompeleteToast instances are not stored here.
     /// </summary>
     static ToastView toastWrapper;

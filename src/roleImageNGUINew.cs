@@ -77,12 +77,7 @@ public class roleImageNGUINew : MonoBehaviour
             {
                 continue;
             }
-            Vector3 pos = sprite.transform.localPosition;
-            pos.x = -pos.x;
-            sprite.transform.localPosition = pos;
-            Vector3 scale = sprite.transform.localScale;
-            scale.x = -scale.x;
-            sprite.transform.localScale = scale;
+            CommonFunc.MirrorX(sprite.transform);
         }
     }
 

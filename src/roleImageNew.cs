@@ -57,12 +57,7 @@ public class roleImageNew : MonoBehaviour
             {
                 continue;
             }
-            Vector3 pos = part.transform.localPosition;
-            pos.x = -pos.x;
-            part.transform.localPosition = pos;
-            Vector3 scale = part.transform.localScale;
-            scale.x = -scale.x;
-            part.transform.localScale = scale;
+            CommonFunc.MirrorX(part.transform);
         }
     }
 
