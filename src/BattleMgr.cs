@@ -142,7 +142,7 @@ public class BattleMgr
 	
 	// 结果
 	//=======
-	private BattleResult result = null;
+	private BattleResult result = new BattleResult();
 	
 	public event RunHandler OnStart;
 	public event RunHandler OnFinish;
@@ -1242,9 +1242,8 @@ public class BattleMgr
 
 		replayPlayer = null;
 		
-		result.Initiate(localPlayerWin, isTimeOut, starCount, replayRecorder.GetReplay(), bGiveup);
+		result.Initiate(localPlayerWin, isTimeOut, starCount, replayRecorder == null ? null : replayRecorder.GetReplay(), bGiveup);
 		
-		App.Game.GUIFrameMgr.DeActive(GUIFrameID.BattleUIFrame, false);
 		App.Game.GUIFrameMgr.Active(GUIFrameID.BattleResultFrame);
 		
 		// 设置顾客状态
@@ -1260,6 +1259,9 @@ public class BattleMgr
 				c.SetState(Customer.Status.leaving);
 			}
         }
+		// The battle HUD closes after the customers' last states: a take-out order paying here flies
+		// its coins to the HUD's money icon.
+		App.Game.GUIFrameMgr.DeActive(GUIFrameID.BattleUIFrame, false);
 		
 		if (localPlayerWin)
 		{

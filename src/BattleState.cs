@@ -138,13 +138,7 @@ public class BattleState : GameState
             Logger.LogRed("Error:playBackData is null");
             return;
         }
-        // A business day is replayed from its saved instance, the way a past day is re-entered,
-        // so the world does not move on a day and the same customers come in the same order.
-        if (currentBattleType == BattleType.BattleType_Daily)
-        {
-            currentBattleType = BattleType.BattleType_Daily_ReEnter;
-            dailyReEnterInstance_name = myBattleMgr.CurInstance.name;
-        }
+        ReEnterDaily(myBattleMgr);
         myBattleMgr.DoClear();
         bFirstFight = false;
 
@@ -165,6 +159,19 @@ public class BattleState : GameState
 
         PrepareBattle();
 
+    }
+
+    /// <summary>
+    /// A business day played again (replayed or restarted) is re-entered from its saved instance, the
+    /// way a past day is, so the world does not move on a day and the same customers come in the same order.
+    /// </summary>
+    public static void ReEnterDaily(BattleMgr mgr)
+    {
+        if (currentBattleType == BattleType.BattleType_Daily)
+        {
+            currentBattleType = BattleType.BattleType_Daily_ReEnter;
+            dailyReEnterInstance_name = mgr.CurInstance.name;
+        }
     }
 
     void ReadyToShow()

@@ -142,6 +142,7 @@ public class BattleUIFrame : GUIFrame {
 			return;
 		}
 
+		BattleState.ReEnterDaily(BattleMgr.Instance);
 		// The active scene is reloaded first and the game state is switched after it; the new
 		// state is entered alongside a fresh copy of the scene.
 		UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);

@@ -13,6 +13,17 @@ public class CompleteToastView : MonoBehaviour
 
 	private bool bHiding;
 
+	private void Awake()
+	{
+		// A blank placeholder prefab holds the hide tween running and unbound; the prefab's was off
+		// until Update starts it, and called OnHideTAFinish at its end.
+		if (hideTA.onFinished.Count == 0)
+		{
+			hideTA.enabled = false;
+			hideTA.AddOnFinished(OnHideTAFinish);
+		}
+	}
+
 	private void OnDisable()
 	{
 

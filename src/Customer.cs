@@ -1248,7 +1248,10 @@ public class Customer
         // reputationDelta holds the value from the last ChangeReputation call. OnGotAllDishes
         // calls SetState(prepareToLeave), and so Pay, before it calls ChangeReputation(1). On that
         // path the leave effect shows the delta from earlier, which is 0 the first time.
-        comp.ShowLeaveEffect(reputationDelta, payPrice);
+        if (comp != null)
+        {
+            comp.ShowLeaveEffect(reputationDelta, payPrice);
+        }
     }
 
     /// <summary>

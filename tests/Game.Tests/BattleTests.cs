@@ -230,11 +230,28 @@ public class BattleTests
         Assert.False(BattleState.Instance.IsPause());
         Assert.InRange(BattleMgr.Instance.TimeLeft, timeLeft - 2.2f, timeLeft - 1.8f);
 
+        // A restart plays the same day again: the same instance and goal, no second day passed.
         BattleMgr before = BattleMgr.Instance;
+        int day = App.Game.World.Day;
+        string instance = before.CurInstance.name;
         game.Send("BtnRestartBattleMsg");
         Fight(game);
         Assert.NotSame(before, BattleMgr.Instance);
         Assert.InRange(BattleMgr.Instance.TimeLeft, BattleMgr.Instance.CurInstance.totalTime - 3, BattleMgr.Instance.CurInstance.totalTime);
+        Assert.Equal(instance, BattleMgr.Instance.CurInstance.name);
+        Assert.Equal(day, App.Game.World.Day);
+    }
+
+    [Fact]
+    public void QuittingBeforeTheFightStartsEndsTheDayBackOnTheMainScreen()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        game.Send("StartRunShopMsg");
+        game.Send("BtnStartInstanceMsg");
+        game.RunUntil(() => game.State is BattleState && BattleMgr.Instance.CurLevelInfo != null, 10f);
+        game.Send("BtnQuitBattleMsg");
+        Assert.Equal(BattleResult.FightResultType.giveup, BattleMgr.Instance.MyResult.ResultType);
+        ReturnToMain(game);
     }
 
     [Fact]
