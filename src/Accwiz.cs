@@ -25,7 +25,7 @@ public class Accwiz
         GameObject target = GameObject.Find(gameObjectPath);
         if (target == null)
         {
-            Debug.LogError("Accwiz target not found: " + gameObjectPath);
+            Logger.LogError("Accwiz target not found: " + gameObjectPath);
             return;
         }
         AccwizFrame.Instance.ShowUI(target.transform, App.StringResCtrl.GetMutiText(textKey));

@@ -44,7 +44,7 @@ public class cityTileMap : MonoBehaviour
             tilePrefabs = new GameObject[CityBuildingType.totalType];
             for (int i = 0; i < tilePrefabs.Length; i++) {
                 tilePrefabs[i] = transform.Find("tilePrefab" + i).gameObject;
-                tilePrefabs[i].transform.Find("building");
+                new GameObject("building").transform.parent = tilePrefabs[i].transform;
             }
             roadPrefabs = new GameObject[3];
             for (int i = 0; i < roadPrefabs.Length; i++) {

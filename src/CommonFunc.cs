@@ -73,9 +73,6 @@ public class CommonFunc
 	}
 
 	/// <summary>
-	/// 给物体增加单个MonoBehaviour
-	/// </summary>
-	/// <summary>
 	/// Mirrors a part left to right about its parent's centre: it moves to the other side and is
 	/// turned over.
 	/// </summary>
@@ -89,6 +86,9 @@ public class CommonFunc
 		t.localScale = scale;
 	}
 
+	/// <summary>
+	/// 给物体增加单个MonoBehaviour
+	/// </summary>
 	public static T AddSingleComponent<T> (GameObject go) where T:Component
 	{
 		// Returns the existing component if there is one, so repeated calls never stack

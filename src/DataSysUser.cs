@@ -1212,7 +1212,10 @@ public class DataSysUser : DataSys
                         }
                         break;
                     case UnlockFunctions.playerWish:
-                        viewUser.bPlayerWish = true;
+                        if (!viewUser.bPlayerWish)
+                        {
+                            viewUser.bPlayerWish = true;
+                        }
                         break;
                     default:                        
                         break;

@@ -137,7 +137,7 @@ public class GUIFrameMgr
         GUIFrame frame = GetFrame(id);
         if (frame == null)
         {
-            Debug.LogError("GUIFrameMgr.Active: no frame built for id " + id);
+            Logger.LogError("GUIFrameMgr.Active: no frame built for id " + id);
             return;
         }
         bool wasActive = frame.IsActive;

@@ -67,7 +67,7 @@ public class GameStateMgr
         GameState next = GetState(id);
         if (next == null)
         {
-            Debug.LogError("GameStateMgr: no state " + id);
+            Logger.LogError("GameStateMgr: no state " + id);
             return;
         }
         if (activeState != null)
@@ -95,7 +95,7 @@ public class GameStateMgr
     {
         if (waitingStates.Count == 0)
         {
-            Debug.LogError("GameStateMgr: no waiting state");
+            Logger.LogError("GameStateMgr: no waiting state");
             return;
         }
         WaitingState ws = waitingStates[waitingStates.Count - 1];

@@ -44,7 +44,8 @@ public class PediaFrameWrapper : MonoBehaviour
             {
                 chooseLabel[i] = transform.Find("tab" + i + "/label").GetComponent<UILabel>();
                 Transform view = tagPages[i].transform.Find("scrollView");
-                view.GetComponent<UIPanel>();
+                // The prefab's scroll view clipped its list with a panel, which the item layout reads.
+                view.gameObject.AddComponent<UIPanel>();
                 grids[i].transform.parent = view;
             }
         }

@@ -109,7 +109,8 @@ public class PlayerCharacterWrapper : MonoBehaviour
 				}
 			}
 			Transform bagView = this.tagPages[2].transform.Find("scrollView");
-			bagView.GetComponent<UIPanel>();
+			// The prefab's scroll view clipped the bag with a panel, which the bag layout reads.
+			bagView.gameObject.AddComponent<UIPanel>();
 			this.bagItemsGrid.transform.parent = bagView;
 		}
 	}

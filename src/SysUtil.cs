@@ -16,16 +16,13 @@ public static class SysUtil
     /// </summary>
     public static int StringToHash(string name)
     {
-        lock (nameIds)
+        int id;
+        if (!nameIds.TryGetValue(name, out id))
         {
-            int id;
-            if (!nameIds.TryGetValue(name, out id))
-            {
-                id = nameIds.Count + 1;
-                nameIds.Add(name, id);
-            }
-            return id;
+            id = nameIds.Count + 1;
+            nameIds.Add(name, id);
         }
+        return id;
     }
 
     /// <summary>

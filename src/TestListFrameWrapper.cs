@@ -83,7 +83,7 @@ public class TestListFrameWrapper : GUIFrameWrapper
                 this.tabs.Add(tab);
                 this.tabFrames.Add(transform.Find("page" + i).gameObject);
                 this.tabFrames[i].SetActive(i == TestListFrame.currentTab);
-                this.tabFrames[i].transform.Find("itemPrefab").GetComponent<TestListItem>();
+                this.tabFrames[i].transform.Find("itemPrefab").gameObject.AddComponent<TestListItem>();
                 this.listPopulator.Add(this.tabFrames[i].GetComponent<InfiniteListPopulator>());
             }
         }

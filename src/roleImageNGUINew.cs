@@ -101,11 +101,6 @@ public class roleImageNGUINew : MonoBehaviour
     /// </summary>
     void RefreshParts()
     {
-        if (App.Game == null || App.Game.World == null || App.Game.World.bodyPartsDB == null)
-        {
-            Logger.LogError("roleImageNGUINew: no body part tables");
-            return;
-        }
         rolePartsNew db = App.Game.World.bodyPartsDB;
 
         UISprite[] parts = Parts();

@@ -72,11 +72,6 @@ public class roleImageNew : MonoBehaviour
     /// </summary>
     void RefreshParts()
     {
-        if (App.Game == null || App.Game.World == null || App.Game.World.bodyPartsDB == null)
-        {
-            Logger.LogError("roleImageNew: no body part tables");
-            return;
-        }
         rolePartsNew db = App.Game.World.bodyPartsDB;
 
         SpriteRenderer[] parts = Parts();
