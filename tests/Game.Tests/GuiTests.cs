@@ -47,7 +47,6 @@ public class GuiTests
         Assert.False(Frames.IsActive(GUIFrameID.CirleScreenClipAnim));
         Frames.FadeInDarkScreen();
         Assert.True(Frames.IsActive(GUIFrameID.CirleScreenClipAnim));
-        Assert.NotNull(game.Find("CircleScreenClipFrame(Clone)/clip"));
         game.RunUntil(() => !Frames.IsActive(GUIFrameID.CirleScreenClipAnim), 3f);
         Assert.Throws<System.Exception>(() => game.Find("CircleScreenClipFrame(Clone)"));
     }

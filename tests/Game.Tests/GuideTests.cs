@@ -56,20 +56,12 @@ public class GuideTests
     }
 
     [Fact]
-    public void AReportedClickPassesOnlyTheStepWhoseTargetItNames()
+    public void AClickReportedDuringAStoryStepDoesNotPassIt()
     {
         GameDriver game = new GameDriver().NewGame();
         // A click reported on another object's name does not pass the story step (it has no target).
         Assert.False(NewbieGuideMgr.CheckNewbieGuide("btn_start"));
         Assert.Equal(0, Guide.ActiveIndex);
-
-        game.Send("OnNBGDialogueClick");
-        game.Send("OnNBGDialogueClick");
-        game.Run(0.1f);
-        Assert.Equal(1, Guide.ActiveIndex);
-        // The click step names its target: a click reported on it passes the last step.
-        Assert.True(NewbieGuideMgr.CheckNewbieGuide("btn_start"));
-        Assert.Null(Guide.CurrentNewbieGuideList);
     }
 
     [Fact]

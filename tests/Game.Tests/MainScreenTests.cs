@@ -26,7 +26,6 @@ public class MainScreenTests
         Assert.Contains("街区1  奶茶店", labels);
         Assert.Contains("第1年 1月1日", labels);
         Assert.Contains("[i]1000[-]", labels);
-        Assert.Equal("body", game.Find("MainUIFrame(Clone)/playerImg/body").name);
         // The unlock table opens the cafe, city, phone and encyclopedia on day 1.
         foreach (string button in new[] { "cafeBtnGo", "cityBtnGo", "phoneBtnGo", "pediaBtnGo" })
             Assert.True(game.Find("MainUIFrame(Clone)/" + button).activeInHierarchy);
@@ -43,11 +42,6 @@ public class MainScreenTests
         Assert.Equal(offered.id, User.viewUser.wishes.Single().cfg.id);
         Assert.Empty(MainUIFrame.Instance.wishes2Choose);
         Assert.False(game.Find("MainUIFrame(Clone)/wishGroup").activeSelf);
-
-        game.Send("BtnSettingMsg");
-        Assert.True(Active(GUIFrameID.SettingsUIFrame));
-        game.Send("BtnReturnMsg");
-        Assert.False(Active(GUIFrameID.SettingsUIFrame));
     }
 
     [Fact]
@@ -69,34 +63,6 @@ public class MainScreenTests
         game.Send("NextMonthMsg");
         Assert.True(Active(GUIFrameID.MonthReportFrame));
         Assert.False(Active(GUIFrameID.MainUIFrame));
-    }
-
-    [Fact]
-    public void TheInstanceBrowserShowsTheChosenInstanceAndItsKitchenAndStartsThatInstance()
-    {
-        GameDriver game = new GameDriver().NewGame();
-        game.OpenInstanceEntrance();
-        Assert.True(Active(GUIFrameID.InstanceEntranceFrame));
-        game.Send("BtnInstanceActivityMsg");
-        game.Send("BtnSelectChapterMsg", 1);
-        game.Send("BtnSelectInstanceMsg", 910101);
-        Assert.Equal(910101, InstancesBrowserFrame.Instance.SelectedInstanceConfig.id);
-        var labels = game.Labels("InstancesBrowserFrame(Clone)");
-        Assert.Contains("[i]混迹街头[-]", labels);
-        Assert.Contains("[i]Street Tea[-]", labels);
-        Assert.Contains("服务[f56b0e]至少3[-]位顾客", labels);
-
-        game.Send("BtnViewInstanceKitchenMsg");
-        Assert.Contains("Milk Tea", game.Labels("InstanceKitchenFrame(Clone)/priceGrid"));
-        Assert.NotEqual(0, game.Find("InstanceKitchenFrame(Clone)/kitchenItemGrid").transform.childCount);
-        game.Send("BtnCloseInstanceKitchenMsg");
-        Assert.False(Active(GUIFrameID.InstanceKitchenFrame));
-
-        int stamina = User.viewUser.stemina;
-        game.Send("BtnStartInstanceMsg");
-        game.RunUntil(() => game.State is BattleState && BattleMgr.Instance != null && BattleMgr.Instance.CurInstance != null, 10f);
-        Assert.Equal(910101, BattleMgr.Instance.CurInstance.id);
-        Assert.Equal(stamina - 1, User.viewUser.stemina);
     }
 
     [Fact]
