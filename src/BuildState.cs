@@ -149,6 +149,10 @@ public class BuildState : GameState
 
 
         playerCompany.Data = dataSysUser.viewUser.myCompany;
+        // The shop data system counts down the queued instructions of the shops in its list.
+        DataSysShop dataSysShop = App.Game.DataMgr.GetDataSys(DataSysID.Shop) as DataSysShop;
+        foreach (PBViewShop viewShop in playerCompany.Data.allShops)
+            dataSysShop.UpdateShop(viewShop);
         // currentShopIdx must be a valid index into allShops, or this throws.
         PBViewShop shop = dataSysUser.viewUser.myCompany.allShops[dataSysUser.viewUser.myCompany.currentShopIdx];
         currentShop = shop;

@@ -425,6 +425,8 @@ public class DataSysUser : DataSys
                 }
 
                 PBViewDish d = new PBViewDish();
+                // Each menu dish gets a generated local id, which a queued price change names.
+                d.id = SysUtil.GenFakeServerID();
                 d.type = dc.id;
                 d.name = dc.name;
                 d.basePrice = GetDishBasePrice(dc);
@@ -437,6 +439,7 @@ public class DataSysUser : DataSys
                     if (dTmp.type == d.type)
                     {
                         d.price = dTmp.price;
+                        d.id = dTmp.id;
                         break;
                     }
                 }

@@ -436,6 +436,7 @@ public class MainUIFrame : GUIFrame
         mgr.RegisterHandler(SysUtil.StringToHash("NextMonthMsg"), HandleNextMonthMsgMsg);
 
         mgr.RegisterHandler(SysUtil.StringToHash("PlayerRoleDetailMsg"), HandlePlayerRoleDetailMsg);
+        mgr.RegisterHandler(SysUtil.StringToHash("ReviewCompanyMsg"), HandleReviewCompanyMsg);
 
         mgr.RegisterHandler(SysUtil.StringToHash("ShowPediaMsg"), HandleShowPediaMsg);
 
@@ -466,6 +467,7 @@ public class MainUIFrame : GUIFrame
         mgr.UnRegisterHandler(SysUtil.StringToHash("NextMonthMsg"), HandleNextMonthMsgMsg);
 
         mgr.UnRegisterHandler(SysUtil.StringToHash("PlayerRoleDetailMsg"), HandlePlayerRoleDetailMsg);
+        mgr.UnRegisterHandler(SysUtil.StringToHash("ReviewCompanyMsg"), HandleReviewCompanyMsg);
 
         mgr.UnRegisterHandler(SysUtil.StringToHash("OpenDebugToolMsg"), HandleOpenDebugToolMsg);
 
@@ -513,6 +515,19 @@ public class MainUIFrame : GUIFrame
 
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.MainUIFrame, false);
         App.Game.GUIFrameMgr.Active(GUIFrameID.PlayerCharacterFrame);
+    }
+
+    private void HandleReviewCompanyMsg(GUIMsg msg)
+    {
+        if (IsActive == false)
+        {
+            return;
+        }
+
+        BuildState state = App.Game.GameStateMgr.ActiveState as BuildState;
+        ReviewCompanyFrame.currentShop = state.PlayerCompany.FindShop(state.currentShop.id);
+        App.Game.GUIFrameMgr.DeActive(GUIFrameID.MainUIFrame, false);
+        App.Game.GUIFrameMgr.Active(GUIFrameID.ReviewCompanyFrame);
     }
 
     void ChangeHardness(GUIMsg msg)

@@ -20,6 +20,7 @@ public class ReviewCompanyFrame : GUIFrame
 		mgr.RegisterHandler(SysUtil.StringToHash("CheckInstructionsMsg"), new GUIMsgMgr.GUIMsgHandler(this.HandleCheckInstructionsMsg));
 		mgr.RegisterHandler(SysUtil.StringToHash("ShowChangeServiceTimeUIMsg"), new GUIMsgMgr.GUIMsgHandler(this.HandleChangeServiceTimeMsg));
 		mgr.RegisterHandler(SysUtil.StringToHash("ShowExplainMsg"), new GUIMsgMgr.GUIMsgHandler(this.HandleShowExplainMsg));
+		mgr.RegisterHandler(SysUtil.StringToHash("CheckEmployeesMsg"), new GUIMsgMgr.GUIMsgHandler(this.HandleCheckEmployeesMsg));
 	}
 
 	internal override void UnRegisterHandlers(GUIMsgMgr mgr)
@@ -31,6 +32,7 @@ public class ReviewCompanyFrame : GUIFrame
 		mgr.UnRegisterHandler(SysUtil.StringToHash("CheckInstructionsMsg"), new GUIMsgMgr.GUIMsgHandler(this.HandleCheckInstructionsMsg));
 		mgr.UnRegisterHandler(SysUtil.StringToHash("ShowChangeServiceTimeUIMsg"), new GUIMsgMgr.GUIMsgHandler(this.HandleChangeServiceTimeMsg));
 		mgr.UnRegisterHandler(SysUtil.StringToHash("ShowExplainMsg"), new GUIMsgMgr.GUIMsgHandler(this.HandleShowExplainMsg));
+		mgr.UnRegisterHandler(SysUtil.StringToHash("CheckEmployeesMsg"), new GUIMsgMgr.GUIMsgHandler(this.HandleCheckEmployeesMsg));
 	}
 
 	private void HandleRefreshCurrentShopDetailMsg(GUIMsg msg)
@@ -88,6 +90,15 @@ public class ReviewCompanyFrame : GUIFrame
 		{
 			Logger.Log("ng step done!");
 		}
+	}
+
+	private void HandleCheckEmployeesMsg(GUIMsg msg)
+	{
+		if (!this.IsActive)
+		{
+			return;
+		}
+		App.Game.GUIFrameMgr.Active(GUIFrameID.AllEmployeesFrame);
 	}
 
 	private void HandleShowExplainMsg(GUIMsg msg)

@@ -76,9 +76,8 @@ public class GuideTests
     public void TheGuidedTourStartedOnTheReviewScreenHintsEachStepAndEndsAfterTheLastClick()
     {
         GameDriver game = new GameDriver().NewGame();
-        // Nothing in the game opens the review screen or starts the tour: their public calls, as README says.
-        App.Game.GUIFrameMgr.Active(GUIFrameID.ReviewCompanyFrame);
-        game.Run(GameDriver.Step);
+        // Nothing in the game starts the tour: its public call, as README says.
+        game.Send("ReviewCompanyMsg");
         App.Game.GUIFrameMgr.AccwizMgr.StartAccwiz(EAccwizType.eTest);
         // Each step's hint shows once the spotlight has moved onto its target (1 s).
         foreach (string hint in new[] { "仅限方形屏幕", "中文", "仅限方形屏幕" })

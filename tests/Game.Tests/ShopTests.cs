@@ -204,14 +204,15 @@ public class ShopTests
     }
 
     [Fact]
-    public void TheCompanyReviewQueuesServiceTimeAndMenuChangesAndListsThem()
+    public void TheCompanyReviewQueuesServiceTimeMenuAndPriceChangesThatApplyInTime()
     {
         GameDriver game = new GameDriver().NewGame();
-        // Nothing in the game opens the review: it is opened by its public call.
-        App.Game.GUIFrameMgr.Active(GUIFrameID.ReviewCompanyFrame);
+        game.Send("ReviewCompanyMsg");
         game.Run(0.5f);
+        Assert.False(App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame));
         Assert.Contains("Lizard Food Inc.", game.Labels("ReviewCompanyUIFrame(Clone)"));
         Shop shop = ReviewCompanyFrame.currentShop;
+        Assert.Same(Shop, shop.Data);
 
         game.Send("ShowChangeServiceTimeUIMsg");
         game.Run(0.5f);
@@ -221,14 +222,46 @@ public class ShopTests
         game.Send("ConfirmChangeServiceTimeMsg");
         Assert.Equal(new[] { 8, 20 }, shop.Modifier.GetInstruction(InstructionType.Ins_shop_ServiceTime)._intValue);
 
+        // The last dish on the menu gets a new price (121), and a pending dish (120) another.
+        PBViewDish last = Shop.dishesOnMenu.Last();
+        ChangePrice(game);
+        Assert.Equal(new[] { last.id, last.price + 1 }, shop.Modifier.GetInstruction(InstructionType.Ins_shop_ChangePriceDishOnMenu)._intValue);
         GameDriver.Comp<ReviewCompanyFrameWrapper>(game.Find("ReviewCompanyUIFrame(Clone)")).AddDish();
         game.Run(0.5f);
         game.Send("NewDishToBeAddedOnMenu", 52003);
         game.Send("AddDishOnMenuConfirmMsg");
-        Assert.Equal(52003, shop.Modifier.GetInstruction(InstructionType.Ins_shop_AddDishOnMenu)._intValue[0]);
         Assert.Contains("To Add", game.Labels("ReviewCompanyUIFrame(Clone)/t_menuGrid"));
+        ChangePrice(game);
+        Assert.Equal(new[] { 52003, 4 }, shop.Modifier.GetInstruction(InstructionType.Ins_shop_AddDishOnMenu)._intValue);
 
-        // The pending dish's price is changed in its queued entry.
+        game.Click("ReviewCompanyUIFrame(Clone)/t_employeeGrid/EmployeeItem(Clone)");
+        game.Run(0.5f);
+        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.EmployeeDetailFrame));
+        game.Send("EmployeeDetailCloseMsg");
+        game.Send("CheckEmployeesMsg");
+        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.AllEmployeesFrame));
+        game.Send("CloseEmployeesMsg");
+
+        game.Send("CheckInstructionsMsg");
+        game.Run(0.5f);
+        Assert.Contains("Iced Jasmine Tea", game.Labels("CheckInstructionsFrame(Clone)"));
+        game.Send("CloseCheckInstructionsMsg");
+
+        // The queue is counted down once a second and applied at the next game minute.
+        game.RunUntil(() => Shop.serviceStartTime == 8, 61f);
+        Assert.Equal(20, Shop.serviceEndTime);
+        Assert.Equal(new[] { 52003, 4 }, new[] { Shop.dishesOnMenu.Last().type, Shop.dishesOnMenu.Last().price });
+        game.Send("CloseReviewCompanyMsg");
+        game.Send("BtnChaptersMsg");
+        game.Send("BtnCheckShopMenuMsg");
+        game.Run(0.5f);
+        Assert.Contains("$" + last.price, game.Labels("ShopMenuFrame(Clone)"));
+        Assert.Equal(15, last.price);
+    }
+
+    /// <summary>The last dish of the review's menu: its detail, one more on its price, confirmed.</summary>
+    static void ChangePrice(GameDriver game)
+    {
         game.Click("ReviewCompanyUIFrame(Clone)/t_menuGrid/DishItem(Clone)");
         game.Run(0.5f);
         GameDriver.Comp<DishDetailFrameWrapper>(game.Find("DishDetailFrame(Clone)")).TryToChangePrice();
@@ -237,38 +270,7 @@ public class ShopTests
         price.AddOne();
         price.ConfirmNewPrice();
         game.Send("ConfirmChangeDishPriceMsg");
-        Assert.Equal(4, shop.Modifier.GetInstruction(InstructionType.Ins_shop_AddDishOnMenu)._intValue[1]);
         game.Send("DishDetailCloseMsg");
-
-        game.Click("ReviewCompanyUIFrame(Clone)/t_employeeGrid/EmployeeItem(Clone)");
-        game.Run(0.5f);
-        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.EmployeeDetailFrame));
-        game.Send("EmployeeDetailCloseMsg");
-
-        game.Send("CheckInstructionsMsg");
-        game.Run(0.5f);
-        Assert.Contains("Iced Jasmine Tea", game.Labels("CheckInstructionsFrame(Clone)"));
-        game.Send("CloseCheckInstructionsMsg");
-
-        // The queue is counted down once a second for the shops in the shop data system; nothing
-        // in the game puts them there, so the shop goes in by its public call.
-        (App.Game.DataMgr.GetDataSys(DataSysID.Shop) as DataSysShop).UpdateShop(shop.Data);
-        game.RunUntil(() => shop.Data.serviceStartTime == 8, 61f);
-        Assert.Equal(20, shop.Data.serviceEndTime);
-        PBViewDish added = shop.Data.dishesOnMenu.Last();
-        Assert.Equal(new[] { 52003, 4 }, new[] { added.type, added.price });
-
-        // The added dish has an id, so its new price is queued (121) and applied when due.
-        game.Click("ReviewCompanyUIFrame(Clone)/t_menuGrid/DishItem(Clone)");
-        game.Run(0.5f);
-        GameDriver.Comp<DishDetailFrameWrapper>(game.Find("DishDetailFrame(Clone)")).TryToChangePrice();
-        game.Run(0.5f);
-        price = GameDriver.Comp<ChangeDishPriceFrameWrapper>(game.Find("ChangeDishPriceFrame(Clone)"));
-        price.AddOne();
-        price.ConfirmNewPrice();
-        game.Send("ConfirmChangeDishPriceMsg");
-        Assert.Equal(4, added.price);
-        game.RunUntil(() => added.price == 5, 61f);
     }
 
     [Fact]
