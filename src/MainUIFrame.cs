@@ -437,6 +437,7 @@ public class MainUIFrame : GUIFrame
 
         mgr.RegisterHandler(SysUtil.StringToHash("PlayerRoleDetailMsg"), HandlePlayerRoleDetailMsg);
         mgr.RegisterHandler(SysUtil.StringToHash("ReviewCompanyMsg"), HandleReviewCompanyMsg);
+        mgr.RegisterHandler(SysUtil.StringToHash("BtnInstanceEntranceMsg"), HandleBtnInstanceEntranceMsg);
 
         mgr.RegisterHandler(SysUtil.StringToHash("ShowPediaMsg"), HandleShowPediaMsg);
 
@@ -468,6 +469,7 @@ public class MainUIFrame : GUIFrame
 
         mgr.UnRegisterHandler(SysUtil.StringToHash("PlayerRoleDetailMsg"), HandlePlayerRoleDetailMsg);
         mgr.UnRegisterHandler(SysUtil.StringToHash("ReviewCompanyMsg"), HandleReviewCompanyMsg);
+        mgr.UnRegisterHandler(SysUtil.StringToHash("BtnInstanceEntranceMsg"), HandleBtnInstanceEntranceMsg);
 
         mgr.UnRegisterHandler(SysUtil.StringToHash("OpenDebugToolMsg"), HandleOpenDebugToolMsg);
 
@@ -528,6 +530,17 @@ public class MainUIFrame : GUIFrame
         ReviewCompanyFrame.currentShop = state.PlayerCompany.FindShop(state.currentShop.id);
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.MainUIFrame, false);
         App.Game.GUIFrameMgr.Active(GUIFrameID.ReviewCompanyFrame);
+    }
+
+    private void HandleBtnInstanceEntranceMsg(GUIMsg msg)
+    {
+        if (IsActive == false)
+        {
+            return;
+        }
+
+        App.Game.GUIFrameMgr.DeActive(GUIFrameID.MainUIFrame, false);
+        App.Game.GUIFrameMgr.Active(GUIFrameID.InstanceEntranceFrame);
     }
 
     void ChangeHardness(GUIMsg msg)

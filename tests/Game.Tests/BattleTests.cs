@@ -186,6 +186,10 @@ public class BattleTests
         List<string> labels = game.Labels("BattleResultFrame(Clone)");
         Assert.Contains("评定点数：+3", labels);
         Assert.Contains(App.StringResCtrl.GetMutiText("捉襟见肘"), labels);
+
+        // Back from the challenge, the browser it was chosen in opens again.
+        ReturnToMain(game);
+        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.InstanceBrowserFrame));
     }
 
     [Fact]

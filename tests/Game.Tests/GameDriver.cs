@@ -49,11 +49,10 @@ public class GameDriver
         return this;
     }
 
-    /// <summary>Nothing in the game opens the mode menu: its public call, as README says.</summary>
+    /// <summary>The mode menu, opened from the main screen.</summary>
     public void OpenInstanceEntrance()
     {
-        App.Game.GUIFrameMgr.Active(GUIFrameID.InstanceEntranceFrame);
-        Run(Step);
+        Send("BtnInstanceEntranceMsg");
     }
 
     public void Run(float seconds)

@@ -77,6 +77,7 @@ public class MainScreenTests
         GameDriver game = new GameDriver().NewGame();
         game.OpenInstanceEntrance();
         Assert.True(Active(GUIFrameID.InstanceEntranceFrame));
+        Assert.False(Active(GUIFrameID.MainUIFrame));
         game.Send("BtnInstanceActivityMsg");
         game.Send("BtnSelectChapterMsg", 1);
         game.Send("BtnSelectInstanceMsg", 910101);
