@@ -45,6 +45,11 @@ public class BagFrame : GUIFrame
             return;
         }
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.BagFrame, false);
+        // The player's own bag is opened from the main screen, which comes back when it closes.
+        if (bagOwner == null)
+        {
+            App.Game.GUIFrameMgr.Active(GUIFrameID.MainUIFrame);
+        }
     }
 
     private void HandleBagClickItemMsg(GUIMsg msg)

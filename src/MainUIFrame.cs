@@ -436,6 +436,7 @@ public class MainUIFrame : GUIFrame
         mgr.RegisterHandler(SysUtil.StringToHash("NextMonthMsg"), HandleNextMonthMsgMsg);
 
         mgr.RegisterHandler(SysUtil.StringToHash("PlayerRoleDetailMsg"), HandlePlayerRoleDetailMsg);
+        mgr.RegisterHandler(SysUtil.StringToHash("CheckBagMsg"), HandleCheckBagMsg);
         mgr.RegisterHandler(SysUtil.StringToHash("ReviewCompanyMsg"), HandleReviewCompanyMsg);
         mgr.RegisterHandler(SysUtil.StringToHash("BtnInstanceEntranceMsg"), HandleBtnInstanceEntranceMsg);
 
@@ -468,6 +469,7 @@ public class MainUIFrame : GUIFrame
         mgr.UnRegisterHandler(SysUtil.StringToHash("NextMonthMsg"), HandleNextMonthMsgMsg);
 
         mgr.UnRegisterHandler(SysUtil.StringToHash("PlayerRoleDetailMsg"), HandlePlayerRoleDetailMsg);
+        mgr.UnRegisterHandler(SysUtil.StringToHash("CheckBagMsg"), HandleCheckBagMsg);
         mgr.UnRegisterHandler(SysUtil.StringToHash("ReviewCompanyMsg"), HandleReviewCompanyMsg);
         mgr.UnRegisterHandler(SysUtil.StringToHash("BtnInstanceEntranceMsg"), HandleBtnInstanceEntranceMsg);
 

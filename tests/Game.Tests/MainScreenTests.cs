@@ -125,6 +125,19 @@ public class MainScreenTests
     }
 
     [Fact]
+    public void ThePlayersOwnBagOpensFromTheMainScreenAndClosesBackToIt()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        User.viewUser.myCharacter.itemsInBag[201] = 2;
+        game.Send("CheckBagMsg");
+        Assert.False(Active(GUIFrameID.MainUIFrame));
+        Assert.Equal(new[] { "Flowers", "X2" }, game.Labels("BagFrame(Clone)/itemsGrid"));
+        game.Send("CloseBagMsg");
+        Assert.False(Active(GUIFrameID.BagFrame));
+        Assert.True(Active(GUIFrameID.MainUIFrame));
+    }
+
+    [Fact]
     public void TheEncyclopediaListsIngredientsSkillsAndDishesAndOpensTheirDetails()
     {
         GameDriver game = new GameDriver().NewGame();
