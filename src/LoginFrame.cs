@@ -2,6 +2,7 @@
 /// <summary>
 /// Title screen with the three save slots. A slot click sends "StartGameSlotMsg" with the slot id:
 /// an empty slot starts role creation, a used one loads its world and goes on to the main screen.
+/// "ClearSaveSlotMsg" with the slot id empties that slot.
 /// </summary>
 public class LoginFrame : GUIFrame
 {
@@ -36,18 +37,29 @@ public class LoginFrame : GUIFrame
         (App.Game.GameStateMgr.ActiveState as LoginState).SwitchToMainFrame();
     }
 
+    void HandleClearSaveSlotMsg(GUIMsg msg)
+    {
+        if (!IsActive)
+            return;
+
+        SaveLoadMgr.ClearSaveSlot((msg as QuickParamMsg)._int);
+        CallWapperFunction("RefreshSlots");
+    }
+
     #region Register Handler
 
     internal override void RegisterHandlers(GUIMsgMgr mgr)
     {
         base.RegisterHandlers(mgr);
         mgr.RegisterHandler(SysUtil.StringToHash("StartGameSlotMsg"), new GUIMsgMgr.GUIMsgHandler(HandleStartGameSlotMsg));
+        mgr.RegisterHandler(SysUtil.StringToHash("ClearSaveSlotMsg"), new GUIMsgMgr.GUIMsgHandler(HandleClearSaveSlotMsg));
     }
 
     internal override void UnRegisterHandlers(GUIMsgMgr mgr)
     {
         base.UnRegisterHandlers(mgr);
         mgr.UnRegisterHandler(SysUtil.StringToHash("StartGameSlotMsg"), new GUIMsgMgr.GUIMsgHandler(HandleStartGameSlotMsg));
+        mgr.UnRegisterHandler(SysUtil.StringToHash("ClearSaveSlotMsg"), new GUIMsgMgr.GUIMsgHandler(HandleClearSaveSlotMsg));
     }
 
     #endregion

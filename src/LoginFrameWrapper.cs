@@ -14,6 +14,11 @@ public class LoginFrameWrapper : GUIFrameWrapper
         saveSlot1.slotID = 1;
         saveSlot2.slotID = 2;
         saveSlot3.slotID = 3;
+        RefreshSlots();
+    }
+
+    void RefreshSlots()
+    {
         saveSlot1.Refresh();
         saveSlot2.Refresh();
         saveSlot3.Refresh();

@@ -57,8 +57,10 @@ public class NewGameTests
         Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.loginFrame));
         Assert.Null(User.viewUser.myCharacter);
 
-        SaveLoadMgr.ClearSaveSlot(1);
-        Assert.Null(SaveLoadMgr.GetSaveSloViewUser(1));
+        game.Send("ClearSaveSlotMsg", 1);
+        Assert.Equal(new[] { "空白存档" }, game.Labels("LoginFrame(Clone)/saveSlot1/slotName"));
+        game = new GameDriver(keepSaves: true);
+        Assert.Equal(new[] { "空白存档" }, game.Labels("LoginFrame(Clone)/saveSlot1/slotName"));
         game.Send("StartGameSlotMsg", 1);
         Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.CreatePlayerAvatarFrame));
     }
