@@ -70,6 +70,7 @@ public class MainScreenTests
     {
         GameDriver game = new GameDriver().NewGame();
         game.OpenInstanceEntrance();
+        Assert.False(Active(GUIFrameID.MainUIFrame));
         game.Send("BtnInstanceAdditionalMsg");
         game.Run(0.2f);
         Assert.Contains("暂未开放", game.Labels("ToastUI(Clone)"));
@@ -86,6 +87,19 @@ public class MainScreenTests
         Assert.True(Active(GUIFrameID.InstanceEntranceFrame));
         Assert.Null(InstancesBrowserFrame.Instance.SelectedInstanceConfig);
         game.Send("BtnCloseInstanceEntranceMsg");
+        Assert.True(Active(GUIFrameID.MainUIFrame));
+    }
+
+    [Fact]
+    public void ThePlayersOwnBagOpensFromTheMainScreenAndClosesBackToIt()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        User.viewUser.myCharacter.itemsInBag[201] = 2;
+        game.Send("CheckBagMsg");
+        Assert.False(Active(GUIFrameID.MainUIFrame));
+        Assert.Equal(new[] { "Flowers", "X2" }, game.Labels("BagFrame(Clone)/itemsGrid"));
+        game.Send("CloseBagMsg");
+        Assert.False(Active(GUIFrameID.BagFrame));
         Assert.True(Active(GUIFrameID.MainUIFrame));
     }
 
