@@ -1,12 +1,14 @@
 // The host: does Unity's part and no more. It creates the GameObject that carries the game's start
 // component (App), runs the frame loop in steps of 1/30 s and feeds it a person's input, one line each:
 //   wait <seconds> | click <object path> | send <message name> [int] | call <object path> <method> [argument]
-//   type <object path> <text> | screen   (in call and type, a path with spaces stands in double quotes)
+//   type <object path> <text> | screen [object path] | tap <object path> | drag <from path> <to path>
+// (in call, type and drag, a path with spaces stands in double quotes; name[n] picks the n-th of same-named siblings)
 // With no input it runs a few seconds of frames, prints the screen and ends.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using static HostInput;
 
 public static class Program
 {
@@ -79,7 +81,17 @@ public static class Program
                 Run(Step);
                 break;
             case "screen":
-                Screen();
+                if (rest.Length == 0)
+                    Screen();
+                else
+                    Print(Need(rest).transform, "", true);
+                break;
+            case "tap":
+                Tap(Need(rest), Run);
+                break;
+            case "drag":
+                string[] d = PathFirst(rest, 2);
+                Drag(Need(d[0]), Need(PathFirst(d[1], 1)[0]), Run);
                 break;
             default:
                 Console.WriteLine("! unknown: " + w[0]);
@@ -100,55 +112,6 @@ public static class Program
         return parts.ToArray();
     }
 
-    // Finds an object by its path under the UI root, or from a root object, without making any.
-    static GameObject Need(string path)
-    {
-        GameObject go = Find(path);
-        if (go == null)
-            throw new Exception("no object " + path);
-        return go;
-    }
-
-    static GameObject Find(string path)
-    {
-        foreach (GameObject root in SceneRoots())
-        {
-            Transform t = Walk(root.transform, path);
-            if (t == null && root.name == UIRootName)
-                t = Walk(root.transform, UIRootName + "/" + path);
-            if (t != null)
-                return t.gameObject;
-        }
-        return null;
-    }
-
-    static Transform Walk(Transform root, string path)
-    {
-        string[] parts = path.Split('/');
-        if (parts[0] != root.name)
-            return null;
-        Transform t = root;
-        for (int i = 1; i < parts.Length && t != null; i++)
-        {
-            Transform next = null;
-            foreach (Transform child in t)
-                if (child.name == parts[i] && (next == null || child.gameObject.activeInHierarchy))
-                    next = child;
-            t = next;
-        }
-        return t;
-    }
-
-    const string UIRootName = "UI Root";
-
-    static IEnumerable<GameObject> SceneRoots()
-    {
-        // The UI root is kept across scene loads, so it sits in the DontDestroyOnLoad scene, as App does.
-        List<GameObject> roots = new List<GameObject>(App.Instance.gameObject.scene.GetRootGameObjects());
-        roots.AddRange(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects());
-        return roots;
-    }
-
     static void Call(GameObject go, string method, string arg)
     {
         foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
@@ -163,24 +126,14 @@ public static class Program
         throw new Exception("no method " + method + " on " + go.name);
     }
 
-    // Reads a component without the placeholder rule that adds a missing one.
-    static T Comp<T>(GameObject go) where T : Component
-    {
-        foreach (Component c in go.GetComponents<Component>())
-            if (c is T found)
-                return found;
-        return null;
-    }
-
     static void Screen()
     {
         Console.WriteLine("state: " + App.Game.GameStateMgr.ActiveState.GetType().Name);
-        foreach (GameObject root in SceneRoots())
-            if (root.name == UIRootName)
-                Print(root.transform, "");
+        Print(Need("UI Root").transform, "", false);
     }
 
-    static void Print(Transform t, string indent)
+    // An object and its active children with what they show; a closer look (at) adds where each sits.
+    static void Print(Transform t, string indent, bool at)
     {
         if (!t.gameObject.activeInHierarchy)
             return;
@@ -200,8 +153,13 @@ public static class Program
         UIToggle toggle = Comp<UIToggle>(t.gameObject);
         if (toggle != null)
             shown += toggle.value ? " (on)" : " (off)";
+        SpriteRenderer renderer = Comp<SpriteRenderer>(t.gameObject);
+        if (renderer != null && renderer.enabled && renderer.sprite != null)
+            shown += " [" + renderer.sprite.name + "]";
+        if (at)
+            shown += " @" + t.localPosition;
         Console.WriteLine(indent + t.name + shown);
         foreach (Transform child in t)
-            Print(child, indent + "  ");
+            Print(child, indent + "  ", at);
     }
 }

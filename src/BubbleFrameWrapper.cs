@@ -43,6 +43,10 @@ public class BubbleFrameWrapper : MonoBehaviour {
     public UILabel giftLabel;
     void Start()
     {
+        // A blank placeholder prefab is on the default layer; the bubble prefab was on layer 11,
+        // where a dropped dish looks for the customer it is given to.
+        if (gameObject.layer == 0)
+            gameObject.layer = 11;
         camTrans = Camera.main.gameObject.transform;
     }
 

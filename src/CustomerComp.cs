@@ -29,6 +29,10 @@ public class CustomerComp : MonoBehaviour {
     /// </summary>
     public void Init()
     {
+        // A blank placeholder prefab (or scene) is on the default layer; the character prefab and the
+        // take-out screen were on layer 8, where a dropped dish looks for its customer.
+        if (gameObject.layer == 0)
+            gameObject.layer = 8;
         if (owner.IsTakeOutOrder)
         {
             GameObject prefab = App.ResourceMgr.LoadRes("UI/BubbleTakeOut") as GameObject;

@@ -54,6 +54,10 @@ public class DraggableObj : MonoBehaviour
     protected void DoAwake()
     {
         FindBodyTransform();
+        // A blank placeholder prefab is on the default layer; the prefabs of what the kitchen picks
+        // up were on layer 9, where the pick-up raycast looks.
+        if (gameObject.layer == 0)
+            gameObject.layer = 9;
     }
 
     protected void DoStart()

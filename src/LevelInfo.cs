@@ -89,6 +89,17 @@ public class LevelInfo {
 
         int empty = 1;
 
+        // The kitchen scene carried a trash bin on layer 8, where a dropped dish looks; a blank
+        // placeholder scene holds none, so it is made here.
+        Transform operationArea = GameObject.Find("Background/OperationArea").transform;
+        if (operationArea.GetComponentInChildren<TrashBinComp>() == null)
+        {
+            GameObject trashBin = new GameObject("TrashBin");
+            trashBin.transform.parent = operationArea;
+            trashBin.layer = 8;
+            trashBin.AddComponent<TrashBinComp>();
+        }
+
         takeOutBoxGO = GameObject.Find("Background/takeOutScreen");
         // The takeout screen is hidden for users without takeout orders; Find needs it active in
         // the scene.

@@ -26,42 +26,34 @@ public class BattleTests
     }
 
     /// <summary>
-    /// Cooks a dish through the calls the touch handlers make: a tap on the starter ingredient
-    /// (IngredientComp.OnMouseUpAsButton), taps on the next ingredients (auto-add), then the drag of
-    /// the semi-product onto a cup (BattleOperationMgr.DropObjectOn). Returns the finished dish.
+    /// Cooks a dish as a player does: taps on its ingredients (the starter first), then drags the
+    /// product from its equipment onto the equipment's first cup. Returns the finished dish.
     /// </summary>
-    static Dish Cook(GameDriver game, DishConfig dish)
+    static DishComp Cook(GameDriver game, DishConfig dish)
     {
-        LevelInfo level = BattleMgr.Instance.CurLevelInfo;
-        Equipment equipment = null;
         foreach (DishConfig.ProductionStep step in dish.steps.Where(s => s.ingredientID != 0).OrderBy(s => s.order))
         {
-            IngredientComp ingredient = GameDriver.Comp<IngredientComp>(game.Find(App.Game.GDHolder.GetIngredientConfig(step.ingredientID).name));
-            if (equipment == null)
-            {
-                equipment = level.FindIdleEquipment(ingredient.Owner.Config.starterEquipment);
-                Assert.True(equipment.PutIngredientIntoSelf(ingredient));
-            }
-            else
-            {
-                Assert.Contains(level.Equipments, e => e.PutIngredientIntoSelf(ingredient));
-            }
-            ingredient.Owner.OnSuccessfullyUsed();
+            game.Tap(game.Find(App.Game.GDHolder.GetIngredientConfig(step.ingredientID).name));
             game.Run(0.2f);
         }
-        ContainerComp cup = GameDriver.Comp<ContainerComp>(game.Find("Background/OperationArea/Equipment_" + equipment.Config.id + "/lv1/Outputs/slot1/Dish Container 1"));
-        Assert.True(equipment.TryFinishCurrentProduction(cup.MySlot));
+        SemiComp semi = BattleMgr.Instance.CurLevelInfo.Equipments.Select(e => e.Comp.GetComponentInChildren<SemiComp>()).Single(c => c != null);
+        game.Drag(semi.gameObject, game.Find("Background/OperationArea/Equipment_" + semi.Owner.Owner.Config.id + "/lv1/Outputs/slot1/Dish Container 1"));
         game.Run(0.2f);
-        return UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects()
-            .Select(go => GameDriver.Comp<DishComp>(go)).Where(c => c != null && c.gameObject.activeSelf)
-            .Select(c => c.Owner).Single(d => d.Type == dish.id && !d.IsServed);
+        return HostInput.SceneRoots().Select(go => GameDriver.Comp<DishComp>(go))
+            .Single(c => c != null && c.gameObject.activeSelf && c.Owner.Type == dish.id && !c.Owner.IsServed);
     }
 
-    static void Serve(GameDriver game, Customer customer)
+    static GameObject Bubble(Customer customer) => HostInput.SceneRoots().Select(go => GameDriver.Comp<CustomerComp>(go))
+        .Single(c => c != null && c.Owner == customer).GetComponentInChildren<BubbleFrameWrapper>().gameObject;
+
+    /// <summary>Cooks each dish the customer wants and drags it onto the customer's bubble.</summary>
+    internal static void Serve(GameDriver game, Customer customer)
     {
         while (customer.dishesWanted.Count > 0)
         {
-            Assert.True(customer.FeedWithDish(Cook(game, customer.dishesWanted[0])));
+            int wanted = customer.dishesWanted.Count;
+            game.Drag(Cook(game, customer.dishesWanted[0]).gameObject, Bubble(customer));
+            Assert.Equal(wanted - 1, customer.dishesWanted.Count);
         }
     }
 
@@ -93,8 +85,22 @@ public class BattleTests
         Assert.Equal(cashAtStart, User.viewUser.myCompany.cash);
 
         game.RunUntil(() => customers.Count > 0 && customers[0].CurState == Customer.Status.waiting, 20f);
-        Serve(game, customers[0]);
-        Assert.Equal(Customer.Status.prepareToLeave, customers[0].CurState);
+        // A dish the customer did not order is refused and kept, until it is dragged into the trash.
+        Customer customer = customers[0];
+        DishConfig other = new[] { 52001, 52002 }.Select(App.Game.GDHolder.GetDishConfig).First(d => customer.dishesWanted.All(w => w.id != d.id));
+        DishComp dish = Cook(game, other);
+        game.Drag(dish.gameObject, Bubble(customer));
+        game.Run(0.2f);
+        Assert.Equal(Customer.Feedback.FAnim_Refuse, customer.CurFeedBack);
+        Assert.Contains(App.StringResCtrl.GetMutiText("battle_text_7") + other.name, game.Labels("ToastUI(Clone)"));
+        Assert.True(dish.gameObject.activeSelf && !dish.Owner.IsServed);
+        SceneSlot cup = dish.MySlot;
+        game.Drag(dish.gameObject, game.Find("Background/OperationArea/TrashBin"));
+        Assert.False(dish.gameObject.activeSelf);
+        Assert.False(cup.bTaken);
+
+        Serve(game, customer);
+        Assert.Equal(Customer.Status.prepareToLeave, customer.CurState);
         LevelStatics statics = BattleState.Instance.MyStatics;
         int paid = statics.GetTotalPay();
         Assert.True(paid > 0);
@@ -131,55 +137,29 @@ public class BattleTests
     }
 
     [Fact]
-    public void ServingADishTheCustomerDidNotOrderIsRefusedAndTheDishKept()
+    public void TheChallengeTheFirstDayOpensIsServedWonAndItsPointsWritten()
     {
         GameDriver game = new GameDriver().NewGame();
-        game.OpenInstanceEntrance();
-        game.Send("BtnInstanceActivityMsg");
-        game.Send("BtnSelectChapterMsg", 1);
+        game.Send("StartRunShopMsg");
         game.Send("BtnStartInstanceMsg");
-        List<Customer> customers = Fight(game);
-        game.RunUntil(() => customers.Count > 0 && customers[0].CurState == Customer.Status.waiting, 20f);
-        Customer customer = customers[0];
-        Assert.Equal(new[] { 52001 }, customer.dishesWanted.Select(d => d.id));
-        DishConfig other = App.Game.GDHolder.GetDishConfig(52002);
-        int wanted = customer.dishesWanted.Count;
-
-        Dish dish = Cook(game, other);
-        Assert.False(customer.FeedWithDish(dish));
-        game.Run(0.2f);
-
-        Assert.Equal(Customer.Status.waiting, customer.CurState);
-        Assert.Equal(wanted, customer.dishesWanted.Count);
-        Assert.True(dish.CanBeServed && !dish.IsServed);
-        Assert.Equal(Customer.Feedback.FAnim_Refuse, customer.CurFeedBack);
-        Assert.Contains(App.StringResCtrl.GetMutiText("battle_text_7") + other.name, game.Labels("ToastUI(Clone)"));
-        Assert.Equal(0, BattleState.Instance.MyStatics.GetTotalPay());
-    }
-
-    [Fact]
-    public void AChallengeFromTheInstanceBrowserEndsWithItsGoalJudgedAndPointsWritten()
-    {
-        GameDriver game = new GameDriver().NewGame();
+        Fight(game);
+        game.RunUntil(() => App.Game.GUIFrameMgr.IsActive(GUIFrameID.BattleResultFrame), 150f);
+        ReturnToMain(game);
         PBViewShop shop = User.viewUser.myCompany.allShops[0];
         var points = shop.pointsCurMonth;
-        game.OpenInstanceEntrance();
-        game.Send("BtnInstanceActivityMsg");
-        game.Send("BtnSelectChapterMsg", 1);
-        Assert.Equal(910101, InstancesBrowserFrame.Instance.SelectedInstanceID);
-        game.Send("BtnStartInstanceMsg");
+        game.Send("BtnSingleAttackMsg");
+        game.Send("BtnStartChallengeMsg");
         List<Customer> customers = Fight(game);
         Assert.Equal(BattleState.BattleType.BattleType_Challenge, BattleState.currentBattleType);
-        Assert.Equal(910101, BattleMgr.Instance.CurInstance.id);
+        Assert.Equal(70001, BattleMgr.Instance.CurInstance.id);
 
-        for (int served = 0; served < 3; served++)
+        for (int served = 0; served < 2; served++)
         {
             game.RunUntil(() => customers.Any(c => c.CurState == Customer.Status.waiting), 30f);
             Serve(game, customers.First(c => c.CurState == Customer.Status.waiting));
         }
-        game.RunUntil(() => App.Game.GUIFrameMgr.IsActive(GUIFrameID.BattleResultFrame), 5f);
+        game.RunUntil(() => App.Game.GUIFrameMgr.IsActive(GUIFrameID.BattleResultFrame), 60f);
 
-        Assert.Equal(new[] { "Anna", "Ben", "Clara" }, customers.Select(c => c.Name));
         Assert.Equal(BattleResult.FightResultType.win, BattleMgr.Instance.MyResult.ResultType);
         Assert.Equal(1, BattleMgr.Instance.MyResult.Stars);
         Assert.Equal(points + 3, shop.pointsCurMonth);

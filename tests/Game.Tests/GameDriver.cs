@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -19,7 +18,7 @@ public class GameDriver
     {
         if (App.Instance != null)
         {
-            foreach (GameObject go in Roots())
+            foreach (GameObject go in HostInput.SceneRoots())
                 UnityEngine.Object.Destroy(go);
             EngineLoop.Tick(Step);
         }
@@ -104,17 +103,14 @@ public class GameDriver
 
     public GameState State => App.Game.GameStateMgr.ActiveState;
 
-    /// <summary>Finds an active object by its path from a root object, or below "UI Root", making none.</summary>
-    public GameObject Find(string path)
-    {
-        foreach (GameObject root in Roots())
-        {
-            Transform t = Walk(root.transform, path) ?? (root.name == "UI Root" ? Walk(root.transform, "UI Root/" + path) : null);
-            if (t != null)
-                return t.gameObject;
-        }
-        throw new Exception("no object " + path);
-    }
+    /// <summary>Finds an object by its path from a root object, or below "UI Root", making none.</summary>
+    public GameObject Find(string path) => HostInput.Need(path);
+
+    /// <summary>The finger pressed on an object, then lifted there.</summary>
+    public void Tap(GameObject go) => HostInput.Tap(go, Run);
+
+    /// <summary>The finger pressed on one object, moved to another and released there.</summary>
+    public void Drag(GameObject from, GameObject to) => HostInput.Drag(from, to, Run);
 
     /// <summary>The texts of the active labels under an object.</summary>
     public List<string> Labels(string path = "UI Root")
@@ -135,35 +131,6 @@ public class GameDriver
             Collect(child, texts);
     }
 
-    static Transform Walk(Transform root, string path)
-    {
-        string[] parts = path.Split('/');
-        if (parts[0] != root.name)
-            return null;
-        Transform t = root;
-        for (int i = 1; i < parts.Length && t != null; i++)
-        {
-            Transform next = null;
-            foreach (Transform child in t)
-                if (child.name == parts[i] && (next == null || child.gameObject.activeInHierarchy))
-                    next = child;
-            t = next;
-        }
-        return t;
-    }
-
     /// <summary>Reads a component without the placeholder rule that adds a missing one.</summary>
-    public static T Comp<T>(GameObject go) where T : Component
-    {
-        return go.GetComponents<Component>().OfType<T>().FirstOrDefault();
-    }
-
-    static IEnumerable<GameObject> Roots()
-    {
-        List<GameObject> roots = new List<GameObject>();
-        if (App.Instance != null)
-            roots.AddRange(App.Instance.gameObject.scene.GetRootGameObjects());
-        roots.AddRange(UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects());
-        return roots;
-    }
+    public static T Comp<T>(GameObject go) where T : Component => HostInput.Comp<T>(go);
 }

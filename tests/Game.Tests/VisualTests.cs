@@ -114,9 +114,7 @@ public class VisualTests
     {
         GameDriver game = new GameDriver().NewGame();
         CustomerComp customer = StartDayUntilACustomerWaits(game);
-        // What the kitchen's drop on a customer calls.
-        while (customer.Owner.dishesWanted.Count > 0)
-            Assert.True(customer.Owner.FeedWithDishDirectly(customer.Owner.dishesWanted[0].id));
+        BattleTests.Serve(game, customer.Owner);
         PeopleConfig who = customer.Owner.Config;
         Assert.Equal(PartSprite(who.bodyParam, who.gender, rolePartsNew.PART_MOUTH, "_satisfied"), GameDriver.Comp<roleImageNew>(customer.gameObject).mouth.sprite.name);
         List<BezierVFX2D> coins = game.Find("UI Root").GetComponentsInChildren<BezierVFX2D>().ToList();

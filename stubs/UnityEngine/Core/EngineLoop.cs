@@ -1,6 +1,7 @@
 // EngineLoop is the stand-in's own class, not Unity's: Unity runs frames by itself, here the host and
-// the tests run them with EngineLoop.Tick(seconds). One Tick is one frame: finished loads, Start,
-// Update, Invoke, coroutines, LateUpdate, end-of-frame coroutines, then the frame's Destroy calls.
+// the tests run them with EngineLoop.Tick(seconds). One Tick is one frame: finished loads, Start, the
+// pointer's OnMouse* messages, Update, Invoke, coroutines, LateUpdate, end-of-frame coroutines, then
+// the frame's Destroy calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,6 +25,7 @@ namespace UnityEngine
             foreach (Action a in due) Guard(a);
 
             RunStarts();
+            Pointer.SendMessages();
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
             {
                 if (mb.m_Started && mb.isActiveAndEnabled) Messages.CallMessage(mb, "Update");
@@ -36,6 +38,7 @@ namespace UnityEngine
             }
             Coroutines.Run(true);
             RunDestroys();
+            Pointer.EndFrame();
 
             s_Objects.RemoveAll(go => go.m_Destroyed);
             s_Behaviours.RemoveAll(mb => mb.m_Destroyed);
