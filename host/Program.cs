@@ -2,6 +2,7 @@
 // component (App), runs the frame loop in steps of 1/30 s and feeds it a person's input, one line each:
 //   wait <seconds> | click <object path> | send <message name> [int] | call <object path> <method> [argument]
 //   type <object path> <text> | screen [object path] | tap <object path> | drag <from path> <to path>
+//   add <Component> | gui <button text>
 // (in call, type and drag, a path with spaces stands in double quotes; name[n] picks the n-th of same-named siblings)
 // With no input it runs a few seconds of frames, prints the screen and ends.
 using System;
@@ -93,6 +94,18 @@ public static class Program
                 string[] d = PathFirst(rest, 2);
                 Drag(Need(d[0]), Need(PathFirst(d[1], 1)[0]), Run);
                 break;
+            case "add":
+                // What loading a scene that carries the component does: a scene object with it.
+                Type type = typeof(App).Assembly.GetType(rest);
+                if (type == null || !type.IsSubclassOf(typeof(MonoBehaviour)))
+                    throw new Exception("no component " + rest);
+                GameObject.Find(rest).AddComponent(type);
+                Run(Step);
+                break;
+            case "gui":
+                GUIEvents.Press(rest);
+                Run(Step);
+                break;
             default:
                 Console.WriteLine("! unknown: " + w[0]);
                 break;
@@ -130,6 +143,8 @@ public static class Program
     {
         Console.WriteLine("state: " + App.Game.GameStateMgr.ActiveState.GetType().Name);
         Print(Need("UI Root").transform, "", false);
+        if (GUIEvents.Drawn.Count > 0)
+            Console.WriteLine("OnGUI: " + string.Join(" ", GUIEvents.Drawn));
     }
 
     // An object and its active children with what they show; a closer look (at) adds where each sits.
@@ -157,7 +172,7 @@ public static class Program
         if (renderer != null && renderer.enabled && renderer.sprite != null)
             shown += " [" + renderer.sprite.name + "]";
         if (at)
-            shown += " @" + t.localPosition;
+            shown += " @" + t.localPosition + ((t.localScale - Vector3.one).sqrMagnitude < 0.0001f ? "" : " x" + t.localScale);
         Console.WriteLine(indent + t.name + shown);
         foreach (Transform child in t)
             Print(child, indent + "  ", at);

@@ -87,12 +87,12 @@ public class DebugTests
     {
         GameDriver game = new GameDriver();
         DFWMgr board = new GameObject("DFW").AddComponent<DFWMgr>();
-        board.playerGridIdx = 0;
         Random.InitState(7);
         int roll = Random.Range(1, 7);
         Random.InitState(7);
-        board.RollDice();
+        GUIEvents.Press("Go!");
         game.Run(4f);
         Assert.Equal(80 - roll, board.playerGridIdx);
+        Assert.Equal(new Vector3(-10, 0.5f, -10 + roll), game.Find("player(Clone)").transform.position);
     }
 }

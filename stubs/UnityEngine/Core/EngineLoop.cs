@@ -1,7 +1,7 @@
 // EngineLoop is the stand-in's own class, not Unity's: Unity runs frames by itself, here the host and
 // the tests run them with EngineLoop.Tick(seconds). One Tick is one frame: finished loads, Start, the
-// pointer's OnMouse* messages, Update, Invoke, coroutines, LateUpdate, end-of-frame coroutines, then
-// the frame's Destroy calls.
+// pointer's OnMouse* messages, Update, rigidbodies' moves, Invoke, coroutines, LateUpdate, OnGUI,
+// end-of-frame coroutines, then the frame's Destroy calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,12 +30,14 @@ namespace UnityEngine
             {
                 if (mb.m_Started && mb.isActiveAndEnabled) Messages.CallMessage(mb, "Update");
             }
+            Rigidbody.Move(Time.deltaTime);
             Invokes.Run();
             Coroutines.Run(false);
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
             {
                 if (mb.m_Started && mb.isActiveAndEnabled) Messages.CallMessage(mb, "LateUpdate");
             }
+            GUIEvents.Pass(s_Behaviours.ToArray());
             Coroutines.Run(true);
             RunDestroys();
             Pointer.EndFrame();

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.GUI (immediate-mode GUI): keeps its settings, draws nothing, and
-// no button is ever pressed.
+// Stand-in for UnityEngine.GUI (immediate-mode GUI): keeps its settings and draws nothing; labels and
+// buttons are noted in GUIEvents.Drawn, and a button is pressed when the host presses its text there.
 namespace UnityEngine
 {
     public static class GUI
@@ -18,8 +18,8 @@ namespace UnityEngine
             set { s_Skin = value; }
         }
 
-        public static void Label(Rect position, string text) { }
+        public static void Label(Rect position, string text) { GUIEvents.Drawn.Add("label \"" + text + "\""); }
 
-        public static bool Button(Rect position, string text) { return false; }
+        public static bool Button(Rect position, string text) { return GUIEvents.Button(text); }
     }
 }
