@@ -17,7 +17,7 @@ public class DebugTests
 
         game.Type("DebugToolFrame(Clone)/input_money", "5000");
         game.Send("DebugChangeMoneyMsg");
-        game.Type("DebugToolFrame(Clone)/input_addSkill", "80013");
+        game.Type("DebugToolFrame(Clone)/input_addSkill", "80014");
         game.Send("DebugAddSkillMsg");
         game.Type("DebugToolFrame(Clone)/input_customerBasicWaitDuration", "33");
         game.Send("DebugChangeCustomerBasicWaitDurationMsg");
@@ -31,7 +31,7 @@ public class DebugTests
         game.Send("DebugChangeWECustomeSpecialBehaviorMsg");
 
         Assert.Equal(5000, User.viewUser.myCompany.cash);
-        Assert.Contains(80013, User.viewUser.myCharacter.skills);
+        Assert.Contains(80014, User.viewUser.myCharacter.skills);
         Assert.Equal(33, GameConfig.customerBasicWaitDuration);
         Assert.Equal(77, GameConfig.totalTimeForDailyMode);
         Assert.Equal(12, GameConfig.customerBasicWaitDurationInQueue);

@@ -244,28 +244,36 @@ public class WorldTests
     }
 
     [Fact]
-    public void AnAcceptedWishIsDoneByASocialCommandAndRewarded()
+    public void AnAcceptedSkillWishIsDoneByLearningFromAFriendAndRewarded()
     {
-        GameDriver game = new GameDriver().NewGame();
+        // The childhood friend (a friend, so he teaches) knows Fruit Tea and random skills: new games with
+        // other seeds are started until he knows one the player does not start with.
+        GameDriver game = null;
+        Sandbox.Character friend = null;
+        for (int i = 0; i < 12 && (friend == null || friend.skills.All(User.viewUser.myCharacter.skills.Contains)); i++)
+        {
+            game = new GameDriver(seed: i + 1).NewGame();
+            friend = App.Game.World.GetCharacterByID(User.viewUser.childhoodFriendId);
+        }
         MainUIFrame main = MainUIFrame.Instance;
-        for (int i = 0; i < 100 && !main.wishes2Choose.Any(w => w.category == RoleWishCategory.social); i++)
+        for (int i = 0; i < 100 && !main.wishes2Choose.Any(w => w.category == RoleWishCategory.skill); i++)
             main.OnNewDay();
-        game.Send("ClickWishItemMsg", main.wishes2Choose.FindIndex(w => w.category == RoleWishCategory.social));
+        game.Send("ClickWishItemMsg", main.wishes2Choose.FindIndex(w => w.category == RoleWishCategory.skill));
         Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.RoleWishDetail));
         game.Send("BtnAcceptWishMsg");
         RoleWish wish = Assert.Single(User.viewUser.wishes);
         Assert.False(wish.bDone);
 
-        // The childhood friend (a friend, so he teaches) always knows Fruit Tea, one of the player's
-        // four starting skills, which are all the skills of the data: the player forgets it first.
-        User.viewUser.myCharacter.skills.Remove(80013);
-        VisitAndTalk(game, App.Game.World.GetCharacterByID(User.viewUser.childhoodFriendId));
+        VisitAndTalk(game, friend);
+        int skill = friend.skills.First(s => !User.viewUser.myCharacter.skills.Contains(s));
         Assert.Contains("求教...", game.Labels("DatingAtBuildingFrame(Clone)/commandGroup/cmdScrollView/cmdListGrid"));
         game.Send("DatingDoCmdMsg", InteractCmd.learnSkill);
-        game.Click("InteractCmdGetDataFrame(Clone)/objectGrid/SkillItemForCmd(Clone)");
-        Assert.Contains("想学习Fruit Tea么？", game.Labels("InteractCmdGetDataFrame(Clone)"));
+        string name = App.Game.GDHolder.GetSkillConfig(skill).name;
+        Assert.Contains(name, game.Labels("InteractCmdGetDataFrame(Clone)/objectGrid"));
+        game.Send("BagClickItemMsg", skill);
+        Assert.Contains("想学习" + name + "么？", game.Labels("InteractCmdGetDataFrame(Clone)"));
         game.Send("DoInteractCmdGetDataMsg");
-        Assert.Contains(80013, User.viewUser.myCharacter.skills);
+        Assert.Contains(skill, User.viewUser.myCharacter.skills);
         Assert.True(wish.bDone);
 
         game.Send("CloseUIMsg");
