@@ -6,6 +6,18 @@ public class GuideTests
     static DataSysUser User => (DataSysUser)App.Game.DataMgr.GetDataSys(DataSysID.User);
     static NewbieGuideMgr Guide => App.Game.NewbieGuideMgr;
 
+    // A new game whose day 1 guide is clicked through and ended on the start button.
+    static GameDriver PastDayOnesGuide()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        game.Send("OnNBGDialogueClick");
+        game.Run(0.1f);
+        game.Send("OnNBGDialogueClick");
+        game.Run(0.1f);
+        game.Click("MainUIFrame(Clone)/commonBtnGroup/btn_start");
+        return game;
+    }
+
     [Fact]
     public void ANewGameWithTheGuideOnShowsItsStoryOnDayOneAndTheStartButtonEndsIt()
     {
@@ -94,12 +106,7 @@ public class GuideTests
     [Fact]
     public void TheFirstBusinessDaysBattleTellsGuide52006sStoryWhileThePausedBattleWaits()
     {
-        GameDriver game = new GameDriver().NewGame();
-        game.Send("OnNBGDialogueClick");
-        game.Run(0.1f);
-        game.Send("OnNBGDialogueClick");
-        game.Run(0.1f);
-        game.Click("MainUIFrame(Clone)/commonBtnGroup/btn_start");
+        GameDriver game = PastDayOnesGuide();
         game.Send("BtnStartInstanceMsg");
         game.RunUntil(() => game.State is BattleState && BattleMgr.Instance.CurLevelInfo != null, 10f);
         game.Run(2f);
@@ -118,5 +125,43 @@ public class GuideTests
         Assert.False(App.Game.GUIFrameMgr.IsActive(GUIFrameID.NBGuideFrame));
         Assert.False(BattleState.Instance.IsPause());
         Assert.True(BattleMgr.Instance.IsFighting());
+    }
+
+    [Fact]
+    public void TheGuidesOfLaterDaysAndOfTheCompanyReviewTellTheirStoryAndEndOnTheObjectTheyPointAt()
+    {
+        GameDriver game = PastDayOnesGuide();
+        // The main screen opening on days 2, 3, 5 and 8 starts that day's guide; its button ends it.
+        foreach (var (day, gid, line, button, msg) in new[] {
+            (2, 52007, "A new day: open the shop when you are ready.", "commonBtnGroup/btn_start", "StartRunShopMsg"),
+            (3, 52008, "Lemon is in fashion this week: customers love drinks with lemon.", "commonBtnGroup/btn_start", "StartRunShopMsg"),
+            (5, 52010, "From today customers can also order take-out.", "commonBtnGroup/btn_start", "StartRunShopMsg"),
+            (8, 52016, "Your phone keeps your friends and chats: tap it to have a look.", "phoneBtnGo", "CheckPhoneMsg") })
+        {
+            while (App.Game.World.Day < day)
+                App.Game.World.TimeElipse();
+            App.Game.GUIFrameMgr.Active(GUIFrameID.MainUIFrame);
+            game.Run(0.1f);
+            Assert.Equal(gid, Guide.CurrentNewbieGuideGid);
+            Assert.Contains("[333333]" + line + "[-]", game.Labels("NBGuideFrame(Clone)"));
+            game.Send("OnNBGDialogueClick");
+            game.Run(0.1f);
+            Assert.Same(game.Find("MainUIFrame(Clone)/" + button), GameObject.Find(Guide.ActiveNewbieGuide.mArrow.mNameTarget));
+            game.Send(msg);
+            Assert.Null(Guide.CurrentNewbieGuideList);
+        }
+        Assert.True(Guide.bPhonePlayed);
+
+        // The review screen's explain button starts 52003; its instructions button ends it.
+        App.Game.GUIFrameMgr.Active(GUIFrameID.ReviewCompanyFrame);
+        game.Run(0.1f);
+        game.Send("ShowExplainMsg");
+        game.Run(0.1f);
+        Assert.Contains("[333333]This is your company. The changes you order wait in the instructions: tap Instructions to see them.[-]", game.Labels("NBGuideFrame(Clone)"));
+        game.Send("OnNBGDialogueClick");
+        game.Run(0.1f);
+        game.Send("CheckInstructionsMsg");
+        Assert.Null(Guide.CurrentNewbieGuideList);
+        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.CheckInstructionsFrame));
     }
 }
