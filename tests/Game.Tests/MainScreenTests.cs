@@ -32,17 +32,24 @@ public class MainScreenTests
             Assert.True(game.Find("MainUIFrame(Clone)/" + button).activeInHierarchy);
         Assert.False(game.Find("MainUIFrame(Clone)/nextMonthBtnGroup").activeSelf);
 
-        RoleWishConfig offered = MainUIFrame.Instance.wishes2Choose[0];
+        // Days pass until a money wish is offered: its text names its target.
+        for (int i = 0; i < 100 && !MainUIFrame.Instance.wishes2Choose.Any(w => w.category == RoleWishCategory.money); i++)
+            MainUIFrame.Instance.OnNewDay();
+        int index = MainUIFrame.Instance.wishes2Choose.FindIndex(w => w.category == RoleWishCategory.money);
+        RoleWishConfig offered = MainUIFrame.Instance.wishes2Choose[index];
         Assert.Equal(MainUIFrame.Instance.wishes2Choose.Count, game.Find("MainUIFrame(Clone)/wishGroup/wishGrid").transform.childCount);
-        game.Send("ClickWishItemMsg", 0);
+        game.Send("ClickWishItemMsg", index);
         Assert.True(Active(GUIFrameID.RoleWishDetail));
         Assert.Contains("心愿: " + offered.name, game.Labels("RoleWishFrame(Clone)"));
+        Assert.Contains("[333333]Earn " + offered.param1 + " coins.[-]", game.Labels("RoleWishFrame(Clone)"));
         // The wish detail hides the main screen's buttons, not the main screen.
         Assert.True(MainUIFrame.Instance.root.activeInHierarchy);
         game.Send("BtnAcceptWishMsg");
         Assert.Equal(offered.id, User.viewUser.wishes.Single().cfg.id);
         Assert.Empty(MainUIFrame.Instance.wishes2Choose);
         Assert.False(game.Find("MainUIFrame(Clone)/wishGroup").activeSelf);
+        game.Send("ClickCurWishMsg", 0);
+        Assert.Contains("[333333]Earn " + offered.param1 + " coins.   0/" + offered.param1 + "[-]", game.Labels("RoleWishFrame(Clone)"));
 
         game.Send("BtnSettingMsg");
         Assert.True(Active(GUIFrameID.SettingsUIFrame));
