@@ -305,6 +305,11 @@ public class WorldTests
     {
         GameDriver game = new GameDriver().NewGame();
         OpenBlock(game, 1);
+        // A flower bed's visit is headed by its name from the name table.
+        int bed = CityBlockFrame.blockToShowDetail.buildings.FindIndex(b => !b.isRoad && b.buildingType == CityBuildingType.flower);
+        Visit(game, bed);
+        Assert.Contains(game.Labels("DatingAtBuildingFrame(Clone)"), t => t.Contains("Flower") && t.EndsWith("  街区1"));
+        game.Send("CloseUIMsg");
         while (User.viewUser.stemina > 0)
         {
             Visit(game, 1);
