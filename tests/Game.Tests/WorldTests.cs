@@ -152,6 +152,7 @@ public class WorldTests
         game.Send("DatingDoCmdMsg", InteractCmd.giveGift_reject);
         game.Send("BagClickItemMsg", item);
         game.Send("DoInteractCmdGetDataMsg");
+        Assert.Contains(game.Labels("DatingAtBuildingFrame(Clone)"), t => t.Contains("Well... fine, take it."));
         Assert.True(me.itemsInBag.ContainsKey(item));
         Assert.False(npc.itemsInBag.ContainsKey(item));
         Assert.True(relation.relationship < before);
