@@ -139,7 +139,8 @@ public class BattleTests
     [Fact]
     public void TheChallengeTheFirstDayOpensIsServedWonAndItsPointsWritten()
     {
-        GameDriver game = new GameDriver().NewGame();
+        // The second day's guide holds the main screen until its start button: no guide here.
+        GameDriver game = new GameDriver().NewGame(guide: false);
         game.Send("StartRunShopMsg");
         game.Send("BtnStartInstanceMsg");
         Fight(game);

@@ -39,10 +39,15 @@ public class GameDriver
         Run(Step);
     }
 
-    /// <summary>A new game in slot 1 through the login screen and role creation, up to the main screen.</summary>
-    public GameDriver NewGame()
+    /// <summary>
+    /// A new game in slot 1 through the login screen and role creation, up to the main screen; without
+    /// the guide when it is switched off on the role screen.
+    /// </summary>
+    public GameDriver NewGame(bool guide = true)
     {
         Send("StartGameSlotMsg", 1);
+        if (!guide)
+            Send("ClickGuideOptionMsg");
         Send("BtnDecidePlayerRoleMsg");
         RunUntil(() => State is BuildState, 10f);
         return this;

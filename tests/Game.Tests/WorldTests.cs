@@ -8,15 +8,7 @@ public class WorldTests
     static DataSysUser User => App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
 
     // A new game with the new-player guide switched off on the role screen (the guide holds back greetings).
-    static GameDriver NewGameWithoutGuide()
-    {
-        GameDriver game = new GameDriver();
-        game.Send("StartGameSlotMsg", 1);
-        game.Send("ClickGuideOptionMsg");
-        game.Send("BtnDecidePlayerRoleMsg");
-        game.RunUntil(() => game.State is BuildState, 10f);
-        return game;
-    }
+    static GameDriver NewGameWithoutGuide() => new GameDriver().NewGame(guide: false);
 
     // One business day from the main screen: the day's run starts, plays to its result and returns to
     // the main screen; the day's world events are clicked through and their lines returned.
@@ -152,6 +144,7 @@ public class WorldTests
         game.Send("DatingDoCmdMsg", InteractCmd.giveGift_reject);
         game.Send("BagClickItemMsg", item);
         game.Send("DoInteractCmdGetDataMsg");
+        Assert.Contains(game.Labels("DatingAtBuildingFrame(Clone)"), t => t.Contains("Well... fine, take it."));
         Assert.True(me.itemsInBag.ContainsKey(item));
         Assert.False(npc.itemsInBag.ContainsKey(item));
         Assert.True(relation.relationship < before);
@@ -244,28 +237,36 @@ public class WorldTests
     }
 
     [Fact]
-    public void AnAcceptedWishIsDoneByASocialCommandAndRewarded()
+    public void AnAcceptedSkillWishIsDoneByLearningFromAFriendAndRewarded()
     {
-        GameDriver game = new GameDriver().NewGame();
+        // The childhood friend (a friend, so he teaches) knows Fruit Tea and random skills: new games with
+        // other seeds are started until he knows one the player does not start with.
+        GameDriver game = null;
+        Sandbox.Character friend = null;
+        for (int i = 0; i < 12 && (friend == null || friend.skills.All(User.viewUser.myCharacter.skills.Contains)); i++)
+        {
+            game = new GameDriver(seed: i + 1).NewGame();
+            friend = App.Game.World.GetCharacterByID(User.viewUser.childhoodFriendId);
+        }
         MainUIFrame main = MainUIFrame.Instance;
-        for (int i = 0; i < 100 && !main.wishes2Choose.Any(w => w.category == RoleWishCategory.social); i++)
+        for (int i = 0; i < 100 && !main.wishes2Choose.Any(w => w.category == RoleWishCategory.skill); i++)
             main.OnNewDay();
-        game.Send("ClickWishItemMsg", main.wishes2Choose.FindIndex(w => w.category == RoleWishCategory.social));
+        game.Send("ClickWishItemMsg", main.wishes2Choose.FindIndex(w => w.category == RoleWishCategory.skill));
         Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.RoleWishDetail));
         game.Send("BtnAcceptWishMsg");
         RoleWish wish = Assert.Single(User.viewUser.wishes);
         Assert.False(wish.bDone);
 
-        // The childhood friend (a friend, so he teaches) always knows Fruit Tea, one of the player's
-        // four starting skills, which are all the skills of the data: the player forgets it first.
-        User.viewUser.myCharacter.skills.Remove(80013);
-        VisitAndTalk(game, App.Game.World.GetCharacterByID(User.viewUser.childhoodFriendId));
+        VisitAndTalk(game, friend);
+        int skill = friend.skills.First(s => !User.viewUser.myCharacter.skills.Contains(s));
         Assert.Contains("求教...", game.Labels("DatingAtBuildingFrame(Clone)/commandGroup/cmdScrollView/cmdListGrid"));
         game.Send("DatingDoCmdMsg", InteractCmd.learnSkill);
-        game.Click("InteractCmdGetDataFrame(Clone)/objectGrid/SkillItemForCmd(Clone)");
-        Assert.Contains("想学习Fruit Tea么？", game.Labels("InteractCmdGetDataFrame(Clone)"));
+        string name = App.Game.GDHolder.GetSkillConfig(skill).name;
+        Assert.Contains(name, game.Labels("InteractCmdGetDataFrame(Clone)/objectGrid"));
+        game.Send("BagClickItemMsg", skill);
+        Assert.Contains("想学习" + name + "么？", game.Labels("InteractCmdGetDataFrame(Clone)"));
         game.Send("DoInteractCmdGetDataMsg");
-        Assert.Contains(80013, User.viewUser.myCharacter.skills);
+        Assert.Contains(skill, User.viewUser.myCharacter.skills);
         Assert.True(wish.bDone);
 
         game.Send("CloseUIMsg");
@@ -297,6 +298,11 @@ public class WorldTests
     {
         GameDriver game = new GameDriver().NewGame();
         OpenBlock(game, 1);
+        // A flower bed's visit is headed by its name from the name table.
+        int bed = CityBlockFrame.blockToShowDetail.buildings.FindIndex(b => !b.isRoad && b.buildingType == CityBuildingType.flower);
+        Visit(game, bed);
+        Assert.Contains(game.Labels("DatingAtBuildingFrame(Clone)"), t => t.Contains("Flower") && t.EndsWith("  街区1"));
+        game.Send("CloseUIMsg");
         while (User.viewUser.stemina > 0)
         {
             Visit(game, 1);
