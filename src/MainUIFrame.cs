@@ -21,18 +21,17 @@ public class MainUIFrame : GUIFrame
         base.Active();
 		NormalState();
 		UpdateMainUIValue();
-        bMonthReportPlayed = false;
     }
 
     public override void OnActivated()
     {
         base.OnActivated();
-        // A month report plays only once per activation: lastDate_month of 0 means no month has
-        // ended yet, and the flag stops a second activation from opening the report again before
-        // Active resets it.
-        if (App.Game.World.lastDate_month > 0 && App.Game.World.lastDate_month != App.Game.World.Month && !bMonthReportPlayed)
+        // A month report plays only once per month end: lastDate_month of 0 means no month has
+        // ended yet, and the world's flag, cleared when a day passes, stops a later activation
+        // from opening the report again.
+        if (App.Game.World.lastDate_month > 0 && App.Game.World.lastDate_month != App.Game.World.Month && !App.Game.World.bMonthReportPlayed)
         {
-            bMonthReportPlayed = true;
+            App.Game.World.bMonthReportPlayed = true;
             App.Game.GUIFrameMgr.Active(GUIFrameID.MonthReportFrame);
             // Buttons stay hidden while the report covers the screen; the rest of this method
             // (guide steps, world events, dating notice) is skipped on this pass.
@@ -183,11 +182,6 @@ public class MainUIFrame : GUIFrame
         
        
     }
-
-    /// <summary>
-    /// Reset in Active, set in OnActivated; guards the month report against repeat opens.
-    /// </summary>
-    bool bMonthReportPlayed;
 
     void OnDemoFinish()
     {
@@ -589,7 +583,8 @@ public class MainUIFrame : GUIFrame
             return;
         }
 
-
+        App.Game.World.MonthElipse();
+        App.Game.World.bMonthReportPlayed = true;
         App.Game.GUIFrameMgr.Active(GUIFrameID.MonthReportFrame);
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.MainUIFrame, false);
     }

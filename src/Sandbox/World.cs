@@ -30,6 +30,8 @@ namespace Sandbox
         public int lastDate_year;
         public int lastDate_month;
         public int lastDate_day;
+        // Set once the main screen has opened the report of the month that ended; a new day clears it.
+        public bool bMonthReportPlayed;
 
         public int year;
         public int month;
@@ -1778,6 +1780,7 @@ namespace Sandbox
             this.lastDate_day = this.day;
             this.lastDate_month = this.month;
             this.lastDate_year = this.year;
+            this.bMonthReportPlayed = false;
 
             this.time++;
             // With timeInOneDay at 1, every call advances the day. Time is reset to 0 after the
@@ -1825,6 +1828,10 @@ namespace Sandbox
 
         public void MonthElipse()
         {
+            // The month that ends is the last date, which the month report shows.
+            this.lastDate_day = this.day;
+            this.lastDate_month = this.month;
+            this.lastDate_year = this.year;
             this.day = 1;
             this.month++;
             if (this.month > 12)

@@ -329,13 +329,18 @@ public class WorldTests
         GameDriver game = NewGameWithoutGuide();
         List<Sandbox.Character> residents = App.Game.World.cityList[0].blockList
             .SelectMany(b => b.residentList).Select(App.Game.World.GetCharacterByID).ToList();
-        Sandbox.Character giver = VisitAndTalk(game, residents.First(c => c.itemsInBag.Count > 0));
+        // Giver and taker are met in one building: the visit spends one of the month's 30 stamina.
+        System.Func<Sandbox.Character, Sandbox.Character, bool> together = (a, b) => a != b
+            && a.currentLocation.blockID == b.currentLocation.blockID && a.currentLocation.buildingID == b.currentLocation.buildingID;
+        Sandbox.Character giver = VisitAndTalk(game, residents.First(c => c.itemsInBag.Count > 0 && residents.Any(o => together(c, o))));
         int item = giver.itemsInBag.Keys.First();
         game.Send("DatingDoCmdMsg", InteractCmd.giveGift_reject);
         game.Send("BagClickItemMsg", item);
         game.Send("DoInteractCmdGetDataMsg");
-        game.Send("CloseUIMsg");
-        Sandbox.Character taker = VisitAndTalk(game, residents.First(c => c != giver));
+        // Goodbye (-1) goes back to the building's list of NPCs.
+        game.Send("DatingDoCmdMsg", -1);
+        Sandbox.Character taker = residents.First(c => together(c, giver));
+        Talk(game, taker);
         game.Send("DatingDoCmdMsg", InteractCmd.giveGift);
         game.Send("BagClickItemMsg", item);
         game.Send("DoInteractCmdGetDataMsg");
@@ -344,31 +349,26 @@ public class WorldTests
         game.Send("CloseUIMsg");
         game.RunUntil(() => game.State is BuildState && App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame), 10f);
 
-        // Two visits spent two of the month's 30 stamina, so the business days end on day 29 and the
-        // month is ended by hand; its report gives the stamina back and returns to the main screen.
+        // The other 29 stamina are 29 business days; day 30 brings the Food Association's cafe stars.
         while (User.viewUser.stemina > 0)
             BusinessDay(game);
-        Assert.Equal(29, App.Game.World.Day);
-        game.Send("NextMonthMsg");
-        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.MonthReportFrame));
-        game.Send("BtnCloseMsg");
-        Assert.Equal(30, User.viewUser.stemina);
-        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame));
-
-        // Day 30 brings the Food Association's cafe stars.
-        BusinessDay(game);
+        Assert.Equal(30, App.Game.World.Day);
         Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.CafeStarResultFrame));
         Assert.Contains("[333333]The Food Association has rated the cafes this month.[-]", game.Labels("CafeStarResultFrame(Clone)"));
         game.Send("BtnCloseMsg");
 
-        // The next business day starts month 2: the report of month 1 opens, the NPCs take gifts again.
-        BusinessDay(game);
+        // Ended by hand, the month gives way to month 2: the report of month 1 gives the stamina back
+        // once, and the NPCs take gifts again.
+        game.Send("NextMonthMsg");
         Assert.Equal("第1年 2月1日", App.Game.World.GetDateTimeString());
-        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.MonthReportFrame));
         Assert.Contains("第1年1月", game.Labels("MonthReportFrame(Clone)"));
         game.Send("BtnCloseMsg");
         Assert.Equal(30, User.viewUser.stemina);
         Assert.Equal(5, taker.GetTimesLeftForPlayerGift());
+        game.Send("ShowPediaMsg");
+        game.Send("BtnClosePediaMsg");
+        Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame));
+        Assert.False(App.Game.GUIFrameMgr.IsActive(GUIFrameID.MonthReportFrame));
     }
 
     [Fact]
