@@ -97,6 +97,9 @@ public class BuyItemFrame : GUIFrame
 
         bool bAdded = false;
         bool isIngredient = item.IsIngredients();
+        // A cart line to merge into takes its new count only once the shelf check has passed.
+        Market.goodsItem merged = null;
+        int mergedCount = 0;
 
         if (App.Game.GUIFrameMgr.IsActive(GUIFrameID.PhoneFrame))
         {
@@ -116,7 +119,8 @@ public class BuyItemFrame : GUIFrame
                         }
                     }
 
-                    pItem.count = Mathf.Min(pItem.count + this.countToBuy, available);
+                    merged = pItem;
+                    mergedCount = Mathf.Min(pItem.count + this.countToBuy, available);
                     bAdded = true;
                     break;
                 }
@@ -137,7 +141,8 @@ public class BuyItemFrame : GUIFrame
                         }
                     }
 
-                    pItem.count = Mathf.Min(pItem.count + this.countToBuy, available);
+                    merged = pItem;
+                    mergedCount = Mathf.Min(pItem.count + this.countToBuy, available);
                     bAdded = true;
                     break;
                 }
@@ -169,8 +174,7 @@ public class BuyItemFrame : GUIFrame
             if (shelfCount + PhoneFrame.Instance.purchaseItems.Count >= curShop.storageGridsCount)
             {
                 UIUtil.ShowToast("配送店铺仓库货架不足(" + curShop.storageGridsCount + ")， 请先升级仓库吧");
-                // Returning here leaves the dialog open. On a merge, though, the cart count has
-                // already been increased above.
+                // Returning here leaves the dialog open and the cart as it was.
                 return;
             }
 
@@ -204,6 +208,9 @@ public class BuyItemFrame : GUIFrame
                 MarketFrame.Instance.purchaseItems.Add(pi);
             }
         }
+
+        if (bAdded)
+            merged.count = mergedCount;
 
         // The tutorial step advances before the dialog closes and before the cart refresh message
         // is sent.
@@ -250,8 +257,8 @@ public class BuyItemFrame : GUIFrame
             this.countToBuy = Mathf.Min(curShop.storageCapacity, this.item.count);
             if (this.countToBuy + onShelfCount > curShop.storageCapacity)
             {
-                // If more is already stored than the capacity, this result comes out negative.
-                this.countToBuy = curShop.storageCapacity - onShelfCount;
+                // More already stored than the capacity leaves room for nothing.
+                this.countToBuy = Mathf.Max(0, curShop.storageCapacity - onShelfCount);
             }
         }
         else

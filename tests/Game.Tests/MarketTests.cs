@@ -121,14 +121,23 @@ public class MarketTests
         game.Send("MarketBuyItemMsg");
         Assert.Equal("您还没有挑选想买的物品", Toast(game));
 
-        // The storage holds a full shelf of black tea: the most it takes is nothing.
-        Assert.Equal(shop.storageCapacity, Shelf(shop, Goods("Black Tea Leaves").type));
+        // The storage holds a full shelf of black tea, and five more bought: the most it takes is
+        // nothing, which costs nothing.
+        game.Click("MarketFrame(Clone)/goodsGroupGo/itemsGrid/Black Tea Leaves");
+        for (int i = 0; i < 4; i++)
+            game.Send("buyItemPlusMsg");
+        game.Send("buyItemConfirmMsg");
+        game.Send("MarketBuyItemMsg");
+        Assert.Equal(shop.storageCapacity + 5, Shelf(shop, Goods("Black Tea Leaves").type));
+        double cash = Cash;
         game.Click("MarketFrame(Clone)/goodsGroupGo/itemsGrid/Black Tea Leaves");
         game.Send("buyItemMaxMsg");
         Assert.Equal(0, BuyItemFrame.instance.countToBuy);
         game.Send("buyItemMinusMsg");
         Assert.Equal(0, BuyItemFrame.instance.countToBuy);
-        game.Send("buyItemCancelMsg");
+        game.Send("buyItemConfirmMsg");
+        game.Send("MarketBuyItemMsg");
+        Assert.Equal(cash, Cash);
         game.Click("MarketFrame(Clone)/goodsGroupGo/itemsGrid/Lemon");
         game.Send("buyItemMaxMsg");
         Assert.Equal(shop.storageCapacity, BuyItemFrame.instance.countToBuy);
@@ -150,6 +159,33 @@ public class MarketTests
         game.Click("MarketFrame(Clone)/cartGroupGo/cartGrid/CartItem " + name + "/addBtn");
         Assert.Equal("抱歉，目前只有" + goods.count + "个库存", Toast(game));
         Assert.Equal(goods.count, MarketFrame.Instance.purchaseItems.Single().count);
+    }
+
+    [Fact]
+    public void FullStorageShelvesRefuseMoreAndLeaveTheCartAsItWas()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        EnterShop(game, ShopType.IngredientShop);
+        CloseDialog(game);
+        PBViewShop shop = MarketFrame.Instance.curShop;
+        void Add(string name)
+        {
+            game.Click("MarketFrame(Clone)/goodsGroupGo/itemsGrid/" + name);
+            game.Send("buyItemConfirmMsg");
+        }
+        // The black tea and three kinds bought take four of the six shelves, the cart's two kinds the rest.
+        Add("Jasmine Tea Leaves");
+        Add("Lemon");
+        Add("Sugar");
+        game.Send("MarketBuyItemMsg");
+        Add("Lemon");
+        Add("Sugar");
+        game.Click("MarketFrame(Clone)/goodsGroupGo/itemsGrid/Lemon");
+        game.Send("buyItemPlusMsg");
+        game.Send("buyItemConfirmMsg");
+        Assert.Equal("配送店铺仓库货架不足(" + shop.storageGridsCount + ")， 请先升级仓库吧", Toast(game));
+        Assert.True(IsActive(GUIFrameID.BuyItemFrame));
+        Assert.All(MarketFrame.Instance.purchaseItems, item => Assert.Equal(1, item.count));
     }
 
     [Fact]
