@@ -780,7 +780,7 @@ public class CreatePlayerRoleFrame : GUIFrame
         // starting company
         myCompany.id   = SysUtil.GenFakeServerID();
         myCompany.name = "Lizard Food Inc.";
-        myCompany.cash = 1000d;
+        myCompany.cash = 1000d + extraMoney;
 
         // The player starts with a full month of stamina.
         viewUserData.viewUser.stemina = GameConfig.maxSteminaPerMonth;

@@ -17,12 +17,15 @@ public class NewGameTests
         int gender = role.gender;
         game.Send("CreatePlayerChangeGender");
         Assert.NotEqual(gender, role.gender);
+        // The bonus point picks the extra money, which adds to the starting cash.
+        game.Send("CreatePlayerExtraMoney");
+        Assert.Contains("额外资金√", game.Labels());
 
         game.Send("BtnDecidePlayerRoleMsg");
         game.RunUntil(() => game.State is BuildState, 10f);
         Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame));
         Assert.Same(role, User.viewUser.myCharacter);
-        Assert.Equal(1000, User.viewUser.myCompany.cash);
+        Assert.Equal(2000, User.viewUser.myCompany.cash);
         Assert.Single(User.viewUser.myCompany.allShops);
         Assert.Contains(role, App.Game.World.characterList);
         Assert.True(File.Exists(SaveLoadMgr.GetLocalDataPath() + "/World1/world.sav"));
