@@ -10,7 +10,8 @@ public class UIUtil
 {
     /// <summary>
     /// Makes the tabs a blank placeholder prefab holds none of: toggle and sprite "tab0".."tab<n-1>",
-    /// each toggle calling onChange, and their pages "page0".."page<n-1>".
+    /// each toggle calling onChange and all in one group (one tab on at a time), and their pages
+    /// "page0".."page<n-1>".
     /// </summary>
     public static void MakeTabs(Transform root, int count, System.Collections.Generic.List<UIToggle> toggles,
         out UISprite[] sprites, out UIWidget[] pages, EventDelegate.Callback onChange)
@@ -21,6 +22,7 @@ public class UIUtil
         {
             Transform tab = root.Find("tab" + i);
             toggles.Add(tab.GetComponent<UIToggle>());
+            toggles[i].group = root.GetHashCode();
             EventDelegate.Add(toggles[i].onChange, onChange);
             sprites[i] = tab.GetComponent<UISprite>();
             pages[i] = root.Find("page" + i).GetComponent<UIWidget>();

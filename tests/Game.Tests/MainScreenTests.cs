@@ -143,6 +143,15 @@ public class MainScreenTests
         game.Click("PediaFrame(Clone)/page2/scrollView/dishGrid/dishPrefab(Clone)");
         Assert.Contains(CheckDishDetailFrame.dishCfg.name + " 详情", game.Labels("CheckDishDetailFrame(Clone)"));
 
+        // One tab is on at a time: the first one clicked again shows its page, and stays on when
+        // clicked once more.
+        game.Click("PediaFrame(Clone)/tab0");
+        Assert.True(game.Find("PediaFrame(Clone)/page0").activeSelf);
+        Assert.False(game.Find("PediaFrame(Clone)/page2").activeSelf);
+        game.Click("PediaFrame(Clone)/tab0");
+        Assert.True(GameDriver.Comp<UIToggle>(game.Find("PediaFrame(Clone)/tab0")).value);
+        Assert.False(GameDriver.Comp<UIToggle>(game.Find("PediaFrame(Clone)/tab2")).value);
+
         game.Send("BtnClosePediaMsg");
         Assert.True(Active(GUIFrameID.MainUIFrame));
     }
