@@ -9,6 +9,12 @@ public class BagFrameWrapper : MonoBehaviour
     public GameObject itemPrefab;
     public UILabel lb_emptyBag;
 
+    void Awake()
+    {
+        // A blank placeholder prefab makes the empty-bag note shown; the prefab's starts hidden.
+        lb_emptyBag.gameObject.SetActive(false);
+    }
+
     // Use this for initialization
     void Start()
     {

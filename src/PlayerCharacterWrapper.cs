@@ -90,7 +90,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
 	{
 		// A blank placeholder prefab holds no tabs: the prefab's five (toggle and sprite "tab0".."tab4",
 		// each calling changeType) and pages "page0".."page4" holding the info, skills, bag (in a
-		// clipped scroll view) and relations widgets are made here.
+		// clipped scroll view) and relations widgets are made here; the empty-bag note starts hidden.
 		if (this.choosetoggles.Count == 0)
 		{
 			UIUtil.MakeTabs(base.transform, 5, this.choosetoggles, out this.chooseSprite, out this.tagPages, new EventDelegate.Callback(this.changeType));
@@ -111,6 +111,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
 			Transform bagView = this.tagPages[2].transform.Find("scrollView");
 			bagView.GetComponent<UIPanel>();
 			this.bagItemsGrid.transform.parent = bagView;
+			this.lb_emptyBag.gameObject.SetActive(false);
 		}
 	}
 

@@ -262,6 +262,16 @@ public class MarketTests
             Assert.Contains("X" + item.Value, game.Labels("BagFrame(Clone)/itemsGrid"));
         game.Send("CloseBagMsg");
         Assert.False(IsActive(GUIFrameID.BagFrame));
+
+        // The player's profile lists the bought goods in its bag, without the empty-bag note.
+        game.Send("BtnCloseCityNPCDetailMsg");
+        game.Send("CloseUIMsg");
+        game.RunUntil(() => IsActive(GUIFrameID.MainUIFrame), 10f);
+        game.Send("PlayerRoleDetailMsg");
+        game.Run(0.2f);
+        game.Click("PlayerCharacterFrame(Clone)/tab2");
+        Assert.Equal(1, game.Find("PlayerCharacterFrame(Clone)/page2/scrollView/bagItemsGrid").transform.childCount);
+        Assert.False(game.Find("PlayerCharacterFrame(Clone)/page2/lb_emptyBag").activeSelf);
     }
 
     [Fact]

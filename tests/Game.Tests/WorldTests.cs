@@ -197,6 +197,7 @@ public class WorldTests
         game.Send("ShowNPCBagMsg");
         Assert.Same(npc, BagFrame.instance.bagOwner);
         Assert.All(npc.itemsInBag.Keys, id => Assert.Contains(App.Game.GDHolder.GetBagItemConfig(id).name, game.Labels("BagFrame(Clone)")));
+        Assert.False(game.Find("BagFrame(Clone)/lb_emptyBag").activeSelf);
     }
 
     [Fact]
