@@ -18,6 +18,15 @@ public class GuideTests
         return game;
     }
 
+    // The day's battle from its start screen, up to its first customers.
+    static void StartBattle(GameDriver game)
+    {
+        game.Send("BtnStartInstanceMsg");
+        game.RunUntil(() => game.State is BattleState && BattleMgr.Instance.CurLevelInfo != null, 10f);
+        game.Run(2f);
+        game.Send("ready2Go");
+    }
+
     [Fact]
     public void ANewGameWithTheGuideOnShowsItsStoryOnDayOneAndTheStartButtonEndsIt()
     {
@@ -94,10 +103,7 @@ public class GuideTests
     public void TheFirstBusinessDaysBattleTellsGuide52006sStoryWhileThePausedBattleWaits()
     {
         GameDriver game = PastDayOnesGuide();
-        game.Send("BtnStartInstanceMsg");
-        game.RunUntil(() => game.State is BattleState && BattleMgr.Instance.CurLevelInfo != null, 10f);
-        game.Run(2f);
-        game.Send("ready2Go");
+        StartBattle(game);
         game.Run(1f);
         Assert.Equal(52006, Guide.CurrentNewbieGuideGid);
         Assert.Contains("[333333]Customers are here![-]", game.Labels("NBGuideFrame(Clone)"));
@@ -112,6 +118,29 @@ public class GuideTests
         Assert.False(App.Game.GUIFrameMgr.IsActive(GUIFrameID.NBGuideFrame));
         Assert.False(BattleState.Instance.IsPause());
         Assert.True(BattleMgr.Instance.IsFighting());
+    }
+
+    [Fact]
+    public void ATakeOutOrderOnDayFiveTellsGuide52011sStoryOnceAndItsClickEndsIt()
+    {
+        GameDriver game = PastDayOnesGuide();
+        while (App.Game.World.Day < 5)
+            App.Game.World.TimeElipse();
+        // Day 5's first customer is a take-out order until its guide has been played.
+        StartBattle(game);
+        game.RunUntil(() => Guide.CurrentNewbieGuideGid == 52011, 60f);
+        game.Run(0.5f);
+        Assert.Contains("[333333]A take-out order! Make the drink and drag it onto the take-out screen.[-]", game.Labels("NBGuideFrame(Clone)"));
+        Assert.True(BattleState.Instance.IsPause());
+
+        game.Send("OnNBGDialogueClick");
+        game.Run(0.1f);
+        Assert.Null(Guide.CurrentNewbieGuideList);
+        Assert.True(User.viewUser.bNBG_Played_Takeout);
+        Assert.False(BattleState.Instance.IsPause());
+        // The order still waits; its guide does not start again.
+        game.Run(2f);
+        Assert.Null(Guide.CurrentNewbieGuideList);
     }
 
     [Fact]
