@@ -1061,7 +1061,13 @@ public class BattleMgr
 				queues.Add(queue);
 			}
 				
-			if (BattleState.currentBattleType == BattleState.BattleType.BattleType_Daily)
+			if (BattleState.currentBattleType == BattleState.BattleType.BattleType_Daily && BattleState.IsRestartingDaily)
+			{
+				// The day was begun before: its instance is saved and the world has moved on.
+				BattleState.IsRestartingDaily = false;
+				curInstanceConfig = SaveLoadMgr.LoadShopInstance(App.Game.currentSaveSlotId, CurrentShop.id, BattleState.dailyReEnterInstance_name);
+			}
+			else if (BattleState.currentBattleType == BattleState.BattleType.BattleType_Daily)
 			{
 				// The saved daily instance is keyed by the world date. If loading fails, a new one
 				// is generated. The world clock then advances and both saves are written before

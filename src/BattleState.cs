@@ -31,6 +31,11 @@ public class BattleState : GameState
     public static PBViewShop currentShop;
 
     public static string dailyReEnterInstance_name;
+    /// <summary>
+    /// Set by a restart of a business day: InitInstance loads the instance named in
+    /// dailyReEnterInstance_name instead of making a new one and moving the world on a day again.
+    /// </summary>
+    public static bool IsRestartingDaily = false;
     public static int challengeInstanceID = 0;
 
 
@@ -162,7 +167,7 @@ public class BattleState : GameState
     }
 
     /// <summary>
-    /// A business day played again (replayed or restarted) is re-entered from its saved instance, the
+    /// A business day replayed is re-entered from its saved instance, the
     /// way a past day is, so the world does not move on a day and the same customers come in the same order.
     /// </summary>
     public static void ReEnterDaily(BattleMgr mgr)

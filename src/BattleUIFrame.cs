@@ -142,7 +142,13 @@ public class BattleUIFrame : GUIFrame {
 			return;
 		}
 
-		BattleState.ReEnterDaily(BattleMgr.Instance);
+		// A restarted business day is still that day's business: it stays Daily and plays the day's
+		// saved instance again.
+		if (BattleState.currentBattleType == BattleState.BattleType.BattleType_Daily)
+		{
+			BattleState.IsRestartingDaily = true;
+			BattleState.dailyReEnterInstance_name = BattleMgr.Instance.CurInstance.name;
+		}
 		// The active scene is reloaded first and the game state is switched after it; the new
 		// state is entered alongside a fresh copy of the scene.
 		UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);

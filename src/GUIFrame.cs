@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using UnityEngine;
@@ -30,6 +31,7 @@ public class GUIFrame
     private string prefabPath;
     private Type wrapperType;
     private bool bActive;
+    private List<Action> wakingCalls;
 
     public GUIFrame(int id)
     {
@@ -62,8 +64,18 @@ public class GUIFrame
         {
             root = CreateRoot();
         }
-        root.SetActive(true);
+        // The frame counts as active while its screen wakes, so that a message its wrapper's Awake
+        // sends (a first selection) reaches the frame's handlers; the wrapper calls they make wait
+        // until the screen is awake, as the wrapper is still setting up its own fields.
         bActive = true;
+        wakingCalls = new List<Action>();
+        root.SetActive(true);
+        List<Action> calls = wakingCalls;
+        wakingCalls = null;
+        foreach (Action call in calls)
+        {
+            call();
+        }
     }
 
     public virtual void DeActive()
@@ -99,6 +111,11 @@ public class GUIFrame
     /// </summary>
     public void CallWapperFunction(string funcName, object param = null)
     {
+        if (wakingCalls != null)
+        {
+            wakingCalls.Add(() => CallWapperFunction(funcName, param));
+            return;
+        }
         if (root == null)
         {
             root = CreateRoot();

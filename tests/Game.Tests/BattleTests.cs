@@ -211,16 +211,22 @@ public class BattleTests
         Assert.False(BattleState.Instance.IsPause());
         Assert.InRange(BattleMgr.Instance.TimeLeft, timeLeft - 2.2f, timeLeft - 1.8f);
 
-        // A restart plays the same day again: the same instance and goal, no second day passed.
+        // A restart plays the same day again, still as its business: the same instance and goal, no
+        // second day passed, and the takings booked to the shop's month.
         BattleMgr before = BattleMgr.Instance;
         int day = App.Game.World.Day;
         string instance = before.CurInstance.name;
         game.Send("BtnRestartBattleMsg");
-        Fight(game);
+        List<Customer> customers = Fight(game);
         Assert.NotSame(before, BattleMgr.Instance);
         Assert.InRange(BattleMgr.Instance.TimeLeft, BattleMgr.Instance.CurInstance.totalTime - 3, BattleMgr.Instance.CurInstance.totalTime);
         Assert.Equal(instance, BattleMgr.Instance.CurInstance.name);
         Assert.Equal(day, App.Game.World.Day);
+        var income = BattleMgr.Instance.CurrentShop.thisMonthIncome;
+        game.RunUntil(() => customers.Count > 0 && customers[0].CurState == Customer.Status.waiting, 20f);
+        Serve(game, customers[0]);
+        Assert.True(BattleState.Instance.MyStatics.GetTotalPay() > 0);
+        Assert.Equal(income + BattleState.Instance.MyStatics.GetTotalPay(), BattleMgr.Instance.CurrentShop.thisMonthIncome);
     }
 
     [Fact]
@@ -228,8 +234,9 @@ public class BattleTests
     {
         GameDriver game = new GameDriver().NewGame();
         game.OpenInstanceEntrance();
+        // The browser's first open selects the first chapter and its first instance by itself.
         game.Send("BtnInstanceActivityMsg");
-        game.Send("BtnSelectChapterMsg", 1);
+        Assert.Contains("Street Tea", game.Labels("InstancesBrowserFrame(Clone)/instanceGrid"));
         game.Send("BtnStartInstanceMsg");
         game.RunUntil(() => game.State is BattleState && BattleMgr.Instance.CurLevelInfo != null, 10f);
         game.Send("BtnQuitBattleMsg");
@@ -244,7 +251,6 @@ public class BattleTests
         GameDriver game = new GameDriver().NewGame();
         game.OpenInstanceEntrance();
         game.Send("BtnInstanceActivityMsg");
-        game.Send("BtnSelectChapterMsg", 1);
         game.Send("BtnViewInstanceKitchenMsg");
 
         List<string> labels = game.Labels("InstanceKitchenFrame(Clone)");
