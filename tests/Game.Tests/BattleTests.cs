@@ -43,16 +43,18 @@ public class BattleTests
             .Single(c => c != null && c.gameObject.activeSelf && c.Owner.Type == dish.id && !c.Owner.IsServed);
     }
 
-    static GameObject Bubble(Customer customer) => HostInput.SceneRoots().Select(go => GameDriver.Comp<CustomerComp>(go))
-        .Single(c => c != null && c.Owner == customer).GetComponentInChildren<BubbleFrameWrapper>().gameObject;
+    static CustomerComp Body(Customer customer) => HostInput.SceneRoots().Select(go => GameDriver.Comp<CustomerComp>(go))
+        .Single(c => c != null && c.Owner == customer);
 
-    /// <summary>Cooks each dish the customer wants and drags it onto the customer's bubble.</summary>
-    internal static void Serve(GameDriver game, Customer customer)
+    static GameObject Bubble(Customer customer) => Body(customer).GetComponentInChildren<BubbleFrameWrapper>().gameObject;
+
+    /// <summary>Cooks each dish the customer wants and drags it onto the customer's bubble, or the customer itself.</summary>
+    internal static void Serve(GameDriver game, Customer customer, bool onTheBody = false)
     {
         while (customer.dishesWanted.Count > 0)
         {
             int wanted = customer.dishesWanted.Count;
-            game.Drag(Cook(game, customer.dishesWanted[0]).gameObject, Bubble(customer));
+            game.Drag(Cook(game, customer.dishesWanted[0]).gameObject, onTheBody ? Body(customer).gameObject : Bubble(customer));
             Assert.Equal(wanted - 1, customer.dishesWanted.Count);
         }
     }
@@ -119,6 +121,18 @@ public class BattleTests
         ReturnToMain(game);
         Assert.Equal(cashAtStart + paid, User.viewUser.myCompany.cash);
         Assert.Contains("[i]" + User.viewUser.myCompany.cash + "[-]", game.Labels());
+    }
+
+    [Fact]
+    public void ADishDroppedOnTheCustomerItselfIsGivenToThatCustomer()
+    {
+        GameDriver game = new GameDriver().NewGame(guide: false);
+        game.Send("StartRunShopMsg");
+        game.Send("BtnStartInstanceMsg");
+        List<Customer> customers = Fight(game);
+        game.RunUntil(() => customers.Count > 0 && customers[0].CurState == Customer.Status.waiting, 20f);
+        Serve(game, customers[0], onTheBody: true);
+        Assert.Equal(Customer.Status.prepareToLeave, customers[0].CurState);
     }
 
     [Fact]

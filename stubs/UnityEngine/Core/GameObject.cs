@@ -11,6 +11,10 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         // A blank placeholder (or a copy or child of one): missing children and components are made on demand.
         internal bool m_Lenient;
+        // The game's own script that its code added to the object: once it has started, the object is
+        // set up, and asking it for a missing game script answers null, as Unity does (a probe such as
+        // a dropped dish's target); the blank prefab still stands for its widgets, renderers and tweens.
+        internal MonoBehaviour m_SetUpBy;
         // A prefab asset (from Resources or an AssetBundle): not in any scene, never awake.
         internal bool m_IsAsset;
         // The scene of a root object; children follow their root.
@@ -83,12 +87,20 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            Component c = Add(componentType);
+            if (!Cloner.IsStandInType(componentType) && c is MonoBehaviour) m_SetUpBy = (MonoBehaviour)c;
+            return c;
+        }
+
+        // Adds a component without setting the object up: the placeholder rules' own additions.
+        internal Component Add(Type componentType)
+        {
             if (componentType == typeof(Transform)) return m_Transform;
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                 {
-                    if (t != null && t != componentType && GetComponent(t) == null && !t.IsAbstract) AddComponent(t);
+                    if (t != null && t != componentType && GetComponent(t) == null && !t.IsAbstract) Add(t);
                 }
             }
             Component c = (Component)Activator.CreateInstance(componentType, true);
@@ -99,13 +111,15 @@ namespace UnityEngine
             return c;
         }
 
-        // A lenient object adds a missing concrete component when asked for it.
+        // A lenient object adds a missing concrete component when asked for it, until it is set up.
         internal Component GetOrAddLenient(Type type)
         {
             Component c = GetComponent(type);
-            if (c == null && m_Lenient && Placeholders.CanAdd(type)) c = AddComponent(type);
+            if (c == null && m_Lenient && Placeholders.CanAdd(type) && !(IsSetUp && !Cloner.IsStandInType(type))) c = Add(type);
             return c;
         }
+
+        bool IsSetUp { get { return m_SetUpBy != null && m_SetUpBy.m_Started; } }
 
         public T GetComponent<T>() { return (T)(object)GetOrAddLenient(typeof(T)); }
 

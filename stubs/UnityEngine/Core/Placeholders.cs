@@ -2,6 +2,8 @@
 // are art, not written). On an object that comes from one (or a copy or child of one), Transform.Find
 // makes a missing child, GetComponent<T>() adds a missing concrete T, and adding a game script fills
 // its still-null serialized fields of a GameObject or component type with a new child named after the field.
+// Once a game script that the code itself added has started, the object is set up: a game script it
+// lacks answers null (GameObject.GetOrAddLenient), as a probe of it would in Unity.
 using System;
 using System.Collections;
 using System.Reflection;
@@ -71,7 +73,7 @@ namespace UnityEngine
             else if (CanAdd(type))
             {
                 GameObject child = Child(c, f.Name).gameObject;
-                f.SetValue(c, child.GetComponent(type) ?? child.AddComponent(type));
+                f.SetValue(c, child.GetComponent(type) ?? child.Add(type));
             }
             else if (type == typeof(string))
             {
