@@ -6,6 +6,16 @@ public class AllCompanyEmployeesWrapper : GUIFrameWrapper
 	public InfiniteListPopulator listPopulator;
 	private Company company;
 
+	void Awake()
+	{
+		// A blank placeholder prefab's row holds no EmployeeAvatarItem: the prefab's row did.
+		Transform row = listPopulator.transform.Find("itemPrefab");
+		if (row.GetComponents<EmployeeAvatarItem>().Length == 0)
+		{
+			row.gameObject.AddComponent<EmployeeAvatarItem>();
+		}
+	}
+
 	void Init()
 	{
 		BuildState state = App.Game.GameStateMgr.ActiveState as BuildState;

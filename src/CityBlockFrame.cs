@@ -319,9 +319,11 @@ public class CityBlockFrame : GUIFrame
 		// The player's own character fills both manager and chef in the new shop.
 		pbviewShop.manager = new PBViewEmployee();
 		pbviewShop.manager.characterId = dataSysUser.viewUser.myCharacter.characterID;
+		pbviewShop.manager.name = dataSysUser.viewUser.myCharacter.GetFullName();
 		pbviewShop.manager.shopId = pbviewShop.id;
 		pbviewShop.chef = new PBViewEmployee();
 		pbviewShop.chef.characterId = dataSysUser.viewUser.myCharacter.characterID;
+		pbviewShop.chef.name = dataSysUser.viewUser.myCharacter.GetFullName();
 		pbviewShop.chef.shopId = pbviewShop.id;
 		// The menu is built before the shop is added to the company list.
 		dataSysUser.RefreshShopMenu(pbviewShop);

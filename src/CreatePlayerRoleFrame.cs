@@ -79,8 +79,13 @@ public class CreatePlayerRoleFrame : GUIFrame
 
         
         // The player gets one bonus point. Each extra option costs one point, so with one point
-        // only a single option can be held at a time.
+        // only a single option can be held at a time. A role made before in this run leaves no pick.
         virtuePoints = 1;
+        extraSkillId = 0;
+        extraMoney = 0;
+        bExtraSkillSelected = false;
+        bExtraMoneySelected = false;
+        bExtraCharmSelected = false;
 
         // Each trait starts at half its maximum. The change handlers move it in steps of 10.
         roleParam.looking       = Sandbox.Character.max_looking     /2;
@@ -884,6 +889,7 @@ public class CreatePlayerRoleFrame : GUIFrame
         // the player manages the shop
         shop.manager = new PBViewEmployee();
         shop.manager.characterId = myCharacter.characterID;
+        shop.manager.name        = myCharacter.GetFullName();
         shop.manager.shopId      = shop.id;
         // The player character is registered as the shop's manager employee.
         myCompany.allEmployees.Add(shop.manager);

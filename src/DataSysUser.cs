@@ -603,6 +603,7 @@ public class DataSysUser : DataSys
         {
             PBViewEmployee emp = new PBViewEmployee();
             emp.characterId = id;
+            emp.name = App.Game.World.GetCharacterByID(id).GetFullName();
             emp.shopId = -1;
             emp.current_moral = 100;
             emp.current_salary = salary;

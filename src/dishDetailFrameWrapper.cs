@@ -33,6 +33,17 @@ public class DishDetailFrameWrapper : GUIFrameWrapper
         lb_popularity.text = DishDetailFrame.currentDish.popularity.ToString();
         lb_price.text = "$" + DishDetailFrame.currentDish.price;
 
+        // A refresh (after a price change) lists the chefs and ingredients anew. Destroy waits for
+        // the end of the frame, so the old items are detached as well.
+        foreach (UIGrid grid in new UIGrid[] { chefGrid, ingredientGrid })
+        {
+            for (int i = 0; i < grid.transform.childCount; i++)
+            {
+                Destroy(grid.transform.GetChild(i).gameObject);
+            }
+            grid.transform.DetachChildren();
+        }
+
         GameObject prefab;
 
         prefab = Resources.Load("UI/ChefForDishItem") as GameObject;

@@ -30,6 +30,15 @@ public class NewGameTests
         Assert.Contains(role, App.Game.World.characterList);
         Assert.True(File.Exists(SaveLoadMgr.GetLocalDataPath() + "/World1/world.sav"));
         Assert.True(File.Exists(SaveLoadMgr.GetLocalDataPath() + "/World1/myShops.sav"));
+
+        // A second role in the same run holds none of the first one's picks.
+        game.Send("PlayerRoleDetailMsg");
+        game.Send("ExitGameMsg");
+        game.RunUntil(() => game.State is LoginState, 10f);
+        game.Send("StartGameSlotMsg", 2);
+        game.Send("BtnDecidePlayerRoleMsg");
+        game.RunUntil(() => game.State is BuildState, 10f);
+        Assert.Equal(1000, User.viewUser.myCompany.cash);
     }
 
     [Fact]
