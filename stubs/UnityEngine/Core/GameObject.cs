@@ -115,7 +115,7 @@ namespace UnityEngine
         internal Component GetOrAddLenient(Type type)
         {
             Component c = GetComponent(type);
-            if (c == null && m_Lenient && Placeholders.CanAdd(type) && !(IsSetUp && !Cloner.IsStandInType(type))) c = Add(type);
+            if (c == null && m_Lenient && Placeholders.CanAdd(type) && (!IsSetUp || Cloner.IsStandInType(type))) c = Add(type);
             return c;
         }
 
