@@ -258,7 +258,7 @@ public class BattleMgr
 			if (timeLeftForBattle < 0 || BattleState.currentBattleType == BattleState.BattleType.BattleType_Challenge)
 			{
 				// 结算界面
-				Finish(true, false, successCheckerStatus.Count);
+				Finish(true, false, 3);
 
 				PostManipulation(new BattleFinishManipulation(0));
 				return;
@@ -1383,7 +1383,7 @@ public class BattleMgr
 					all += queues[index].customers.Count;
 				}
 				// Example: 3 queues holding 7, 0 and 0 customers gives grade 7/3 = 2. The first
-				// queue keeps 1, and the 6 pooled customers go to each empty queue.
+				// queue keeps 1, and the 6 pooled customers are shared among the empty queues.
 				int grade = all/queues.Count;
 				
 				for(int index = 0; index < queues.Count; ++index)
@@ -1409,12 +1409,24 @@ public class BattleMgr
 					}
 				}
 				
+				int emptyLeft = 0;
+				foreach(customerQueue q in queues)
+				{
+					if(q.customers.Count == 0)
+					{
+						++emptyLeft;
+					}
+				}
+				
 				for(int index = 0; index < queues.Count; ++index)
 				{
 					customerQueue queue = queues[index];
-					if(queue.customers.Count == 0)
+					if(queue.customers.Count == 0 && emptyLeft > 0)
 					{
-						queue.customers.AddRange(customerToDispatch);
+						int share = customerToDispatch.Count / emptyLeft;
+						queue.customers.AddRange(customerToDispatch.GetRange(0, share));
+						customerToDispatch.RemoveRange(0, share);
+						--emptyLeft;
 					}
 				}
 				

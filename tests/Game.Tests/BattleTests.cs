@@ -136,6 +136,24 @@ public class BattleTests
     }
 
     [Fact]
+    public void AQueueAddedWhenTheLineGrowsSharesTheWaitingCustomers()
+    {
+        GameDriver game = new GameDriver().NewGame(guide: false);
+        game.Send("StartRunShopMsg");
+        game.Send("BtnStartInstanceMsg");
+        Fight(game);
+        // The battle's own queues: the count of customers waiting in them.
+        var queues = (List<BattleMgr.customerQueue>)typeof(BattleMgr).GetField("queues", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(BattleMgr.Instance);
+        game.RunUntil(() => BattleMgr.Instance.ShouldShowAddQueueHint, 60f);
+        int waiting = queues.Sum(q => q.customers.Count);
+        game.Send("ChangeQueueCountMsg");
+        GameDriver.Comp<CommonDialogWrapper>(game.Find("commonDlg(Clone)")).OnConfirm();
+        Assert.Equal(2, queues.Count);
+        Assert.Equal(waiting, queues.Sum(q => q.customers.Count));
+        Assert.All(queues, q => Assert.NotEmpty(q.customers));
+    }
+
+    [Fact]
     public void WithoutStaminaTheBusinessDayDoesNotStart()
     {
         GameDriver game = new GameDriver().NewGame();
@@ -176,11 +194,11 @@ public class BattleTests
         game.RunUntil(() => App.Game.GUIFrameMgr.IsActive(GUIFrameID.BattleResultFrame), 60f);
 
         Assert.Equal(BattleResult.FightResultType.win, BattleMgr.Instance.MyResult.ResultType);
-        Assert.Equal(1, BattleMgr.Instance.MyResult.Stars);
+        Assert.Equal(3, BattleMgr.Instance.MyResult.Stars);
         Assert.Equal(points + 3, shop.pointsCurMonth);
         List<string> labels = game.Labels("BattleResultFrame(Clone)");
         Assert.Contains("评定点数：+3", labels);
-        Assert.Contains(App.StringResCtrl.GetMutiText("捉襟见肘"), labels);
+        Assert.Contains(App.StringResCtrl.GetMutiText("十全十美"), labels);
     }
 
     [Fact]
