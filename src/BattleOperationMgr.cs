@@ -153,6 +153,8 @@ public class BattleOperationMgr : OperationMgr
                 {
                     DropObjectOn(CurrentClickPos);
                 }
+                CurrentClickPos = Vector2.zero;
+                OldClickPos = Vector2.zero;
                 break;
 
             default:
