@@ -116,7 +116,7 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
             int starGot = BattleMgr.Instance.MyResult.Stars;
             // Stars are stored only when this run beat the stored best, and that triggers the save
             // below.
-            if (BattleMgr.Instance.MyResult.Stars - curInstanceStatus.stars > 0)
+            if (curInstanceStatus != null && BattleMgr.Instance.MyResult.Stars - curInstanceStatus.stars > 0)
             {
                 bStar = true;
                 curInstanceStatus.stars = starGot;
@@ -136,7 +136,7 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
                 {
                     // Each of the first three daily goals gives one month point the first time it
                     // is passed; later passes show no reward.
-                    if (!curInstanceStatus.checker1Completed && bPass)
+                    if (curInstanceStatus != null && !curInstanceStatus.checker1Completed && bPass)
                     {
                         curInstanceStatus.checker1Completed = true;
                         // Daily runs can earn at most three points from these goals, one per
@@ -147,7 +147,7 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
                 }
                 else if (i == 1)
                 {
-                    if (!curInstanceStatus.checker2Completed && bPass)
+                    if (curInstanceStatus != null && !curInstanceStatus.checker2Completed && bPass)
                     {
                         curInstanceStatus.checker2Completed = true;
                         BattleMgr.Instance.CurrentShop.pointsCurMonth += 1;
@@ -156,7 +156,7 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
                 }
                 else if (i == 2)
                 {
-                    if (!curInstanceStatus.checker3Completed && bPass)
+                    if (curInstanceStatus != null && !curInstanceStatus.checker3Completed && bPass)
                     {
                         curInstanceStatus.checker3Completed = true;
                         BattleMgr.Instance.CurrentShop.pointsCurMonth += 1;

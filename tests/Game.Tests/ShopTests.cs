@@ -170,6 +170,23 @@ public class ShopTests
     }
 
     [Fact]
+    public void AContinuedGamesDayStartedFromTheBrowserEndsOnItsFullResult()
+    {
+        new GameDriver().NewGame(guide: false);
+        GameDriver game = new GameDriver(keepSaves: true);
+        game.Send("StartGameSlotMsg", 1);
+        game.RunUntil(() => game.State is BuildState, 10f);
+        game.Send("BtnChaptersMsg");
+        game.Send("BtnStartShopMsg");
+        game.RunUntil(() => game.State is BattleState && BattleMgr.Instance.CurLevelInfo != null, 10f);
+        game.Run(2f);
+        game.Send("ready2Go");
+        game.Send("BtnQuitBattleMsg");
+        game.Run(1f);
+        Assert.Contains("获得收入：0", game.Labels("BattleResultFrame(Clone)"));
+    }
+
+    [Fact]
     public void TheDifficultyIsConfirmedIntoTheUserSettings()
     {
         GameDriver game = new GameDriver().NewGame();
