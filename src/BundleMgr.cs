@@ -230,7 +230,8 @@ public class BundleMgr
             {
                 if ((this.request != null) && (last == this.listeners.First))
                 {
-                    break;
+                    this.listeners.AddAfter(last, listener);
+                    return;
                 }
                 if (last.Value.priority >= listener.priority)
                 {
@@ -262,7 +263,7 @@ public class BundleMgr
                 // The finished asset is cached, so the loop below finds it and calls back the
                 // head.
                 BundleListener listener = this.listeners.First.Value;
-                this.mgr.bundleAssets.Add(listener.resName, this.request.asset);
+                this.mgr.bundleAssets[listener.resName] = this.request.asset;
                 this.request = null;
             }
             if (this.request == null)
