@@ -35,8 +35,13 @@ public class ChangeDishPriceFrameWrapper : GUIFrameWrapper {
     /// </summary>
     public void ConfirmNewPrice()
     {
-        // Convert.ToInt32 throws on text that is not an integer.
-        ChangeDishPriceFrame.newPrice = Convert.ToInt32(ipt_newPrice.value);
+        // Text that is not an integer keeps the dish's current price.
+        int parsedPrice;
+        if (!int.TryParse(ipt_newPrice.value, out parsedPrice))
+        {
+            parsedPrice = ChangeDishPriceFrame.dishToChange.price;
+        }
+        ChangeDishPriceFrame.newPrice = parsedPrice;
 
         // newPrice is written before these messages go out, so their handlers read the new value.
         QuickParamMsg msg = new QuickParamMsg("RefreshCurrentShopDetailMsg");
