@@ -27,8 +27,7 @@ public class CheckDishDetailWrapper : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Cards from earlier openings are never removed here, so opening the viewer again appends
-    /// another full set to the grid.
+    /// Cards from earlier openings are removed here before the new set is added to the grid.
     /// </summary>
     void RefreshUI()
     {
@@ -55,6 +54,13 @@ public class CheckDishDetailWrapper : MonoBehaviour {
 
         // Numbering restarts at 1 on every refresh.
         stepIndex = 1;
+
+        for (int c = stepGrid.transform.childCount - 1; c >= 0; c--)
+        {
+            Transform child = stepGrid.transform.GetChild(c);
+            child.parent = null;
+            Destroy(child.gameObject);
+        }
 
 
         for (int i = 0; i < CheckDishDetailFrame.dishCfg.steps.Count; i++)
@@ -101,6 +107,7 @@ public class CheckDishDetailWrapper : MonoBehaviour {
         // The last card takes the number after the final ingredient; for example three ingredient
         // cards give a last step of 4.
         AddLastStep();
+        stepGrid.Reposition();
 
         
         // adjust vertical position
