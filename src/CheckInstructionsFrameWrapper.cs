@@ -25,8 +25,13 @@ public class CheckInstructionsFrameWrapper : GUIFrameWrapper
 			return;
 		}
 		int num = 0;
-		// Nothing here clears the grid, so items from an earlier refresh stay alongside the new
-		// ones.
+		// Items from an earlier refresh are removed from the grid before the new ones are added.
+		for (int j = this.grid.transform.childCount - 1; j >= 0; j--)
+		{
+			Transform child = this.grid.transform.GetChild(j);
+			child.parent = null;
+			UnityEngine.Object.Destroy(child.gameObject);
+		}
 		foreach (Instruction ins in buildState.PlayerCompany.GetData().instructions.Values)
 		{
 			this.CreateItem(buildState.PlayerCompany, gameObject, ins, 0);
@@ -61,6 +66,7 @@ public class CheckInstructionsFrameWrapper : GUIFrameWrapper
 			}
 			num++;
 		}
+		this.grid.Reposition();
 	}
 
 	private void CreateItem(Managable obj, GameObject Prefab, Instruction ins, int startIndex = 0)
