@@ -4,7 +4,7 @@ using UnityEngine;
 public class CheckSkillDetailWrapper : MonoBehaviour
 {
 	/// <summary>
-	/// The grid is not cleared first, so items from earlier activations remain.
+	/// The grid is cleared first, so only the dishes of the current skill are shown.
 	/// </summary>
 	private void RefreshUI()
 	{
@@ -14,6 +14,12 @@ public class CheckSkillDetailWrapper : MonoBehaviour
 		this.noDishLabel.text = ((skillCfg.dishes.Count <= 0) ? "无" : string.Empty);
 		this.canLearnLabel.text = ((!skillCfg.bPlayerCanLearn) ? "允许的菜品（暂未开放）" : "允许的菜品（可学习）");
 		GameObject gameObject = Resources.Load("UI/DishBySkillItem") as GameObject;
+		for (int i = this.dishBySkillGrid.transform.childCount - 1; i >= 0; i--)
+		{
+			Transform child = this.dishBySkillGrid.transform.GetChild(i);
+			child.parent = null;
+			UnityEngine.Object.Destroy(child.gameObject);
+		}
 		// Each entry in dishes is passed on to DishBySkillItem.Init as its id.
 		foreach (int skillID in skillCfg.dishes)
 		{
