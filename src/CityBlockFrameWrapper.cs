@@ -23,6 +23,7 @@ public class CityBlockFrameWrapper : MonoBehaviour {
 	public UILabel buildingDetailLabel;
 	public GameObject shoppingBtn;
 	public UILabel shoppingBtnLabel; 
+	private string defaultShoppingBtnLabel;
 
 	void Awake() {
 		GameObject cityMapObj = GameObject.Find ("cityMap");
@@ -30,6 +31,7 @@ public class CityBlockFrameWrapper : MonoBehaviour {
 			cityMap = cityMapObj.GetComponent<cityTileMap>();
 		}
 		roleList.SetActive (false);
+		defaultShoppingBtnLabel = shoppingBtnLabel.text;
 		InitCityBlocks ();
 	}
 
@@ -117,9 +119,10 @@ public class CityBlockFrameWrapper : MonoBehaviour {
 		if (building.shopType > 0) {	//0 为没有店铺功能
 			bShowShoppingBtn = true;
 			if (building.buildingType == Sandbox.CityBuildingType.mall) {
-				// Only a mall relabels the button, so other shop types keep whatever text the
-				// label last held.
+				// Only a mall relabels the button; other shop types get the label's original text.
 				shoppingBtnLabel.text = "老虎机";
+			} else {
+				shoppingBtnLabel.text = defaultShoppingBtnLabel;
 			}
 		}
 		shoppingBtn.SetActive (bShowShoppingBtn);
