@@ -92,6 +92,7 @@ public class CreatePlayerRoleFrame : GUIFrame
         roleParam.charm         = Sandbox.Character.max_charm       /2;
         roleParam.disposition   = Sandbox.Character.max_disposition /2;
         roleParam.goodness      = Sandbox.Character.max_goodness    /2;
+        originalCharm           = roleParam.charm;
     }
 
     public override void OnActivated()
@@ -641,8 +642,8 @@ public class CreatePlayerRoleFrame : GUIFrame
 
         if(curStep == 1)
         {
-            // This snapshots charm before any bonus. The money option restores charm to this
-            // value.
+            // This snapshots charm as decided, bonuses included. The money option restores the
+            // value taken when the screen opened.
             originalCharm = roleParam.charm;
 
 

@@ -20,6 +20,7 @@ public class NewGameTests
         // The bonus point picks the extra money, which adds to the starting cash.
         game.Send("CreatePlayerExtraMoney");
         Assert.Contains("额外资金√", game.Labels());
+        Assert.Equal(Sandbox.Character.max_charm / 2, role.charm);
 
         game.Send("BtnDecidePlayerRoleMsg");
         game.RunUntil(() => game.State is BuildState, 10f);
