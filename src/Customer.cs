@@ -1035,7 +1035,7 @@ public class Customer
                 return false;
             }
         }
-        else if (specialBehavior == 6) {
+        else if (specialBehavior == 6 && dishesWanted.Count > 0) {
             // Trait 6 drops whatever entry is first, even if the type served differs.
             foundIndex = 0;
         }
