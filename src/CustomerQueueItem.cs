@@ -99,21 +99,6 @@ public class CustomerQueueItem : MonoBehaviour {
                     items.Remove(sprite);
                     Destroy(sprite.gameObject);
                 }
-                if (items.Count > 0)
-                {
-                    Transform avatar = items[0].gameObject.transform.Find("avatar");
-                    if (avatar != null)
-                    {
-                        // Relies on the "img" child created when the front sprite was built.
-                        GameObject imgObj = avatar.Find("img").gameObject;
-                        var roleImg = imgObj.GetComponent<roleImageNGUINew>();
-                        var charater = App.Game.World.GetCharacterByID(firstCustomerID);
-                        if (charater != null)
-                        {
-                            roleImg.SetBodyParts(charater.bodyParam, charater.gender, "");
-                        }
-                    }
-                }
             }
             else
             {
@@ -155,6 +140,21 @@ public class CustomerQueueItem : MonoBehaviour {
                         {
                             roleImg.SetBodyParts(charater.bodyParam, charater.gender, "");
                         }
+                    }
+                }
+            }
+            if (items.Count > 0)
+            {
+                Transform avatar = items[0].gameObject.transform.Find("avatar");
+                if (avatar != null)
+                {
+                    // Relies on the "img" child created when the front sprite was built.
+                    GameObject imgObj = avatar.Find("img").gameObject;
+                    var roleImg = imgObj.GetComponent<roleImageNGUINew>();
+                    var charater = App.Game.World.GetCharacterByID(firstCustomerID);
+                    if (charater != null)
+                    {
+                        roleImg.SetBodyParts(charater.bodyParam, charater.gender, "");
                     }
                 }
             }
