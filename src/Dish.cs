@@ -62,8 +62,9 @@ public class Dish
     {
         this.config = config;
 
-        // The prefab is not loaded here; if no earlier dish has loaded it, no object is made and
+        // The prefab is loaded here if needed; if it cannot be found, no object is made and
         // only the flags change.
+        LoadPrefab();
         if (dishPrefab != null)
         {
             GameObject doc = GameObject.Instantiate(dishPrefab) as GameObject;
