@@ -357,6 +357,10 @@ public class DynamicLight2D : MonoBehaviour
 	{
 		BloomEnabled = !BloomEnabled;
 		ImageEffectEnabled = !ImageEffectEnabled;
+		if (BloomEnabled)
+		{
+			Init();
+		}
 	}
 	
 	public void SwitchPeople()
