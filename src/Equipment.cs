@@ -202,7 +202,8 @@ public class Equipment {
 			}
 			
 			// When the line above finished the dish, curProduction is already null here.
-			CurProduction.Update();
+			if (curProduction != null)
+				CurProduction.Update();
 
 			bool bFailed1 = (this.config.id == 21003) && (ingr.Owner.Config.id == 31004);
 			bool bFailed2 = (this.config.id == 21003) && (ingr.Owner.Config.id == 31003);
