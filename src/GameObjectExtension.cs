@@ -23,6 +23,6 @@ public static class GameObjectExtension
 
     public static void RemoveChildrenWithComponent<T>(this GameObject gameObject) where T : Component
     {
-        gameObject.GetComponentsInChildren<T>().ToList().ForEach(com => GameObject.Destroy(com.gameObject));
+        gameObject.GetComponentsInChildren<T>().Where(com => com.gameObject != gameObject).ToList().ForEach(com => GameObject.Destroy(com.gameObject));
     }
 }
