@@ -87,9 +87,9 @@ public class GyroTest : MonoBehaviour {
 			newEr.x = camLimit.xMax - trival;
 		}
 		
-		if(er.y < camLimit.yMin) {
+		if(er.y <= camLimit.yMin) {
 			newEr.y = camLimit.yMin + trival;
-		} else if(er.y > camLimit.yMax) {
+		} else if(er.y >= camLimit.yMax) {
 			newEr.y = camLimit.yMax - trival;
 		}
 		
