@@ -40,6 +40,7 @@ public class InteractCmdGetDataFrame : GUIFrame
         if (!IsActive)
             return;
 
+        cmdData = 0;
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.InteractCmdGetDataFrame);
     }
 
@@ -59,10 +60,11 @@ public class InteractCmdGetDataFrame : GUIFrame
             return;
 
         // Sends the chosen value as InteractCmdGotDataMsg, then closes; with nothing chosen,
-        // cmdData keeps its last value.
+        // cmdData holds its initial value.
         QuickParamMsg paramMsg = new QuickParamMsg("InteractCmdGotDataMsg");
         paramMsg._int = cmdData;
         App.Game.GUIFrameMgr.GUIMsgMgr.SendMsg(paramMsg);
+        cmdData = 0;
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.InteractCmdGetDataFrame);
     }
 }

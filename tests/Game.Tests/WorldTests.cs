@@ -163,6 +163,10 @@ public class WorldTests
         Sandbox.Character other = VisitAndTalk(game, residents.First(c => c != npc));
         relation = App.Game.World.GetRelationOf2Char(me, other);
         before = relation.relationship;
+        // Confirmed with nothing chosen, the gift picker gives nothing, whatever was chosen before.
+        game.Send("DatingDoCmdMsg", InteractCmd.giveGift);
+        game.Send("DoInteractCmdGetDataMsg");
+        Assert.True(me.itemsInBag.ContainsKey(item));
         game.Send("DatingDoCmdMsg", InteractCmd.giveGift);
         game.Send("BagClickItemMsg", item);
         game.Send("DoInteractCmdGetDataMsg");
