@@ -84,11 +84,13 @@ public class KitchenItemUpgradeWrapper : MonoBehaviour
 
         for (int i = 0; i < ueList.Count; i++)
         {
-            // Rows beyond the label count are dropped, and labels left over keep their old text.
+            // Rows beyond the label count are dropped, and labels left over are cleared below.
             if (i >= effect.Length)
                 break;
             upgradeEffect ue = ueList[i];
             effect[i].text = ue.desc + ": " + ue.param_1 + " -> " + ue.param_2;
         }
+        for (int i = ueList.Count; i < effect.Length; i++)
+            effect[i].text = "";
     }
 }
