@@ -314,7 +314,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
             // msgData is the index into wishes2Choose that ClickWishItemMsg sends back.
             go.GetComponent<QuickIntMsgItem>().msgData = i;
         }
-        
+        this.wishGrid.Reposition();
 
     }
 

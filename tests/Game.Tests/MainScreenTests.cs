@@ -31,12 +31,15 @@ public class MainScreenTests
             Assert.True(game.Find("MainUIFrame(Clone)/" + button).activeInHierarchy);
         Assert.False(game.Find("MainUIFrame(Clone)/nextMonthBtnGroup").activeSelf);
 
-        // Days pass until a money wish is offered: its text names its target.
-        for (int i = 0; i < 100 && !MainUIFrame.Instance.wishes2Choose.Any(w => w.category == RoleWishCategory.money); i++)
+        // Days pass until a money wish is offered beside another: its text names its target.
+        for (int i = 0; i < 200 && (MainUIFrame.Instance.wishes2Choose.Count < 2 || !MainUIFrame.Instance.wishes2Choose.Any(w => w.category == RoleWishCategory.money)); i++)
             MainUIFrame.Instance.OnNewDay();
         int index = MainUIFrame.Instance.wishes2Choose.FindIndex(w => w.category == RoleWishCategory.money);
         RoleWishConfig offered = MainUIFrame.Instance.wishes2Choose[index];
-        Assert.Equal(MainUIFrame.Instance.wishes2Choose.Count, game.Find("MainUIFrame(Clone)/wishGroup/wishGrid").transform.childCount);
+        Transform wishGrid = game.Find("MainUIFrame(Clone)/wishGroup/wishGrid").transform;
+        Assert.Equal(MainUIFrame.Instance.wishes2Choose.Count, wishGrid.childCount);
+        // Each offered wish has a place of its own in the grid.
+        Assert.Equal(wishGrid.childCount, wishGrid.Cast<Transform>().Select(t => t.localPosition).Distinct().Count());
         game.Send("ClickWishItemMsg", index);
         Assert.True(Active(GUIFrameID.RoleWishDetail));
         Assert.Contains("心愿: " + offered.name, game.Labels("RoleWishFrame(Clone)"));
