@@ -40,7 +40,8 @@ public class MarketFrame : GUIFrame
 
     /// <summary>
     /// Inside the build state the shop comes from that state; otherwise it is looked up by the
-    /// block shown in the city block detail. If neither matches, curShop stays null.
+    /// block shown in the city block detail; a block without a shop of the player's gives the
+    /// company's current shop.
     /// </summary>
     void FindShop ()
     {
@@ -49,7 +50,9 @@ public class MarketFrame : GUIFrame
         if (state != null) {
             curShop = state.currentShop;
         } else if (CityBlockFrame.blockToShowDetail != null) {
-            foreach (PBViewShop shop in (App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser).viewUser.myCompany.allShops)
+            PBViewCompany company = (App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser).viewUser.myCompany;
+            curShop = company.allShops[company.currentShopIdx];
+            foreach (PBViewShop shop in company.allShops)
             {
                 if (shop.blockID == CityBlockFrame.blockToShowDetail.blockID) {
                     curShop = shop;

@@ -89,6 +89,25 @@ public class MarketTests
     }
 
     [Fact]
+    public void ACityMarketInABlockWithoutThePlayersShopDeliversToTheCurrentShop()
+    {
+        GameDriver game = new GameDriver().NewGame();
+        PBViewShop shop = ((BuildState)game.State).currentShop;
+        game.Send("BtnCitysMsg");
+        game.RunUntil(() => IsActive(GUIFrameID.CityBlockFrame), 10f);
+        game.Send("Go2CityBlock", 2);
+        game.Run(3);
+        EnterShopInSameBlock(game, ShopType.IngredientShop);
+        CloseDialog(game);
+        Assert.Same(shop, MarketFrame.Instance.curShop);
+
+        game.Click("MarketFrame(Clone)/goodsGroupGo/itemsGrid/Lemon");
+        game.Send("buyItemConfirmMsg");
+        game.Send("MarketBuyItemMsg");
+        Assert.Equal(1, Shelf(shop, Goods("Lemon").type));
+    }
+
+    [Fact]
     public void BuyingForMoreThanTheCashIsRefusedAndKeepsTheCart()
     {
         GameDriver game = new GameDriver().NewGame();
