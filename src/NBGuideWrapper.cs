@@ -458,9 +458,9 @@ public class NBGuideWrapper : MonoBehaviour
         {
             Logger.LogNewbieGuide("---should do next step");
             DarkenWholeScreen();
-            App.Game.NewbieGuideMgr.NextStep();
-
+            // Cleared before the step moves on, which may already start the next story.
             NBGuideFrame.Instance.StoryConfig = null;
+            App.Game.NewbieGuideMgr.NextStep();
         }
     }
 

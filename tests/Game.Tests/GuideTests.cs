@@ -121,6 +121,27 @@ public class GuideTests
     }
 
     [Fact]
+    public void AGuideQueuedDuringAStoryTellsItsOwnStoryOnceTheFirstEnds()
+    {
+        GameDriver game = PastDayOnesGuide();
+        StartBattle(game);
+        game.Run(1f);
+        // What a combo asks while guide 52006's story is showing.
+        Guide.ActiveGuides(52013);
+        game.Send("OnNBGDialogueClick");
+        game.Run(0.1f);
+        game.Send("OnNBGDialogueClick");
+        game.Run(0.1f);
+        Assert.Equal(52013, Guide.CurrentNewbieGuideGid);
+        Assert.Contains("[333333]A combo! Serve the next drink within two seconds to keep it going: each combo earns reputation.[-]", game.Labels("NBGuideFrame(Clone)"));
+
+        game.Send("OnNBGDialogueClick");
+        game.Run(0.1f);
+        Assert.Null(Guide.CurrentNewbieGuideList);
+        Assert.False(BattleState.Instance.IsPause());
+    }
+
+    [Fact]
     public void ATakeOutOrderOnDayFiveTellsGuide52011sStoryOnceAndItsClickEndsIt()
     {
         GameDriver game = PastDayOnesGuide();
