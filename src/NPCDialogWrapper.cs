@@ -47,6 +47,7 @@ public class NPCDialogWrapper : MonoBehaviour
         else
         {
             dialogGroup.SetActive(false);
+            bCompletedDialog = true;
         }
     }
 
