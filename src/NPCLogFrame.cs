@@ -16,7 +16,7 @@ public class NPCLogFrame : GUIFrame
     {
         base.Active();
 
-        // RefreshUI appends a row for every log entry each time the frame activates.
+        // RefreshUI rebuilds the rows from the log each time the frame activates.
         CallWapperFunction("RefreshUI");
     }
 

@@ -21,6 +21,13 @@ public class NPCLogWrapper : MonoBehaviour
             return;
         }
 
+        for (int i = ListGrid.transform.childCount - 1; i >= 0; i--)
+        {
+            Transform child = ListGrid.transform.GetChild(i);
+            child.parent = null;
+            Destroy(child.gameObject);
+        }
+
         List<string> logs = CityBlockNPCDetailFrame.info.log;
         foreach (string val in logs)
         {
