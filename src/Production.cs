@@ -185,9 +185,9 @@ public class Production {
 				// order must equal the step's order exactly.
 				if((cfg.steps[i].bIgnoreOrder && cfg.steps[i].possibleOrders.Contains(step.order)) || (!cfg.steps[i].bIgnoreOrder && cfg.steps[i].order == step.order)) {
 					if(cfg.steps[i].ingredientID == step.ingredientID && cfg.steps[i].equipmentID == step.equipmentID && cfg.steps[i].gestureID == step.gestureID) {
-						// A config can be added more than once if several of its steps match the
-						// same input.
+						// A config is added once even if several of its steps match the same input.
 						res.Add(cfg);
+						break;
 					} 
 				}
 			}
@@ -237,8 +237,7 @@ public class Production {
 				}
 			} else {
 				for (int i = 0; i < possibleDishes.Count; i++) {
-					// Every pass reads possibleDishes[0], not possibleDishes[i].
-					fastestConfig = possibleDishes[0];
+					fastestConfig = possibleDishes[i];
 					//根据配方中的配置检查是否超时
 					if(fastestConfig.steps[curStepIdx].bTimeLimit) {
 						if(timeInCurrentStep > curStepStatus.equipmentInUse.LevelConfig.productionStepTime) {
