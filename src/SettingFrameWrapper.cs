@@ -55,6 +55,7 @@ public class SettingFrameWrapper : GUIFrameWrapper
         }
 
         RefreshUI();
+        OnChangeLanguage();
     }
 
     void RefreshUI()

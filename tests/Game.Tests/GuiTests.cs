@@ -84,6 +84,7 @@ public class GuiTests
         Assert.Equal(StringLanguage.lang_CnZh, App.StringResCtrl.currentLanguage);
         settings.SetEnglishConfirm();
         Assert.Equal(StringLanguage.lang_English, App.StringResCtrl.currentLanguage);
+        Assert.Contains("Square screen only", game.Labels("SettingFrame(Clone)"));
         DataSysUserSetting saved = (DataSysUserSetting)App.Game.DataMgr.GetDataSys(DataSysID.UserSetting);
         Assert.Equal(StringLanguage.lang_English, saved.LoadUserSetting().languageId);
         settings.SetEnglishConfirm();
