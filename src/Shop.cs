@@ -488,10 +488,7 @@ public class Shop : Managable
 	{
 		DateTime lastTimeInDT = lastCollectDT;
 		DateTime nowInDT = nowDT;
-        TimeSpan span = nowInDT - lastTimeInDT;
-        int totalDays = span.Days;
-        int totalHours = span.Hours;
-        int totalMinutes = span.Minutes;
+        int totalDays = (nowInDT.Date - lastTimeInDT.Date).Days;
 
         int hour2Collect = 0;
         int minute2Collect = 0;
@@ -534,14 +531,18 @@ public class Shop : Managable
         }
         else
         {
+            if (lastTimeInDT.Hour < Data.serviceStartTime)
+            {
+                lastTimeInDT = lastTimeInDT.Date.AddHours(Data.serviceStartTime);
+            }
             if (nowInDT.Hour > Data.serviceStartTime)
             {
 				if(nowInDT.Hour < Data.serviceEndTime )
 				{
-					if( totalHours > 0 )
+					if( nowInDT.Hour > lastTimeInDT.Hour )
 					{
 						// Same day: the partial start and end hours go into minutes, e.g. 10:40 to
-						// 13:15 gives 1 hour and 20 + 15 minutes.
+						// 13:15 gives 2 hours and 20 + 15 minutes.
 						hour2Collect += ( nowInDT.Hour - lastTimeInDT.Hour - 1);
 						minute2Collect += 60 - lastTimeInDT.Minute + nowInDT.Minute;
 					}
@@ -550,7 +551,7 @@ public class Shop : Managable
 						minute2Collect += (nowInDT.Minute - lastTimeInDT.Minute);
 					}
 				}
-				else if( lastTimeInDT.Hour != Data.serviceEndTime)
+				else if( lastTimeInDT.Hour < Data.serviceEndTime)
 				{
 					hour2Collect += (Data.serviceEndTime - lastTimeInDT.Hour - 1);
 					minute2Collect += 60 - lastTimeInDT.Minute;
