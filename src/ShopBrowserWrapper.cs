@@ -116,6 +116,12 @@ public class ShopBrowserWrapper : MonoBehaviour
         choosetoggles[3].value = ShopBrowserFrame.Instance.startPageIndex == 3 ? true : false;
         choosetoggles[4].value = ShopBrowserFrame.Instance.startPageIndex == 4 ? true : false;
         initializingToggle = false;
+        openType = ShopBrowserFrame.Instance.startPageIndex;
+        for (int i = 0; i < chooseSprite.Length; i++)
+        {
+            chooseSprite[i].spriteName = i == openType ? "ui_tab_current" : "ui_tab_common";
+        }
+        RefreshPage();
     }
 
 
@@ -349,6 +355,7 @@ public class ShopBrowserWrapper : MonoBehaviour
             Sandbox.Character f = App.Game.World.GetCharacterByID(ShopBrowserFrame.Instance.SelectedShop.manager.characterId);
             managerItem.charInfo = f;
             managerItem.name.text = f.GetFullName();
+            managerItem.roleImg.enabled = true;
             managerItem.roleImg.SetBodyParts(f.bodyParam, f.gender, "");
         }
         else
