@@ -20,6 +20,12 @@ public class ShopCreateItemWrapper : MonoBehaviour {
 
     private void InitPriceList() {
         PBViewShop vs = ShopBrowserFrame.Instance.SelectedShop;
+        Transform gridTrans = priceListGrid.transform;
+        for (int c = gridTrans.childCount - 1; c >= 0; c--) {
+            Transform child = gridTrans.GetChild(c);
+            child.parent = null;
+            Destroy(child.gameObject);
+        }
         dishes.Clear();
         dishes.AddRange(vs.dishesOnMenu);
         int cateType = 0;
