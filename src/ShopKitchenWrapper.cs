@@ -306,9 +306,12 @@ public class ShopKitchenWrapper : MonoBehaviour {
             return;
         }
         foreach (PBViewShopIngedient vi in ShopBrowserFrame.Instance.SelectedShop.ingredients) {
-            // Compares with the full slot ID, though stored slot IDs hold only the index digit.
-            if (vi.slotID == currentSelectedSlot.slotId) {
-                vi.slotID = -1;
+            // Stored slot IDs hold only the index digit, so the kind is matched as well.
+            if (vi.slotID == currentSelectedSlot.slotId % 10) {
+                IngredientConfig ic = App.Game.GDHolder.GetIngredientConfig(vi.type);
+                if (ic != null && ic.kind == currentSelectedSlotType) {
+                    vi.slotID = -1;
+                }
             }
         }
         foreach (PBViewShopIngedient vi in ShopBrowserFrame.Instance.SelectedShop.ingredients) {

@@ -125,6 +125,11 @@ public class ShopTests
         game.Send("ClickIngredient2ChooseItemMsg", 32001);
         Assert.Equal(2, Shop.ingredients.First(i => i.type == 32001).slotID);
         Assert.Contains("X20", game.Labels("ShopKitchenUI(Clone)/teaSlot2"));
+        // Jasmine tea, stored as a purchase stores it and chosen for the same slot, takes it from the black tea.
+        Shop.ingredients.Add(new PBViewShopIngedient { type = 32016, count = 5 });
+        game.Send("ClickIngredient2ChooseItemMsg", 32016);
+        Assert.Equal(2, Shop.ingredients.First(i => i.type == 32016).slotID);
+        Assert.Equal(-1, Shop.ingredients.First(i => i.type == 32001).slotID);
     }
 
     [Fact]
