@@ -52,6 +52,7 @@ public class TyperEffect : MonoBehaviour {
             bTextJustFinished = true;
             // Stopping all coroutines first means only one end-delay timer can ever be running.
             ForceStopCoroutine();
+            bDelay = false;
             StartCoroutine(WaitTime(DelayForEndCallback));
         }
         
@@ -128,12 +129,12 @@ public class TyperEffect : MonoBehaviour {
                     charOnTextOffSet2 = content[textOffset + 2];
                 }
                 // When the next character opens a '[' tag that is not followed by '-', the offset
-                // jumps ahead. The jump is the length of the text between the first and second '['
-                // of the whole content, plus 4. With fewer than two '[' nothing is skipped.
+                // jumps ahead. The jump is the length of the text between this '[' and the next '['
+                // in the content, plus 4. With no later '[' nothing is skipped.
                 if (charOnTextOffSet1!='0' && "[".Contains(charOnTextOffSet1.ToString()) && charOnTextOffSet2 != '0' && !"-".Contains(charOnTextOffSet2.ToString()))
                 {
                     knownMarkup = false;
-                    string[] splits = content.Split('[');
+                    string[] splits = content.Substring(textOffset + 1).Split('[');
                     if (splits != null && splits.Length > 2)
                     {
                         newTextOffset = splits[1].Length + 4;
