@@ -79,6 +79,7 @@ public class WorldEventWrapper : MonoBehaviour
 
         // Dialogue lines are read from index 1.
         stepId = 1; // 从第一句开始
+        scCfg = null;
         // 根据事件配置解析所需展示内容
         if (currentEvt.effectType == (int)WorldEventConfig.EEffectType.ChatWorldEvent)
         {
@@ -118,7 +119,7 @@ public class WorldEventWrapper : MonoBehaviour
             }
         }
 
-        bCompletedDialog = false;
+        bCompletedDialog = (scCfg == null);
 
         // The event is taken off the queue as soon as it is read, so each event is shown only
         // once.
