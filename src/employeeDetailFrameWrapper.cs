@@ -34,8 +34,8 @@ public class EmployeeDetailFrameWrapper : GUIFrameWrapper
             return;
         }
 
-        // This title text is overwritten below by the formatted title.
-        lb_title.text = EmployeeDetailFrame.currentEmployee.Data.name;
+        // The employee's name goes into the name label.
+        lb_name.text = EmployeeDetailFrame.currentEmployee.Data.name;
         lb_company.text = EmployeeDetailFrame.currentEmployee.owner.Data.name;
         lb_salary.text = "$" + EmployeeDetailFrame.currentEmployee.Data.current_salary;
         // An employee without a shop shows an empty shop field instead of throwing.

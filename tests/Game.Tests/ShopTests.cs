@@ -259,6 +259,7 @@ public class ShopTests
         game.Click("ReviewCompanyUIFrame(Clone)/t_employeeGrid/EmployeeItem(Clone)");
         game.Run(0.5f);
         Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.EmployeeDetailFrame));
+        Assert.Contains(EmployeeDetailFrame.currentEmployee.Data.name, game.Labels("EmployeeDetailFrame(Clone)"));
         game.Send("EmployeeDetailCloseMsg");
         game.Send("CheckEmployeesMsg");
         Assert.True(App.Game.GUIFrameMgr.IsActive(GUIFrameID.AllEmployeesFrame));
