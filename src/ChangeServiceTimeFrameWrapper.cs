@@ -38,8 +38,15 @@ public class ChangeServiceTimeFrameWrapper : GUIFrameWrapper {
     /// </summary>
     public void ConfirmNewPrice()
     {
-        ChangeServiceTimeFrame.newStartTime = System.Convert.ToInt32(ipt_newStartTime.value);
-        ChangeServiceTimeFrame.newEndTime = System.Convert.ToInt32(ipt_newEndTime.value);
+        // Text that is not an integer keeps the shop's current time.
+        if (!int.TryParse(ipt_newStartTime.value, out ChangeServiceTimeFrame.newStartTime))
+        {
+            ChangeServiceTimeFrame.newStartTime = ChangeServiceTimeFrame.shopToChange.Data.serviceStartTime;
+        }
+        if (!int.TryParse(ipt_newEndTime.value, out ChangeServiceTimeFrame.newEndTime))
+        {
+            ChangeServiceTimeFrame.newEndTime = ChangeServiceTimeFrame.shopToChange.Data.serviceEndTime;
+        }
         
         QuickParamMsg msg = new QuickParamMsg("RefreshCurrentShopDetailMsg");
         App.Game.GUIFrameMgr.GUIMsgMgr.SendMsg(msg);
