@@ -426,8 +426,7 @@ public class GameDesignHolder
     }
 
     /// <summary>
-    /// A dish is added once for every step that matches all four fields, so it can appear more than
-    /// once in the result.
+    /// A dish is added once if any of its steps matches all four fields.
     /// </summary>
     public List<DishConfig> GetDishesConfByStep(DishConfig.ProductionStep step)
     {
@@ -440,6 +439,7 @@ public class GameDesignHolder
                     item.steps[steplv].equipmentID == step.equipmentID && item.steps[steplv].gestureID == step.gestureID)
                 {
                     result.Add(item);
+                    break;
                 }
             }
         }
