@@ -30,7 +30,7 @@ public class BuyItemFrame : GUIFrame
 
     /// <summary>
     /// The target shop is the one open in build mode. Otherwise it is the player's shop on the
-    /// block whose details are shown. If neither applies, curShop stays null.
+    /// block whose details are shown, or the company's current shop where that block has none.
     /// </summary>
     private void FindShop()
     {
@@ -43,6 +43,7 @@ public class BuyItemFrame : GUIFrame
         else if (CityBlockFrame.blockToShowDetail != null)
         {
             DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+            curShop = dsu.viewUser.myCompany.allShops[dsu.viewUser.myCompany.currentShopIdx];
             foreach (PBViewShop shop in dsu.viewUser.myCompany.allShops)
             {
                 if (shop.blockID == CityBlockFrame.blockToShowDetail.blockID)

@@ -40,8 +40,7 @@ public class BuyItemWrapper : MonoBehaviour
         int left = BuyItemFrame.instance.item.count - BuyItemFrame.instance.countToBuy;
         lb_availableCount.text = isIngredient ? "[333333]可购买数量：" + left + "[-]" : "";
 
-        // This repeats BuyItemFrame's shop lookup on its own; curShop must be non-null for the
-        // loop below.
+        // This repeats BuyItemFrame's shop lookup on its own.
         BuildState bs = App.Game.GameStateMgr.ActiveState as BuildState;
         int storageCnt = 0;
         PBViewShop curShop = null;
@@ -52,6 +51,7 @@ public class BuyItemWrapper : MonoBehaviour
         else if(CityBlockFrame.blockToShowDetail != null)
         {
             DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+            curShop = dsu.viewUser.myCompany.allShops[dsu.viewUser.myCompany.currentShopIdx];
             foreach (PBViewShop shop in dsu.viewUser.myCompany.allShops)
             {
                 if (shop.blockID == CityBlockFrame.blockToShowDetail.blockID)
