@@ -16,8 +16,12 @@ public class ShopHistoryWrapper : MonoBehaviour {
 
     private void InitInstanceList() {
         PBViewShop vs = ShopBrowserFrame.Instance.SelectedShop;
-        // Rows are only added here, never removed, so each refresh appends to any rows already in
-        // the grid.
+        // Rows of an earlier refresh are destroyed and detached, so each refresh lists the history
+        // once.
+        for (int i = 0; i < instanceListGrid.transform.childCount; i++) {
+            Destroy(instanceListGrid.transform.GetChild(i).gameObject);
+        }
+        instanceListGrid.transform.DetachChildren();
         foreach (ShopInstanceStatus instanceStatus in vs.instanceHistory) {
             GameObject ts = GameObject.Instantiate(instanceListPrefab);
             ShopInstanceItem instanceItem = ts.GetComponent<ShopInstanceItem>();

@@ -26,6 +26,12 @@ public class ShopMenuWrapper : MonoBehaviour {
 
         PBViewShop shop = ShopBrowserFrame.Instance.SelectedShop;
 
+        // Rows of an earlier refresh are destroyed and detached, so each refresh lists the menu once.
+        for (int i = 0; i < priceListGrid.transform.childCount; i++)
+        {
+            Destroy(priceListGrid.transform.GetChild(i).gameObject);
+        }
+        priceListGrid.transform.DetachChildren();
 
         dishes.Clear();
         dishes.AddRange(shop.dishesOnMenu);
