@@ -56,6 +56,8 @@ public class PhoneFrameWrapper : MonoBehaviour {
 		choosetoggles[0].value = true;
 		choosetoggles[1].value = false;
 		initializingToggle = false;
+		// As in the shop browser, the starting page is opened here, which hides the other.
+		RefreshPage();
 	}
 
 	public void changeType(){
