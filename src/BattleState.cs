@@ -181,7 +181,7 @@ public class BattleState : GameState
 
     void ReadyToShow()
     {
-        (App.Game.GameStateMgr.GetState((int)GameStateID.ST_SWITCHING) as SwitchingState).ManulCloseDone();
+        (App.Game.GameStateMgr.GetState(GameStateID.ST_SWITCHING) as SwitchingState).ManulCloseDone();
         SwitchingUIFrame.Instance.FadeOut();
         UIUtil.EnableUIBg(false);
         InitCam();

@@ -19,9 +19,9 @@ public class BootState : GameState
         App.Game.LogicSceneMgr.SetOpMgr(null);
         // The download state is queued first and the loading state pops it once its scene has
         // loaded.
-        App.Game.GameStateMgr.PushWaitingState((int)GameStateID.ST_DOWNLOAD, new DownLoadStateParam());
-        LoadingStateParam lsp = new LoadingStateParam("loading", (int)GameStateID.ST_DOWNLOAD);
-        App.Game.GameStateMgr.SwitchTo((int)GameStateID.ST_LOADING, lsp);
+        App.Game.GameStateMgr.PushWaitingState(GameStateID.ST_DOWNLOAD, new DownLoadStateParam());
+        LoadingStateParam lsp = new LoadingStateParam("loading", GameStateID.ST_DOWNLOAD);
+        App.Game.GameStateMgr.SwitchTo(GameStateID.ST_LOADING, lsp);
     }
 
     public override void Exit()

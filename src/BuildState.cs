@@ -160,7 +160,7 @@ public class BuildState : GameState
 
     void ReadyToShow()
     {
-        (App.Game.GameStateMgr.GetState((int)GameStateID.ST_SWITCHING) as SwitchingState).ManulCloseDone();
+        (App.Game.GameStateMgr.GetState(GameStateID.ST_SWITCHING) as SwitchingState).ManulCloseDone();
     }
 
     void GetUserSettingData()
@@ -328,10 +328,10 @@ public class BuildState : GameState
     {
         SwitchingStateParam parm = new SwitchingStateParam();
         parm.TargetSceneName = "ShopLevelType1Daily";
-        parm.TargetSceneGameStateID = (int)GameStateID.ST_BATTLE;
+        parm.TargetSceneGameStateID = GameStateID.ST_BATTLE;
         parm.TargetSceneParam = new BattleStateParam();
         parm.Style = SwitchingStateParam.SwitchingStyle.Fan;
         parm.bManualClose = true;
-        App.Game.GameStateMgr.SwitchTo((int)GameStateID.ST_SWITCHING, parm);
+        App.Game.GameStateMgr.SwitchTo(GameStateID.ST_SWITCHING, parm);
     }
 }

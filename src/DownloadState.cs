@@ -217,8 +217,8 @@ public class DownloadState : GameState
     public void SwitchToLoginFrame()
     {
         Debug.LogWarning("res loaded, now goto login state");
-        App.Game.GameStateMgr.PushWaitingState((int)GameStateID.ST_LOGIN, new LoginStateParam());
-        App.Game.GameStateMgr.SwitchTo((int)GameStateID.ST_LOADING, new LoadingStateParam("loading", (int)GameStateID.ST_LOGIN));
+        App.Game.GameStateMgr.PushWaitingState(GameStateID.ST_LOGIN, new LoginStateParam());
+        App.Game.GameStateMgr.SwitchTo(GameStateID.ST_LOADING, new LoadingStateParam("loading", GameStateID.ST_LOGIN));
     }
 
     public override void Update()

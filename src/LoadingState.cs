@@ -45,11 +45,11 @@ public class LoadingState : GameState
         LoadingStateParam lp = param as LoadingStateParam;
         // Battle and shop get a 2 second wait, or none when coming back from the city block view;
         // other states wait 0.1 second.
-        if (lp.nextState == (int)GameStateID.ST_BATTLE)
+        if (lp.nextState == GameStateID.ST_BATTLE)
             totalTime = maxTime;
-        else if (lp.nextState == (int)GameStateID.ST_BUILDING)
+        else if (lp.nextState == GameStateID.ST_BUILDING)
         {
-            if (App.Game.GameStateMgr.OldActiveState == (int)GameStateID.ST_VIEWCITYBLOCK)
+            if (App.Game.GameStateMgr.OldActiveState == GameStateID.ST_VIEWCITYBLOCK)
                 totalTime = 0.0f;
             else
                 totalTime = maxTime;

@@ -402,10 +402,10 @@ public class MainUIFrame : GUIFrame
 
         // The city block state is queued first; the loading state switches to it once cityBlock
         // has loaded.
-        App.Game.GameStateMgr.PushWaitingState((int)GameStateID.ST_VIEWCITYBLOCK, new BuildStateParam());
+        App.Game.GameStateMgr.PushWaitingState(GameStateID.ST_VIEWCITYBLOCK, new BuildStateParam());
 
-        LoadingStateParam loadingPara = new LoadingStateParam("cityBlock", (int)GameStateID.ST_VIEWCITYBLOCK, true);
-        App.Game.GameStateMgr.SwitchTo((int)GameStateID.ST_LOADING, loadingPara);
+        LoadingStateParam loadingPara = new LoadingStateParam("cityBlock", GameStateID.ST_VIEWCITYBLOCK, true);
+        App.Game.GameStateMgr.SwitchTo(GameStateID.ST_LOADING, loadingPara);
     }
 	
 

@@ -418,7 +418,7 @@ public class NewbieGuideMgr
         // Each step reads its scenario from the detail config at (Gid, step number). A missing
         // entry would fail when conf.scenarioId is read.
         GuideDetailConf conf = App.Game.GDHolder.GetGuideDetailConf(Gid,1);
-        nb.SetParameters((int)NGPassType.Talking, "Test_step1",(int)GameStateID.ST_BUILDING, "ReviewCompanyUIFrame(Clone)/BtnInstructions", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Talking, "Test_step1",GameStateID.ST_BUILDING, "ReviewCompanyUIFrame(Clone)/BtnInstructions", conf.scenarioId, "", "");
         list.Add(nb);              
         NgDic.Add(Gid, list);
     }
@@ -433,7 +433,7 @@ public class NewbieGuideMgr
         List<NewbieGuideBlock> list = new List<NewbieGuideBlock>();
         NewbieGuideBlock nb = new NewbieGuideBlock();
         GuideDetailConf conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 1);
-        nb.SetParameters((int)NGPassType.Click, "Test_step1", (int)GameStateID.ST_BATTLE, "豆浆机", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step1", GameStateID.ST_BATTLE, "豆浆机", conf.scenarioId, "", "");
         list.Add(nb);
 
         NgDic.Add(Gid, list);
@@ -449,7 +449,7 @@ public class NewbieGuideMgr
         List<NewbieGuideBlock> list = new List<NewbieGuideBlock>();
         NewbieGuideBlock nb = new NewbieGuideBlock();
         GuideDetailConf conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 1);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", (int)GameStateID.ST_BUILDING, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", GameStateID.ST_BUILDING, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         NgDic.Add(Gid, list);
@@ -465,70 +465,70 @@ public class NewbieGuideMgr
         List<NewbieGuideBlock> list = new List<NewbieGuideBlock>();
         NewbieGuideBlock nb = new NewbieGuideBlock();
         GuideDetailConf conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 1);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", (int)GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         // The View step has no config and scenario 0. It passes when a View action is reported
         // through CheckNewbieGuide.
-        nb.SetParameters((int)NGPassType.View, "RestoreGame1", (int)GameStateID.ST_BATTLE, "",0, "", "");
+        nb.SetParameters((int)NGPassType.View, "RestoreGame1", GameStateID.ST_BATTLE, "",0, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 2);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step2", (int)GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step2", GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 3);
-        nb.SetParameters((int)NGPassType.Click, "Test_step3", (int)GameStateID.ST_BATTLE, "面糊", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step3", GameStateID.ST_BATTLE, "面糊", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 4);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step4", (int)GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step4", GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 5);
-        nb.SetParameters((int)NGPassType.Click, "Test_step5", (int)GameStateID.ST_BATTLE, "鸡蛋", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step5", GameStateID.ST_BATTLE, "鸡蛋", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 6);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step6", (int)GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step6", GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 7);
-        nb.SetParameters((int)NGPassType.Click, "Test_step7", (int)GameStateID.ST_BATTLE, "葱花", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step7", GameStateID.ST_BATTLE, "葱花", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 8);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step8", (int)GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step8", GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 9);
         // For Drag steps the fourth argument is the object being dragged and the seventh is where
         // it must be dropped.
-        nb.SetParameters((int)NGPassType.Drag, "Test_step9", (int)GameStateID.ST_BATTLE, "煎饼鏊子", conf.scenarioId, "", "Dish Container 1");
+        nb.SetParameters((int)NGPassType.Drag, "Test_step9", GameStateID.ST_BATTLE, "煎饼鏊子", conf.scenarioId, "", "Dish Container 1");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 10);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step10", (int)GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step10", GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 11);
-        nb.SetParameters((int)NGPassType.Drag, "Test_step11", (int)GameStateID.ST_BATTLE, "煎饼", conf.scenarioId, "", "小美");
+        nb.SetParameters((int)NGPassType.Drag, "Test_step11", GameStateID.ST_BATTLE, "煎饼", conf.scenarioId, "", "小美");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 12);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step12", (int)GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step12", GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
         list.Add(nb);
         NgDic.Add(Gid, list);
     }
@@ -543,12 +543,12 @@ public class NewbieGuideMgr
         List<NewbieGuideBlock> list = new List<NewbieGuideBlock>();
         NewbieGuideBlock nb = new NewbieGuideBlock();
         GuideDetailConf conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 1);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", (int)GameStateID.ST_BUILDING, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", GameStateID.ST_BUILDING, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 2);
-        nb.SetParameters((int)NGPassType.Click, "Test_step２", (int)GameStateID.ST_BUILDING, "btn_start", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step２", GameStateID.ST_BUILDING, "btn_start", conf.scenarioId, "", "");
         list.Add(nb);
 
         NgDic.Add(Gid, list);
@@ -564,64 +564,64 @@ public class NewbieGuideMgr
         List<NewbieGuideBlock> list = new List<NewbieGuideBlock>();
         NewbieGuideBlock nb = new NewbieGuideBlock();
         GuideDetailConf conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 1);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", (int)GameStateID.ST_BATTLE,
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", GameStateID.ST_BATTLE,
             "Background/OperationArea/fg", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 2);
-        nb.SetParameters((int)NGPassType.Click, "Test_step２", (int)GameStateID.ST_BATTLE, "红茶茶叶", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step２", GameStateID.ST_BATTLE, "红茶茶叶", conf.scenarioId, "", "");
         list.Add(nb);
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 3);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step3", (int)GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step3", GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 4);
-        nb.SetParameters((int)NGPassType.Click, "Test_step4", (int)GameStateID.ST_BATTLE, "杯子", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step4", GameStateID.ST_BATTLE, "杯子", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         // JustExec steps have no target and scenario 0. They act as pauses between clicks and
         // carry no config of their own.
-        nb.SetParameters((int)NGPassType.JustExec, "wait", (int)GameStateID.ST_BATTLE, "", 0, "", "");
+        nb.SetParameters((int)NGPassType.JustExec, "wait", GameStateID.ST_BATTLE, "", 0, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 5);
-        nb.SetParameters((int)NGPassType.Click, "Test_step5", (int)GameStateID.ST_BATTLE, "红茶茶底", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step5", GameStateID.ST_BATTLE, "红茶茶底", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 6);
-        nb.SetParameters((int)NGPassType.Drag, "Test_step6", (int)GameStateID.ST_BATTLE,
+        nb.SetParameters((int)NGPassType.Drag, "Test_step6", GameStateID.ST_BATTLE,
             "semi_20383001000000000000000000000000", conf.scenarioId, "", "Dish Container 1");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 7);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step7", (int)GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step7", GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
         list.Add(nb);
         nb = new NewbieGuideBlock();
-        nb.SetParameters((int)NGPassType.JustExec, "wait", (int)GameStateID.ST_BATTLE, "", 0, "", "");
+        nb.SetParameters((int)NGPassType.JustExec, "wait", GameStateID.ST_BATTLE, "", 0, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 8);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step8", (int)GameStateID.ST_BATTLE,
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step8", GameStateID.ST_BATTLE,
             "顾客/BubbleTea(Clone)/dishBoard/bg", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 9);
-        nb.SetParameters((int)NGPassType.Drag, "Test_step9", (int)GameStateID.ST_BATTLE,
+        nb.SetParameters((int)NGPassType.Drag, "Test_step9", GameStateID.ST_BATTLE,
             "红茶", conf.scenarioId, "", "顾客");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 10);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step10", (int)GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step10", GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         NgDic.Add(Gid, list);
@@ -637,12 +637,12 @@ public class NewbieGuideMgr
         List<NewbieGuideBlock> list = new List<NewbieGuideBlock>();
         NewbieGuideBlock nb = new NewbieGuideBlock();
         GuideDetailConf conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 1);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", (int)GameStateID.ST_BUILDING, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", GameStateID.ST_BUILDING, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 2);
-        nb.SetParameters((int)NGPassType.Click, "Test_step２", (int)GameStateID.ST_BUILDING, "btn_start", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step２", GameStateID.ST_BUILDING, "btn_start", conf.scenarioId, "", "");
         list.Add(nb);
 
         NgDic.Add(Gid, list);
@@ -657,49 +657,49 @@ public class NewbieGuideMgr
         List<NewbieGuideBlock> list = new List<NewbieGuideBlock>();
         NewbieGuideBlock nb = new NewbieGuideBlock();
         GuideDetailConf conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 1);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", (int)GameStateID.ST_BUILDING, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", GameStateID.ST_BUILDING, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 2);
-        nb.SetParameters((int)NGPassType.Click, "Test_step２", (int)GameStateID.ST_BUILDING, "btn_shop", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step２", GameStateID.ST_BUILDING, "btn_shop", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
-        nb.SetParameters((int)NGPassType.JustExec, "wait", (int)GameStateID.ST_BUILDING, "", 0, "", "");
+        nb.SetParameters((int)NGPassType.JustExec, "wait", GameStateID.ST_BUILDING, "", 0, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 3);
-        nb.SetParameters((int)NGPassType.Click, "Test_step 3", (int)GameStateID.ST_BUILDING, "pages/page 1/bottom/bg", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step 3", GameStateID.ST_BUILDING, "pages/page 1/bottom/bg", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
-        nb.SetParameters((int)NGPassType.JustExec, "wait", (int)GameStateID.ST_BUILDING, "", 0, "", "");
+        nb.SetParameters((int)NGPassType.JustExec, "wait", GameStateID.ST_BUILDING, "", 0, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 4);
-        nb.SetParameters((int)NGPassType.Talking, "Test_step 4", (int)GameStateID.ST_BUILDING, "teapot", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Talking, "Test_step 4", GameStateID.ST_BUILDING, "teapot", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 5);
-        nb.SetParameters((int)NGPassType.Click, "Test_step 5", (int)GameStateID.ST_BUILDING, "btn_orange/bg", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step 5", GameStateID.ST_BUILDING, "btn_orange/bg", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 6);
-        nb.SetParameters((int)NGPassType.Talking, "Test_step 6", (int)GameStateID.ST_BUILDING, "ShopKitchenUI(Clone)/TopArea/ResBar(Clone)/bar_bg/returnBtn", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Talking, "Test_step 6", GameStateID.ST_BUILDING, "ShopKitchenUI(Clone)/TopArea/ResBar(Clone)/bar_bg/returnBtn", conf.scenarioId, "", "");
         list.Add(nb);
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 7);
-        nb.SetParameters((int)NGPassType.Click, "Test_step 7", (int)GameStateID.ST_BUILDING, "top/btn_close", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step 7", GameStateID.ST_BUILDING, "top/btn_close", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 8);
-        nb.SetParameters((int)NGPassType.Click, "Test_step 8", (int)GameStateID.ST_BUILDING, "btn_start", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step 8", GameStateID.ST_BUILDING, "btn_start", conf.scenarioId, "", "");
         list.Add(nb);
 
         NgDic.Add(Gid, list);
@@ -715,36 +715,36 @@ public class NewbieGuideMgr
         List<NewbieGuideBlock> list = new List<NewbieGuideBlock>();
         NewbieGuideBlock nb = new NewbieGuideBlock();
         GuideDetailConf conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 1);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", (int)GameStateID.ST_BUILDING, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", GameStateID.ST_BUILDING, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 2);
-        nb.SetParameters((int)NGPassType.Click, "Test_step２", (int)GameStateID.ST_BUILDING, "btn_shop", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step２", GameStateID.ST_BUILDING, "btn_shop", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
-        nb.SetParameters((int)NGPassType.JustExec, "wait", (int)GameStateID.ST_BUILDING, "", 0, "", "");
+        nb.SetParameters((int)NGPassType.JustExec, "wait", GameStateID.ST_BUILDING, "", 0, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 3);
-        nb.SetParameters((int)NGPassType.Click, "Test_step 3", (int)GameStateID.ST_BUILDING, "tabs/tab4", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step 3", GameStateID.ST_BUILDING, "tabs/tab4", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 4);
-        nb.SetParameters((int)NGPassType.Click, "Test_step 4", (int)GameStateID.ST_BUILDING, "cmdItem 1", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step 4", GameStateID.ST_BUILDING, "cmdItem 1", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 5);
-        nb.SetParameters((int)NGPassType.Click, "Test_step 5", (int)GameStateID.ST_BUILDING, "top/btn_close", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step 5", GameStateID.ST_BUILDING, "top/btn_close", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 7);
-        nb.SetParameters((int)NGPassType.Click, "Test_step 7", (int)GameStateID.ST_BUILDING, "btn_start", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step 7", GameStateID.ST_BUILDING, "btn_start", conf.scenarioId, "", "");
         list.Add(nb);
 
         NgDic.Add(Gid, list);
@@ -760,65 +760,65 @@ public class NewbieGuideMgr
         List<NewbieGuideBlock> list = new List<NewbieGuideBlock>();
         NewbieGuideBlock nb = new NewbieGuideBlock();
         GuideDetailConf conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 1);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", (int)GameStateID.ST_BUILDING, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", GameStateID.ST_BUILDING, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 2);
-        nb.SetParameters((int)NGPassType.Click, "Test_step２", (int)GameStateID.ST_BUILDING, "btn_shop", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step２", GameStateID.ST_BUILDING, "btn_shop", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
-        nb.SetParameters((int)NGPassType.JustExec, "wait", (int)GameStateID.ST_BUILDING, "", 0, "", "");
+        nb.SetParameters((int)NGPassType.JustExec, "wait", GameStateID.ST_BUILDING, "", 0, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 3);
-        nb.SetParameters((int)NGPassType.Click, "Test_step 3", (int)GameStateID.ST_BUILDING, "pages/page 1/bottom/bg", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step 3", GameStateID.ST_BUILDING, "pages/page 1/bottom/bg", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
-        nb.SetParameters((int)NGPassType.JustExec, "wait", (int)GameStateID.ST_BUILDING, "", 0, "", "");
+        nb.SetParameters((int)NGPassType.JustExec, "wait", GameStateID.ST_BUILDING, "", 0, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 4);
-        nb.SetParameters((int)NGPassType.Click, "Test_step 4", (int)GameStateID.ST_BUILDING, "juiceMaker", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step 4", GameStateID.ST_BUILDING, "juiceMaker", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 5);
-        nb.SetParameters((int)NGPassType.Click, "Test_step 5", (int)GameStateID.ST_BUILDING, "btn_orange/bg", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step 5", GameStateID.ST_BUILDING, "btn_orange/bg", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 6);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step 6", (int)GameStateID.ST_BUILDING, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step 6", GameStateID.ST_BUILDING, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 7);
-        nb.SetParameters((int)NGPassType.Click, "Test_step 7", (int)GameStateID.ST_BUILDING, "ShopKitchenUI(Clone)/TopArea/ResBar(Clone)/bar_bg/returnBtn", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step 7", GameStateID.ST_BUILDING, "ShopKitchenUI(Clone)/TopArea/ResBar(Clone)/bar_bg/returnBtn", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 8);
-        nb.SetParameters((int)NGPassType.Click, "Test_step 8", (int)GameStateID.ST_BUILDING, "tabs/tab2", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step 8", GameStateID.ST_BUILDING, "tabs/tab2", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 9);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step 9", (int)GameStateID.ST_BUILDING, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step 9", GameStateID.ST_BUILDING, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 10);
-        nb.SetParameters((int)NGPassType.Click, "Test_step 10", (int)GameStateID.ST_BUILDING, "top/btn_close", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step 10", GameStateID.ST_BUILDING, "top/btn_close", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 12);
-        nb.SetParameters((int)NGPassType.Click, "Test_step 12", (int)GameStateID.ST_BUILDING, "btn_start", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step 12", GameStateID.ST_BUILDING, "btn_start", conf.scenarioId, "", "");
         list.Add(nb);
 
         NgDic.Add(Gid, list);
@@ -836,43 +836,43 @@ public class NewbieGuideMgr
         GuideDetailConf conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 1);
         // Even an ExclusiveClick step carries an arrow target here, which lets a pType match also
         // require this name.
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", (int)GameStateID.ST_BATTLE,
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step1", GameStateID.ST_BATTLE,
             "Background/takeOutScreen/BubbleTakeOut(Clone)/dishBoard/bg", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 2);
-        nb.SetParameters((int)NGPassType.Click, "Test_step２", (int)GameStateID.ST_BATTLE, "红茶茶叶", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step２", GameStateID.ST_BATTLE, "红茶茶叶", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 3);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step3", (int)GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step3", GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 4);
-        nb.SetParameters((int)NGPassType.Click, "Test_step4", (int)GameStateID.ST_BATTLE, "杯子", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step4", GameStateID.ST_BATTLE, "杯子", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
-        nb.SetParameters((int)NGPassType.JustExec, "wait", (int)GameStateID.ST_BATTLE, "", 0, "", "");
+        nb.SetParameters((int)NGPassType.JustExec, "wait", GameStateID.ST_BATTLE, "", 0, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 5);
-        nb.SetParameters((int)NGPassType.Click, "Test_step5", (int)GameStateID.ST_BATTLE, "红茶茶底", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.Click, "Test_step5", GameStateID.ST_BATTLE, "红茶茶底", conf.scenarioId, "", "");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 6);
-        nb.SetParameters((int)NGPassType.Drag, "Test_step6", (int)GameStateID.ST_BATTLE,
+        nb.SetParameters((int)NGPassType.Drag, "Test_step6", GameStateID.ST_BATTLE,
             "semi_20383001000000000000000000000000", conf.scenarioId, "", "Background/takeOutScreen");
         list.Add(nb);
 
         nb = new NewbieGuideBlock();
         conf = App.Game.GDHolder.GetGuideDetailConf(Gid, 7);
-        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step7", (int)GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
+        nb.SetParameters((int)NGPassType.ExclusiveClick, "Test_step7", GameStateID.ST_BATTLE, "", conf.scenarioId, "", "");
         list.Add(nb);
 
         NgDic.Add(Gid, list);

@@ -89,8 +89,8 @@ public class PlayerInBattle {
 
     void SwitchToBuildMode()
     {
-        App.Game.GameStateMgr.PushWaitingState((int)GameStateID.ST_BUILDING, new BuildStateParam());
-		App.Game.GameStateMgr.SwitchTo((int)GameStateID.ST_LOADING, new LoadingStateParam("main", (int)GameStateID.ST_BUILDING, true));
+        App.Game.GameStateMgr.PushWaitingState(GameStateID.ST_BUILDING, new BuildStateParam());
+		App.Game.GameStateMgr.SwitchTo(GameStateID.ST_LOADING, new LoadingStateParam("main", GameStateID.ST_BUILDING, true));
     }
 
     List<Dish> dishesInProduction = new List<Dish>();
