@@ -152,7 +152,7 @@ public class BattleUIFrame : GUIFrame {
 		// The active scene is reloaded first and the game state is switched after it; the new
 		// state is entered alongside a fresh copy of the scene.
 		UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        App.Game.GameStateMgr.SwitchTo(6);
+        App.Game.GameStateMgr.SwitchTo(GameStateID.ST_BATTLE);
 	}
 
 	internal override void RegisterHandlers (GUIMsgMgr mgr)

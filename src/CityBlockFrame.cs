@@ -203,7 +203,7 @@ public class CityBlockFrame : GUIFrame
 	{
 		// Build is queued as the state to enter after Loading finishes.
 		App.Game.GameStateMgr.PushWaitingState(GameStateID.ST_BUILDING, new BuildStateParam());
-		App.Game.GameStateMgr.SwitchTo(GameStateID.ST_LOADING, new LoadingStateParam("main", 5, true));
+		App.Game.GameStateMgr.SwitchTo(GameStateID.ST_LOADING, new LoadingStateParam("main", GameStateID.ST_BUILDING, true));
 	}
 
 	private void HandleOpenNewShopMsg(GUIMsg msg)
@@ -419,7 +419,7 @@ public class CityBlockFrame : GUIFrame
 		// The city map frame is closed before CityBlockState is queued behind Loading.
 		App.Game.GUIFrameMgr.DeActive(GUIFrameID.CityMapsFrame, false);
 		App.Game.GameStateMgr.PushWaitingState(GameStateID.ST_VIEWCITYBLOCK, new BuildStateParam());
-		App.Game.GameStateMgr.SwitchTo(GameStateID.ST_LOADING, new LoadingStateParam("cityBlock", 7, true));
+		App.Game.GameStateMgr.SwitchTo(GameStateID.ST_LOADING, new LoadingStateParam("cityBlock", GameStateID.ST_VIEWCITYBLOCK, true));
 	}
 
 	public static Sandbox.CityBlock blockToShowDetail = null;

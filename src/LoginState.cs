@@ -41,10 +41,10 @@ public class LoginState : GameState
 
 	private void SwithToMainAfterTime()
 	{
-		// State 5 is queued before the switch, so it is already waiting when state 2 starts
-		// loading "main".
-		App.Game.GameStateMgr.PushWaitingState(5, new BuildStateParam());
-		App.Game.GameStateMgr.SwitchTo(2, new LoadingStateParam("main", 5));
+		// The build state is queued before the switch, so it is already waiting when the loading
+		// state starts loading "main".
+		App.Game.GameStateMgr.PushWaitingState(GameStateID.ST_BUILDING, new BuildStateParam());
+		App.Game.GameStateMgr.SwitchTo(GameStateID.ST_LOADING, new LoadingStateParam("main", GameStateID.ST_BUILDING));
 	}
 
 	public override void Update()

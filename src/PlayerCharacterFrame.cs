@@ -96,8 +96,8 @@ public class PlayerCharacterFrame : GUIFrame
 		App.Game.GUIFrameMgr.DeActive(GUIFrameID.PlayerCharacterFrame, false);
 		// The login state is queued first so the loading state switched to next has a state to
 		// hand over to.
-		App.Game.GameStateMgr.PushWaitingState(3, new LoginStateParam());
-		App.Game.GameStateMgr.SwitchTo(2, new LoadingStateParam("loading", 3, true));
+		App.Game.GameStateMgr.PushWaitingState(GameStateID.ST_LOGIN, new LoginStateParam());
+		App.Game.GameStateMgr.SwitchTo(GameStateID.ST_LOADING, new LoadingStateParam("loading", GameStateID.ST_LOGIN, true));
 	}
 
 	public override void OnActivated()

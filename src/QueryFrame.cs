@@ -84,8 +84,8 @@ public class QueryFrame : GUIFrame
 		DataSysFact.Clear(App.Game.DataMgr);
 		(App.Game.GameStateMgr.ActiveState as BuildState).Release();
 		App.Game.GUIFrameMgr.DeActive(GUIFrameID.QueryFrame, false);
-		App.Game.GameStateMgr.PushWaitingState(3, new LoginStateParam());
-		App.Game.GameStateMgr.SwitchTo(2, new LoadingStateParam("loading", 3, true));
+		App.Game.GameStateMgr.PushWaitingState(GameStateID.ST_LOGIN, new LoginStateParam());
+		App.Game.GameStateMgr.SwitchTo(GameStateID.ST_LOADING, new LoadingStateParam("loading", GameStateID.ST_LOGIN, true));
 	}
 
 	private void HandleBtnNextMsg(GUIMsg msg)
