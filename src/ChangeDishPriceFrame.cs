@@ -51,7 +51,7 @@ public class ChangeDishPriceFrame : GUIFrame
         // 120 is edited in place.
         if (dishToChange.id == 0)
         {
-            Instruction history = DishDetailFrame.currentShop.Modifier.GetInstruction(120);
+            Instruction history = DishDetailFrame.currentShop.Modifier.GetInstruction(InstructionType.Ins_shop_AddDishOnMenu);
             // That instruction's values are read as (type, price) pairs, so i steps by 2 and i + 1
             // is the price of the pair. The first pair matching the dish's type is changed.
             for (int i = 0; i < history._intValue.Count; i+=2)

@@ -43,7 +43,7 @@ public class CheckInstructionsFrameWrapper : GUIFrameWrapper
 			{
 				// Orders of type 120 keep values in pairs, one item per pair: four values give
 				// items starting at indices 0 and 2.
-				if (instruction.type != 120)
+				if (instruction.type != InstructionType.Ins_shop_AddDishOnMenu)
 				{
 					this.CreateItem(buildState.PlayerCompany.AllShops[num], gameObject, instruction, 0);
 				}

@@ -276,11 +276,11 @@ public class CityBlockFrame : GUIFrame
 		pbviewShopCustomIngedientSlots.level = 1;
 		pbviewShop.kindSlots.Add(pbviewShopCustomIngedientSlots);
 		PBViewShopEquipment pbviewShopEquipment = new PBViewShopEquipment();
-		pbviewShopEquipment.type = 22001;
+		pbviewShopEquipment.type = GameConfig.EquipmentId_Teapot;
 		pbviewShopEquipment.level = 1;
 		pbviewShop.equipments.Add(pbviewShopEquipment);
 		pbviewShopEquipment = new PBViewShopEquipment();
-		pbviewShopEquipment.type = 22005;
+		pbviewShopEquipment.type = GameConfig.EquipmentId_IceMaker;
 		pbviewShopEquipment.level = 1;
 		pbviewShop.equipments.Add(pbviewShopEquipment);
 		PBViewShopContainer pbviewShopContainer = new PBViewShopContainer();

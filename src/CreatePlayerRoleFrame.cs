@@ -835,12 +835,12 @@ public class CreatePlayerRoleFrame : GUIFrame
         shop.kindSlots.Add(kindSlot);
 
         PBViewShopEquipment equipment = new PBViewShopEquipment();
-        equipment.type  = 22001;
+        equipment.type  = GameConfig.EquipmentId_Teapot;
         equipment.level = 1;
         shop.equipments.Add(equipment);
 
         equipment = new PBViewShopEquipment();
-        equipment.type  = 22005;
+        equipment.type  = GameConfig.EquipmentId_IceMaker;
         equipment.level = 4;
         shop.equipments.Add(equipment);
 

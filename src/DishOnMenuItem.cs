@@ -29,7 +29,7 @@ public class DishOnMenuItem : MonoBehaviour {
         {
             // Instruction 120 on the current shop lists pending dish additions as pairs, with the
             // dish type at each even index.
-            Instruction ins = AddDishToMenuFrame.currentShop.Modifier.GetInstruction(120);
+            Instruction ins = AddDishToMenuFrame.currentShop.Modifier.GetInstruction(InstructionType.Ins_shop_AddDishOnMenu);
             if (ins == null)
             {
                 lb_onMenu.text = "new";

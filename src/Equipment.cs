@@ -57,7 +57,7 @@ public class Equipment {
 			comp.gameObject.name = this.Name+slotID;
 			comp.Owner = this;
 			BoxCollider coll = inst.GetComponent<BoxCollider>();
-			if (config.id == 22005){
+			if (config.id == GameConfig.EquipmentId_IceMaker){
 				coll.enabled = false;
 			}
 			// When no slot is found the instance stays unparented at its prefab position instead
@@ -69,7 +69,7 @@ public class Equipment {
 				comp.transform.localRotation = Quaternion.identity;
 				comp.transform.localScale = new Vector3(1,1,1);
 				
-				if (config.id == 22003){
+				if (config.id == GameConfig.EquipmentId_Blender){
 					GameObject tray = GameObject.Find("Background/deco/tray2");
 					if (tray != null){
 						tray.GetComponent<SpriteRenderer>().enabled = true;

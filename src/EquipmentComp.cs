@@ -154,9 +154,9 @@ public class EquipmentComp : MonoBehaviour {
 			float posY = 0.0f;
 			float posX = 0.0f;
 			
-			// Station 22005 places its product with its own offset. The position is saved so a
+			// The ice maker places its product with its own offset. The position is saved so a
 			// cleared product snaps back there after being dragged.
-			if (owner.Config.id == 22005) {
+			if (owner.Config.id == GameConfig.EquipmentId_IceMaker) {
 				posX = 0.006f;
 				posY = 0.08f;
 			}

@@ -228,15 +228,15 @@ public class InstanceConfig
         this.SuccessChecker_1_operator = this.GetCheckerOperator(SuccessChecker_1_standard);
         this.SuccessChecker_1_value1 = this.GetCheckerAssitValue(SuccessChecker_1_standard);
         int temp_1 = this.GetCheckerHardnessModifier(SuccessChecker_1_standard);
-        // Operator 4 is subtracted. For the Less types that makes the target tighter; for the
+        // Operator 4 (biggerEqual) is subtracted. For the Less types that makes the target tighter; for the
         // rest, the harder modifier raises it.
-        int mod_1 = this.SuccessChecker_1_operator == 4 ? -1 : 1;
+        int mod_1 = this.SuccessChecker_1_operator == (int)Condition.Comparator.biggerEqual ? -1 : 1;
         this.SuccessChecker_1_value2 = this.GetRefValue2ForChecker(SuccessChecker_1_standard, SuccessChecker_1_value1) + mod_1 * temp_1;
         // The target is never below 1, so a Less check always permits at least a target of 1 and a
         // GreaterEqual check always asks for at least 1.
         this.SuccessChecker_1_value2 = Mathf.Max(1, SuccessChecker_1_value2);
 
-        if (this.SuccessChecker_1_operator == 3 && this.SuccessChecker_1_value2 == 0)
+        if (this.SuccessChecker_1_operator == (int)Condition.Comparator.smaller && this.SuccessChecker_1_value2 == 0)
         {
             Logger.LogError("无效的参数");
         }
@@ -359,9 +359,9 @@ public class InstanceConfig
             this.SuccessChecker_3_value2 = Mathf.Max(1, this.SuccessChecker_3_value2);
         }
         
-        if(( (this.SuccessChecker_1_operator == 3) && (this.SuccessChecker_1_value2 == 0))
-            || ((this.SuccessChecker_2_operator == 3) && (this.SuccessChecker_2_value2 == 0))
-            || ((this.SuccessChecker_3_operator == 3) && (this.SuccessChecker_3_value2 == 0)))
+        if(( (this.SuccessChecker_1_operator == (int)Condition.Comparator.smaller) && (this.SuccessChecker_1_value2 == 0))
+            || ((this.SuccessChecker_2_operator == (int)Condition.Comparator.smaller) && (this.SuccessChecker_2_value2 == 0))
+            || ((this.SuccessChecker_3_operator == (int)Condition.Comparator.smaller) && (this.SuccessChecker_3_value2 == 0)))
         {
             Logger.LogError("无效的参数");
         }

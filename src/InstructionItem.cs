@@ -49,7 +49,7 @@ public class InstructionItem : MonoBehaviour {
 
         // Type 121 holds a dish ID and a price at fixed indices 0 and 1. The name comes from the
         // shop's current menu and is left unchanged if the dish is not found.
-        if (ins.type == 121)
+        if (ins.type == InstructionType.Ins_shop_ChangePriceDishOnMenu)
         {
             foreach (PBViewDish d in data.Data.dishesOnMenu)
             {
@@ -61,14 +61,14 @@ public class InstructionItem : MonoBehaviour {
             }
             lb_str[1].text = "$" + ins._intValue[1];
         }
-        else if (ins.type == 120)
+        else if (ins.type == InstructionType.Ins_shop_AddDishOnMenu)
         {
             // Type 120 stores pairs, so startIndex picks which dish/price pair is shown.
             DishConfig cfg = App.Game.GDHolder.GetDishConfig(ins._intValue[startIndex]);
             lb_str[0].text = cfg.name;
             lb_str[1].text = "$" + ins._intValue[startIndex + 1];
         }
-        else if (ins.type == 101)
+        else if (ins.type == InstructionType.Ins_shop_ServiceTime)
         {
             lb_str[0].text = UIUtil.GetServiceTimeString(ins._intValue[0], ins._intValue[1]);
         }

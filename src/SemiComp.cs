@@ -15,7 +15,7 @@ public class SemiComp : DraggableObj {
 			bl.sortingOrder = bl.sortingOrder + 1;
 		}
 		
-		if(owner.Owner.Config.id == 22005) {
+		if(owner.Owner.Config.id == GameConfig.EquipmentId_IceMaker) {
 			App.SndMgr.Play("snd_new_cup", false);
 		}
 	}
