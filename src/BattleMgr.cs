@@ -365,11 +365,11 @@ public class BattleMgr
 			}
 
 			// 更新座位上的顾客
-			for(int fff = 0; fff < customerQueueCount; ++fff)
+			for(int queueIndex = 0; queueIndex < customerQueueCount; ++queueIndex)
 			{
-				if(queues[fff].curCustomer == null)
+				if(queues[queueIndex].curCustomer == null)
 				{
-					PopCustomerInQueue(fff);
+					PopCustomerInQueue(queueIndex);
 				}
 			}
 			

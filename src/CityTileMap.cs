@@ -112,16 +112,16 @@ public class cityTileMap : MonoBehaviour
 
                 // Building types above 3 are houses. The type also indexes tilePrefabs and the
                 // sprite name.
-                int rand = building.buildingType;
+                int buildingType = building.buildingType;
                 bool bHouse = false;
-                if (rand > 3) bHouse = true;
+                if (buildingType > 3) bHouse = true;
 
-                GameObject toclone = Instantiate(tilePrefabs[rand]);
+                GameObject toclone = Instantiate(tilePrefabs[buildingType]);
                 SpriteRenderer spriteRenderer = toclone.GetComponent<SpriteRenderer>();
 
                 spriteRenderer.sortingOrder = building.sortingOrder;
 
-                Sprite newsp = Resources.Load<Sprite>(GetBuildingSpriteNameBySeason(curSeason, rand));
+                Sprite newsp = Resources.Load<Sprite>(GetBuildingSpriteNameBySeason(curSeason, buildingType));
                 spriteRenderer.sprite = newsp;
 
                 // The parity is opposite to roads: buildings are shifted by half a width when iii

@@ -9,7 +9,7 @@ public class GyroTest : MonoBehaviour {
 	float camMoveMax = 1.0f;//摄像机的移动最大值，就是说它的速度不能太快（也可以自己调）
 	Vector3 lastRotation;
 	Rect camLimit;//摄像机的转动范围
-	float ddd;
+	float yRotationOverride;
 	
 	void Start () {
 		gyro = Input.gyro;
@@ -26,9 +26,9 @@ public class GyroTest : MonoBehaviour {
 		
 		Vector3 camRotation = t_cam.eulerAngles;
 		
-		// A nonzero ddd replaces the gyro's y change. Any rotation step clears it.
-		if (Mathf.Abs(ddd) > 0) {
-			tmpRotation.y = ddd;
+		// A nonzero yRotationOverride replaces the gyro's y change. Any rotation step clears it.
+		if (Mathf.Abs(yRotationOverride) > 0) {
+			tmpRotation.y = yRotationOverride;
 		}
 		
 		//设置最大最小值，防止它变的太快
@@ -59,7 +59,7 @@ public class GyroTest : MonoBehaviour {
 			
 		 	t_cam.Rotate(new Vector3(value, 0, 0));//增加camMoveSpeed;增加平稳度
 			
-			ddd = 0;
+			yRotationOverride = 0;
 		}
 		if(InYAngleRange(camRotation.y) && Mathf.Abs(tmpRotation.y) >= 0.2f)
 		{
@@ -73,7 +73,7 @@ public class GyroTest : MonoBehaviour {
 			
 		 	t_cam.Rotate(new Vector3(0, value, 0));
 			
-			ddd = 0;
+			yRotationOverride = 0;
 		}
 		
 		// Angles are pushed back inside the limits by trival. InXAngleRange and InYAngleRange

@@ -753,7 +753,7 @@ namespace Sandbox
                 // Types 3 and below, roads and the player's shop never house NPCs.
                 if (building.buildingType > 3 && !building.isRoad && !building.bIdleForPlayerUse)
                 {
-                    int iii = UnityEngine.Random.Range(0, 2);
+                    int maxNum = UnityEngine.Random.Range(0, 2);
                     int numOfResident = 0;
                     for (int j = 0; j < block.residentList.Count; j++)
                     {
@@ -775,7 +775,7 @@ namespace Sandbox
                             }
 
 
-                            if (numOfResident > iii)
+                            if (numOfResident > maxNum)
                             {
                                 break;
                             }
