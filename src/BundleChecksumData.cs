@@ -104,10 +104,10 @@ public class BundleChecksumData
             foreach (string str in lines)
             {
                 char[] separator = new char[] { '=' };
-                string[] strArray2 = str.Split(separator);
-                if ((((strArray2.Length == 4) && !string.IsNullOrEmpty(strArray2[0])) && (!string.IsNullOrEmpty(strArray2[1]) && !string.IsNullOrEmpty(strArray2[2]))) && !string.IsNullOrEmpty(strArray2[3]))
+                string[] fields = str.Split(separator);
+                if ((((fields.Length == 4) && !string.IsNullOrEmpty(fields[0])) && (!string.IsNullOrEmpty(fields[1]) && !string.IsNullOrEmpty(fields[2]))) && !string.IsNullOrEmpty(fields[3]))
                 {
-                    dictionary.Add(strArray2[0].Trim(), new ChecksumData(strArray2[1].Trim(), int.Parse(strArray2[2].Trim()), int.Parse(strArray2[3].Trim())));
+                    dictionary.Add(fields[0].Trim(), new ChecksumData(fields[1].Trim(), int.Parse(fields[2].Trim()), int.Parse(fields[3].Trim())));
                 }
             }
         }

@@ -17,18 +17,18 @@ public class CheckEmployeeWrapper : MonoBehaviour
 		string arg = (CheckEmployeeFrame.instance.currentTitle != 1) ? "大厨" : "店长";
 		// A shop with no manager or chef record shows "无" rather than failing on a null
 		// characterId.
-		Sandbox.Character characterByID = (CheckEmployeeFrame.instance.currentShop.manager == null) ? null : App.Game.World.GetCharacterByID(CheckEmployeeFrame.instance.currentShop.manager.characterId);
-		Sandbox.Character characterByID2 = (CheckEmployeeFrame.instance.currentShop.chef == null) ? null : App.Game.World.GetCharacterByID(CheckEmployeeFrame.instance.currentShop.chef.characterId);
-		string str = string.Empty;
+		Sandbox.Character manager = (CheckEmployeeFrame.instance.currentShop.manager == null) ? null : App.Game.World.GetCharacterByID(CheckEmployeeFrame.instance.currentShop.manager.characterId);
+		Sandbox.Character chef = (CheckEmployeeFrame.instance.currentShop.chef == null) ? null : App.Game.World.GetCharacterByID(CheckEmployeeFrame.instance.currentShop.chef.characterId);
+		string holderName = string.Empty;
 		if (CheckEmployeeFrame.instance.currentTitle == 1)
 		{
-			str = ((characterByID == null) ? "无" : characterByID.GetFullName());
+			holderName = ((manager == null) ? "无" : manager.GetFullName());
 		}
 		else
 		{
-			str = ((characterByID2 == null) ? "无" : characterByID2.GetFullName());
+			holderName = ((chef == null) ? "无" : chef.GetFullName());
 		}
-		this.selectedShopInfo.text = CheckEmployeeFrame.instance.currentShop.name + " 当前" + arg + ":" + str;
+		this.selectedShopInfo.text = CheckEmployeeFrame.instance.currentShop.name + " 当前" + arg + ":" + holderName;
 	}
 
 	/// <summary>
@@ -100,7 +100,7 @@ public class CheckEmployeeWrapper : MonoBehaviour
 			UnityEngine.Object.Destroy(this.skillTransList[i].gameObject);
 		}
 		this.skillTransList.Clear();
-		GameObject gameObject = Resources.Load("UI/SkillItem") as GameObject;
+		GameObject skillItemPrefab = Resources.Load("UI/SkillItem") as GameObject;
 		// One SkillItem per skill id; every id must resolve to a SkillConfig or the name lookup
 		// fails.
 		using (List<int>.Enumerator enumerator = characterByID.skills.GetEnumerator())
@@ -108,52 +108,52 @@ public class CheckEmployeeWrapper : MonoBehaviour
 			while (enumerator.MoveNext())
 			{
 				int skillId = enumerator.Current;
-				GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject);
-				SkillItem component = gameObject2.GetComponent<SkillItem>();
+				GameObject skillItemGO = UnityEngine.Object.Instantiate<GameObject>(skillItemPrefab);
+				SkillItem skillItem = skillItemGO.GetComponent<SkillItem>();
 				SkillConfig skillConfig = App.Game.GDHolder.GetSkillConfig(skillId);
-				component.lb_Name.text = skillConfig.name;
-				component.lb_level.text = "LV. " + skillConfig.level;
-				gameObject2.transform.parent = this.skillGrid.transform;
+				skillItem.lb_Name.text = skillConfig.name;
+				skillItem.lb_level.text = "LV. " + skillConfig.level;
+				skillItemGO.transform.parent = this.skillGrid.transform;
 				// Scale and position are reset after parenting so the grid receives the prefab at
 				// unit scale and origin.
-				gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
-				gameObject2.transform.localPosition = new Vector3(0f, 0f, 0f);
-				this.skillTransList.Add(gameObject2.transform);
+				skillItemGO.transform.localScale = new Vector3(1f, 1f, 1f);
+				skillItemGO.transform.localPosition = new Vector3(0f, 0f, 0f);
+				this.skillTransList.Add(skillItemGO.transform);
 			}
 		}
 		this.skillGrid.Reposition();
 		this.salary.text = "$" + CheckEmployeeFrame.instance.currentEmployee.current_salary;
 		PBViewShop shop = dataSysUser.GetShop(CheckEmployeeFrame.instance.currentEmployee.shopId);
-		string text = string.Empty;
-		string text2 = string.Empty;
+		string roleSuffix = string.Empty;
+		string shopLabel = string.Empty;
 		if (shop != null)
 		{
-			text = "无";
-			text2 = shop.name;
+			roleSuffix = "无";
+			shopLabel = shop.name;
 			// Role is found by comparing references, so the employee object must be the same
 			// instance the shop holds, not a copy with equal fields.
 			if (shop.manager == CheckEmployeeFrame.instance.currentEmployee)
 			{
-				text = "店长";
+				roleSuffix = "店长";
 			}
 			else if (shop.chef == CheckEmployeeFrame.instance.currentEmployee)
 			{
-				text = "大厨";
+				roleSuffix = "大厨";
 			}
 			// The boss label wins over manager or chef when the employee is the player's own
 			// character.
 			if (CheckEmployeeFrame.instance.currentEmployee.characterId == dataSysUser.viewUser.myCharacter.characterID)
 			{
-				text = "老板";
+				roleSuffix = "老板";
 			}
 		}
 		else
 		{
 			// An employee with no shop shows "未分配" and no role suffix.
-			text2 = "未分配";
-			text = string.Empty;
+			shopLabel = "未分配";
+			roleSuffix = string.Empty;
 		}
-		this.shopName.text = text2 + text;
+		this.shopName.text = shopLabel + roleSuffix;
 		// This repeats the slot choice from Start so the confirmation line names the same role as
 		// the header.
 		string arg = (CheckEmployeeFrame.instance.currentTitle != 1) ? "大厨" : "店长";

@@ -18,13 +18,13 @@ public class CheckInstructionsFrameWrapper : GUIFrameWrapper
 			Logger.LogError("CheckInstructionsFrameWrapper##RefreshUI error!");
 			return;
 		}
-		GameObject gameObject = Resources.Load("UI/InstructionItem") as GameObject;
-		if (gameObject == null)
+		GameObject itemPrefab = Resources.Load("UI/InstructionItem") as GameObject;
+		if (itemPrefab == null)
 		{
 			Logger.LogError("cannot load prefab of InstructionItem");
 			return;
 		}
-		int num = 0;
+		int index = 0;
 		// Items from an earlier refresh are removed from the grid before the new ones are added.
 		for (int j = this.grid.transform.childCount - 1; j >= 0; j--)
 		{
@@ -34,37 +34,37 @@ public class CheckInstructionsFrameWrapper : GUIFrameWrapper
 		}
 		foreach (Instruction ins in buildState.PlayerCompany.GetData().instructions.Values)
 		{
-			this.CreateItem(buildState.PlayerCompany, gameObject, ins, 0);
+			this.CreateItem(buildState.PlayerCompany, itemPrefab, ins, 0);
 		}
-		num = 0;
-		while (num < buildState.PlayerCompany.AllShops.Count)
+		index = 0;
+		while (index < buildState.PlayerCompany.AllShops.Count)
 		{
-			foreach (Instruction instruction in buildState.PlayerCompany.AllShops[num].GetData().instructions.Values)
+			foreach (Instruction instruction in buildState.PlayerCompany.AllShops[index].GetData().instructions.Values)
 			{
 				// Orders of type 120 keep values in pairs, one item per pair: four values give
 				// items starting at indices 0 and 2.
 				if (instruction.type != InstructionType.Ins_shop_AddDishOnMenu)
 				{
-					this.CreateItem(buildState.PlayerCompany.AllShops[num], gameObject, instruction, 0);
+					this.CreateItem(buildState.PlayerCompany.AllShops[index], itemPrefab, instruction, 0);
 				}
 				else
 				{
 					for (int i = 0; i < instruction._intValue.Count; i += 2)
 					{
-						this.CreateItem(buildState.PlayerCompany.AllShops[num], gameObject, instruction, i);
+						this.CreateItem(buildState.PlayerCompany.AllShops[index], itemPrefab, instruction, i);
 					}
 				}
 			}
-			num++;
+			index++;
 		}
-		num = 0;
-		while (num < buildState.PlayerCompany.AllEmployees.Count)
+		index = 0;
+		while (index < buildState.PlayerCompany.AllEmployees.Count)
 		{
-			foreach (Instruction ins2 in buildState.PlayerCompany.AllEmployees[num].GetData().instructions.Values)
+			foreach (Instruction ins in buildState.PlayerCompany.AllEmployees[index].GetData().instructions.Values)
 			{
-				this.CreateItem(buildState.PlayerCompany.AllEmployees[num], gameObject, ins2, 0);
+				this.CreateItem(buildState.PlayerCompany.AllEmployees[index], itemPrefab, ins, 0);
 			}
-			num++;
+			index++;
 		}
 		this.grid.Reposition();
 	}

@@ -13,7 +13,7 @@ public class CheckSkillDetailWrapper : MonoBehaviour
 		// "无" is shown only when the skill allows no dishes; otherwise the label is blanked.
 		this.noDishLabel.text = ((skillCfg.dishes.Count <= 0) ? "无" : string.Empty);
 		this.canLearnLabel.text = ((!skillCfg.bPlayerCanLearn) ? "允许的菜品（暂未开放）" : "允许的菜品（可学习）");
-		GameObject gameObject = Resources.Load("UI/DishBySkillItem") as GameObject;
+		GameObject dishItemPrefab = Resources.Load("UI/DishBySkillItem") as GameObject;
 		for (int i = this.dishBySkillGrid.transform.childCount - 1; i >= 0; i--)
 		{
 			Transform child = this.dishBySkillGrid.transform.GetChild(i);
@@ -21,13 +21,13 @@ public class CheckSkillDetailWrapper : MonoBehaviour
 			UnityEngine.Object.Destroy(child.gameObject);
 		}
 		// Each entry in dishes is passed on to DishBySkillItem.Init as its id.
-		foreach (int skillID in skillCfg.dishes)
+		foreach (int dishID in skillCfg.dishes)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject);
-			gameObject2.GetComponent<DishBySkillItem>().Init(skillID);
-			gameObject2.transform.parent = this.dishBySkillGrid.transform;
-			gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
-			gameObject2.transform.localPosition = new Vector3(0f, 0f, 0f);
+			GameObject dishItemGO = UnityEngine.Object.Instantiate<GameObject>(dishItemPrefab);
+			dishItemGO.GetComponent<DishBySkillItem>().Init(dishID);
+			dishItemGO.transform.parent = this.dishBySkillGrid.transform;
+			dishItemGO.transform.localScale = new Vector3(1f, 1f, 1f);
+			dishItemGO.transform.localPosition = new Vector3(0f, 0f, 0f);
 		}
 		this.dishBySkillGrid.Reposition();
 	}

@@ -30,42 +30,42 @@ public class CityBlockFrame : GUIFrame
 		{
 			Logger.Log("---------");
 			int characterId = CityBlockFrame.blockToShowDetail.residentList[i];
-			Sandbox.Character characterByID = App.Game.World.GetCharacterByID(characterId);
-			Logger.Log(characterByID.GetFullName() + " live at house " + characterByID.homeLocation.buildingID);
-			if (characterByID.Mother != null)
+			Sandbox.Character resident = App.Game.World.GetCharacterByID(characterId);
+			Logger.Log(resident.GetFullName() + " live at house " + resident.homeLocation.buildingID);
+			if (resident.Mother != null)
 			{
-				Logger.Log("母亲： " + characterByID.Mother.GetFullName());
+				Logger.Log("母亲： " + resident.Mother.GetFullName());
 			}
-			if (characterByID.Father != null)
+			if (resident.Father != null)
 			{
-				Logger.Log("父亲： " + characterByID.Father.GetFullName());
+				Logger.Log("父亲： " + resident.Father.GetFullName());
 			}
-			if (characterByID.Spouse != null)
+			if (resident.Spouse != null)
 			{
-				Logger.Log("配偶： " + characterByID.Spouse.GetFullName());
+				Logger.Log("配偶： " + resident.Spouse.GetFullName());
 			}
-			if (characterByID.children != null)
+			if (resident.children != null)
 			{
-				foreach (int id in characterByID.children)
+				foreach (int childId in resident.children)
 				{
-					Sandbox.Character characterByID2 = App.Game.World.GetCharacterByID(id);
-					Logger.Log("子女： " + characterByID2.GetFullName());
+					Sandbox.Character child = App.Game.World.GetCharacterByID(childId);
+					Logger.Log("子女： " + child.GetFullName());
 				}
 			}
-			if (characterByID.siblings != null)
+			if (resident.siblings != null)
 			{
-				foreach (int id2 in characterByID.siblings)
+				foreach (int siblingId in resident.siblings)
 				{
-					Sandbox.Character characterByID3 = App.Game.World.GetCharacterByID(id2);
-					Logger.Log("手足： " + characterByID3.GetFullName());
+					Sandbox.Character sibling = App.Game.World.GetCharacterByID(siblingId);
+					Logger.Log("手足： " + sibling.GetFullName());
 				}
 			}
-			if (characterByID.lovers != null)
+			if (resident.lovers != null)
 			{
-				foreach (int id3 in characterByID.lovers)
+				foreach (int loverId in resident.lovers)
 				{
-					Sandbox.Character characterByID4 = App.Game.World.GetCharacterByID(id3);
-					Logger.Log("情人： " + characterByID4.GetFullName());
+					Sandbox.Character lover = App.Game.World.GetCharacterByID(loverId);
+					Logger.Log("情人： " + lover.GetFullName());
 				}
 			}
 		}

@@ -280,19 +280,19 @@ public class MarketFrame : GUIFrame
 
         // Each result step takes 5% off, floored: a total of 100 with result 3 gives 1 - 0.15 =
         // 0.85, so 85 is paid.
-        float ret = 1f - this.bargainResult * ChangeRation;
-        int num2 = Mathf.FloorToInt(this.totalPrice * ret);
+        float priceFactor = 1f - this.bargainResult * ChangeRation;
+        int discountedPrice = Mathf.FloorToInt(this.totalPrice * priceFactor);
 
         string title = "";
         // Results 0 to 3 each have a line of text; any other value leaves the title empty.
         if (this.bargainResult == 0)
-            title = "没法给你折扣哦！实际付款 " + GameConfig.highLightColorCode + num2 + "[-].";
+            title = "没法给你折扣哦！实际付款 " + GameConfig.highLightColorCode + discountedPrice + "[-].";
         else if (this.bargainResult == 1)
-            title = "好啦， " + GameConfig.highLightColorCode + num2 + "[-] 卖给你.";
+            title = "好啦， " + GameConfig.highLightColorCode + discountedPrice + "[-] 卖给你.";
         else if (this.bargainResult == 2)
-            title = "厉害，收你 " + GameConfig.highLightColorCode + num2 + "[-] 元算了.";
+            title = "厉害，收你 " + GameConfig.highLightColorCode + discountedPrice + "[-] 元算了.";
         else if (this.bargainResult == 3)
-            title = "服了你啦，" + GameConfig.highLightColorCode + num2 + "[-] 拿走吧.";
+            title = "服了你啦，" + GameConfig.highLightColorCode + discountedPrice + "[-] 拿走吧.";
 
         if (IsIngredientShop)
             title += " 货物马上配送";
@@ -309,10 +309,10 @@ public class MarketFrame : GUIFrame
     {
         float ChangeRation = 0.05f;
 
-        float ret = 1f - this.bargainResult * ChangeRation;
-        int num2 = Mathf.FloorToInt(this.totalPrice * ret);
+        float priceFactor = 1f - this.bargainResult * ChangeRation;
+        int discountedPrice = Mathf.FloorToInt(this.totalPrice * priceFactor);
 
-        DoBuy(num2);
+        DoBuy(discountedPrice);
     }
 
     void DoBuy(int price)
@@ -609,22 +609,22 @@ public class MarketFrameWrapper : MonoBehaviour
     void RemoveCartItem()
     {
         Logger.Log("RemoveCartItem");
-        GameObject ggg = null;
+        GameObject cartRow = null;
         for (int j = 0; j < cartGrid.transform.childCount; j++)
         {
             Transform go = cartGrid.transform.GetChild(j);
             CartItem cartItemGo = go.GetComponent<CartItem>();
             if (cartItemGo.item == MarketFrame.Instance.itemInCartToModify)
             {
-                ggg = go.gameObject;
+                cartRow = go.gameObject;
                 break;
             }
         }
-        if (ggg != null)
+        if (cartRow != null)
         {
             // Unparented before Destroy so the Reposition below skips the dying row.
-            ggg.transform.parent = null;
-            Destroy(ggg);
+            cartRow.transform.parent = null;
+            Destroy(cartRow);
         }
 
         MarketFrame.Instance.purchaseItems.Remove(MarketFrame.Instance.itemInCartToModify);

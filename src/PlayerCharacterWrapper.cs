@@ -219,19 +219,19 @@ public class PlayerCharacterWrapper : MonoBehaviour
 				App.Game.NewbieGuideMgr.NextStep();
 			}
 		}
-		GameObject gameObject = Resources.Load("UI/SkillItem") as GameObject;
-		foreach (int num in this.role.skills)
+		GameObject skillItemPrefab = Resources.Load("UI/SkillItem") as GameObject;
+		foreach (int skillID in this.role.skills)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject);
-			SkillItem component = gameObject2.GetComponent<SkillItem>();
-			SkillConfig skillConfig = App.Game.GDHolder.GetSkillConfig(num);
-			component.lb_Name.text = skillConfig.name;
-			component.lb_level.text = "LV. " + skillConfig.level;
-			component.skillID = num;
-			gameObject2.name = "skillItem " + skillConfig.name;
-			gameObject2.transform.parent = this.skillGrid.transform;
-			gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
-			gameObject2.transform.localPosition = new Vector3(0f, 0f, 0f);
+			GameObject skillItemGO = UnityEngine.Object.Instantiate<GameObject>(skillItemPrefab);
+			SkillItem skillItem = skillItemGO.GetComponent<SkillItem>();
+			SkillConfig skillConfig = App.Game.GDHolder.GetSkillConfig(skillID);
+			skillItem.lb_Name.text = skillConfig.name;
+			skillItem.lb_level.text = "LV. " + skillConfig.level;
+			skillItem.skillID = skillID;
+			skillItemGO.name = "skillItem " + skillConfig.name;
+			skillItemGO.transform.parent = this.skillGrid.transform;
+			skillItemGO.transform.localScale = new Vector3(1f, 1f, 1f);
+			skillItemGO.transform.localPosition = new Vector3(0f, 0f, 0f);
 		}
 		// No skill is selected yet, so the heading stays blank until a skill is clicked.
 		this.selectedSkillName.text = "";
@@ -255,14 +255,14 @@ public class PlayerCharacterWrapper : MonoBehaviour
 		}
 		this.dishBySkillGrid.transform.DetachChildren();
 		this.dishBySkillGrid.Reposition();
-		GameObject gameObject = Resources.Load("UI/DishBySkillItem") as GameObject;
+		GameObject dishItemPrefab = Resources.Load("UI/DishBySkillItem") as GameObject;
 		foreach (int dishID in skillConfig.dishes)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject);
-			gameObject2.GetComponent<DishBySkillItem>().Init(dishID);
-			gameObject2.transform.parent = this.dishBySkillGrid.transform;
-			gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
-			gameObject2.transform.localPosition = new Vector3(0f, 0f, 0f);
+			GameObject dishItemGO = UnityEngine.Object.Instantiate<GameObject>(dishItemPrefab);
+			dishItemGO.GetComponent<DishBySkillItem>().Init(dishID);
+			dishItemGO.transform.parent = this.dishBySkillGrid.transform;
+			dishItemGO.transform.localScale = new Vector3(1f, 1f, 1f);
+			dishItemGO.transform.localPosition = new Vector3(0f, 0f, 0f);
 		}
 		this.dishBySkillGrid.Reposition();
 	}
@@ -282,51 +282,51 @@ public class PlayerCharacterWrapper : MonoBehaviour
 		this.bRelationInitialized = true;
 		if (this.role.Father != null)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.npcInfoPrefab);
-			gameObject.transform.parent = this.parents.transform;
-			gameObject.transform.localScale = new Vector3(this.relationNPCScale, this.relationNPCScale, 1f);
-			roleImageNGUINew component = gameObject.GetComponent<roleImageNGUINew>();
-			component.SetBodyParts(this.role.Father.bodyParam, this.role.Father.gender, this.role.Father.GetFullName());
+			GameObject npcItem = UnityEngine.Object.Instantiate<GameObject>(this.npcInfoPrefab);
+			npcItem.transform.parent = this.parents.transform;
+			npcItem.transform.localScale = new Vector3(this.relationNPCScale, this.relationNPCScale, 1f);
+			roleImageNGUINew roleImage = npcItem.GetComponent<roleImageNGUINew>();
+			roleImage.SetBodyParts(this.role.Father.bodyParam, this.role.Father.gender, this.role.Father.GetFullName());
 		}
 		if (this.role.Mother != null)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this.npcInfoPrefab);
-			gameObject2.transform.parent = this.parents.transform;
-			gameObject2.transform.localScale = new Vector3(this.relationNPCScale, this.relationNPCScale, 1f);
-			roleImageNGUINew component2 = gameObject2.GetComponent<roleImageNGUINew>();
-			component2.SetBodyParts(this.role.Mother.bodyParam, this.role.Mother.gender, this.role.Mother.GetFullName());
+			GameObject npcItem = UnityEngine.Object.Instantiate<GameObject>(this.npcInfoPrefab);
+			npcItem.transform.parent = this.parents.transform;
+			npcItem.transform.localScale = new Vector3(this.relationNPCScale, this.relationNPCScale, 1f);
+			roleImageNGUINew roleImage = npcItem.GetComponent<roleImageNGUINew>();
+			roleImage.SetBodyParts(this.role.Mother.bodyParam, this.role.Mother.gender, this.role.Mother.GetFullName());
 		}
 		this.parents.Reposition();
 		// Children and friends are stored as ids and resolved through the world; an id with no
 		// character would throw here.
-		foreach (int charID in this.role.children)
+		foreach (int childID in this.role.children)
 		{
-			Sandbox.Character characterByID = App.Game.World.GetCharacterByID(charID);
-			GameObject gameObject3 = UnityEngine.Object.Instantiate<GameObject>(this.npcInfoPrefab);
-			gameObject3.transform.parent = this.children.transform;
-			gameObject3.transform.localScale = new Vector3(this.relationNPCScale, this.relationNPCScale, 1f);
-			roleImageNGUINew component3 = gameObject3.GetComponent<roleImageNGUINew>();
-			component3.SetBodyParts(characterByID.bodyParam, characterByID.gender, characterByID.GetFullName());
+			Sandbox.Character child = App.Game.World.GetCharacterByID(childID);
+			GameObject npcItem = UnityEngine.Object.Instantiate<GameObject>(this.npcInfoPrefab);
+			npcItem.transform.parent = this.children.transform;
+			npcItem.transform.localScale = new Vector3(this.relationNPCScale, this.relationNPCScale, 1f);
+			roleImageNGUINew roleImage = npcItem.GetComponent<roleImageNGUINew>();
+			roleImage.SetBodyParts(child.bodyParam, child.gender, child.GetFullName());
 		}
 		this.children.Reposition();
 		if (this.role.Spouse != null)
 		{
-			GameObject gameObject4 = UnityEngine.Object.Instantiate<GameObject>(this.npcInfoPrefab);
-			gameObject4.transform.parent = this.spouse.transform;
-			gameObject4.transform.localScale = new Vector3(this.relationNPCScale, this.relationNPCScale, 1f);
-			roleImageNGUINew component4 = gameObject4.GetComponent<roleImageNGUINew>();
-			component4.SetBodyParts(this.role.Spouse.bodyParam, this.role.Spouse.gender, this.role.Spouse.GetFullName());
+			GameObject npcItem = UnityEngine.Object.Instantiate<GameObject>(this.npcInfoPrefab);
+			npcItem.transform.parent = this.spouse.transform;
+			npcItem.transform.localScale = new Vector3(this.relationNPCScale, this.relationNPCScale, 1f);
+			roleImageNGUINew roleImage = npcItem.GetComponent<roleImageNGUINew>();
+			roleImage.SetBodyParts(this.role.Spouse.bodyParam, this.role.Spouse.gender, this.role.Spouse.GetFullName());
 		}
 		this.spouse.Reposition();
-		foreach (int charID2 in this.role.friends)
+		foreach (int friendID in this.role.friends)
 		{
-			Sandbox.Character characterByID2 = App.Game.World.GetCharacterByID(charID2);
-			GameObject gameObject5 = UnityEngine.Object.Instantiate<GameObject>(this.npcInfoPrefab);
-			gameObject5.transform.parent = this.friends.transform;
-			gameObject5.transform.localScale = new Vector3(this.relationNPCScale, this.relationNPCScale, 1f);
-			roleImageNGUINew component5 = gameObject5.GetComponent<roleImageNGUINew>();
+			Sandbox.Character friend = App.Game.World.GetCharacterByID(friendID);
+			GameObject npcItem = UnityEngine.Object.Instantiate<GameObject>(this.npcInfoPrefab);
+			npcItem.transform.parent = this.friends.transform;
+			npcItem.transform.localScale = new Vector3(this.relationNPCScale, this.relationNPCScale, 1f);
+			roleImageNGUINew roleImage = npcItem.GetComponent<roleImageNGUINew>();
 			// Friends are drawn without a name label, unlike parents, children and spouse.
-			component5.SetBodyParts(characterByID2.bodyParam, characterByID2.gender, string.Empty);
+			roleImage.SetBodyParts(friend.bodyParam, friend.gender, string.Empty);
 		}
 		this.friends.Reposition();
 	}
@@ -411,34 +411,34 @@ public class PlayerCharacterWrapper : MonoBehaviour
 		// are shown.
 		if (dataSysUser.viewUser.grandGoal > 0)
 		{
-			string text = string.Empty;
-			string text2 = string.Empty;
+			string motto = string.Empty;
+			string goalProgress = string.Empty;
 			switch (dataSysUser.viewUser.grandGoal)
 			{
 			case 1:
-				text = "人生格言： 没有钱是万万不能的";
-				text2 = "赚取[ff0000]1千万[-]资金 未完成";
+				motto = "人生格言： 没有钱是万万不能的";
+				goalProgress = "赚取[ff0000]1千万[-]资金 未完成";
 				break;
 			case 2:
-				text = "人生格言：美食才是我的追求";
-				text2 = " 习得[ff0000]200种[-]菜品 未完成";
+				motto = "人生格言：美食才是我的追求";
+				goalProgress = " 习得[ff0000]200种[-]菜品 未完成";
 				break;
 			case 4:
-				text = "人生格言：家和万事兴";
-				text2 = "[ff0000]求婚成功[-] 未完成";
+				motto = "人生格言：家和万事兴";
+				goalProgress = "[ff0000]求婚成功[-] 未完成";
 				break;
 			case 5:
-				text = "人生格言：四海之内皆兄弟";
-				text2 = "获得[ff0000]20位[-]好友 未完成";
+				motto = "人生格言：四海之内皆兄弟";
+				goalProgress = "获得[ff0000]20位[-]好友 未完成";
 				break;
 			case 6:
-				text = "人生格言：我就是情圣";
-				text2 = "获得[ff0000]10位[-]红颜知己 未完成";
+				motto = "人生格言：我就是情圣";
+				goalProgress = "获得[ff0000]10位[-]红颜知己 未完成";
 				break;
 			}
-			// NGUI colour markup wraps the text in grey, and [-] ends the colour.
-			this.goalLabel.text = "[333333]" + text + "[-]";
-			this.goalComplete.text = "[333333]" + text2 + "[-]";
+			// NGUI colour markup wraps the motto in grey, and [-] ends the colour.
+			this.goalLabel.text = "[333333]" + motto + "[-]";
+			this.goalComplete.text = "[333333]" + goalProgress + "[-]";
 		}
 		else
 		{

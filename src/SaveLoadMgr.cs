@@ -58,9 +58,9 @@ using UnityEngine;
 		public static void SaveUserData(int worldSaveSlot)
 		{
 			byte[] bytes = SerializationUtility.SerializeValue(((DataSysUser)App.Game.DataMgr.GetDataSys(DataSysID.User)).viewUser, DataFormat.Binary);
-			string text = GetLocalDataPath() + "/World" + worldSaveSlot + "/myShops.sav";
-			File.WriteAllBytes(text, bytes);
-			Logger.Log("玩家数据 已保存 " + text);
+			string path = GetLocalDataPath() + "/World" + worldSaveSlot + "/myShops.sav";
+			File.WriteAllBytes(path, bytes);
+			Logger.Log("玩家数据 已保存 " + path);
 		}
 
 		/// <summary>
@@ -175,19 +175,19 @@ using UnityEngine;
 		public static void SaveShopInstance(int worldSaveSlot, InstanceConfig c)
 		{
 			byte[] bytes = SerializationUtility.SerializeValue(c, DataFormat.Binary);
-			string text = GetLocalDataPath() + "/World" + worldSaveSlot + "/shopInstance/";
-			if (!Directory.Exists(text))
+			string dir = GetLocalDataPath() + "/World" + worldSaveSlot + "/shopInstance/";
+			if (!Directory.Exists(dir))
 			{
-				Directory.CreateDirectory(text);
+				Directory.CreateDirectory(dir);
 			}
-			text = text + c.viewShopID + "/";
-			if (!Directory.Exists(text))
+			dir = dir + c.viewShopID + "/";
+			if (!Directory.Exists(dir))
 			{
-				Directory.CreateDirectory(text);
+				Directory.CreateDirectory(dir);
 			}
-			string text2 = text + c.name + ".sav";
-			File.WriteAllBytes(text2, bytes);
-			Logger.Log("日常关卡 已保存 " + text2);
+			string filePath = dir + c.name + ".sav";
+			File.WriteAllBytes(filePath, bytes);
+			Logger.Log("日常关卡 已保存 " + filePath);
 		}
 
 		/// <summary>
