@@ -18,8 +18,7 @@ public class BuyItemWrapper : MonoBehaviour
             return;
 
         IngredientConfig cfgIngrt = App.Game.GDHolder.GetIngredientConfig(BuyItemFrame.instance.item.type);
-        // The price times the quantity is truncated to an int. Example: 2.5 × 3 = 7.5 shows as 7.
-        BuyItemFrame.instance.totalCost = (int)(BuyItemFrame.instance.item.price * BuyItemFrame.instance.countToBuy);
+        BuyItemFrame.instance.totalCost = BuyItemFrame.instance.item.price * BuyItemFrame.instance.countToBuy;
 
         bool isIngredient = BuyItemFrame.instance.item.IsIngredients();
 

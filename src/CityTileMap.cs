@@ -82,7 +82,7 @@ public class cityTileMap : MonoBehaviour
                 // Rows overlap by half a tile, and roads get a half-width sideways shift when iii
                 // is nonzero. Example with spriteWidth 128, spriteHeight 64, x 3, y 5, iii 1: ww2
                 // = startX + 3.84 + 0.64 = startX + 4.48, hh2 = startY + 1.6.
-                float ii2 = (float)((building.iii == 0) ? 0 : (spriteWidth * 0.5f));
+                float ii2 = (building.iii == 0) ? 0 : (spriteWidth * 0.5f);
                 float ww2 = startX + (spriteWidth * 0.01f) * building.x + ii2 * 0.01f;
                 float hh2 = startY + spriteHeight * 0.01f * building.y * 0.5f;
                 toclone2.transform.position = new Vector3(ww2, hh2, 0);
@@ -127,7 +127,7 @@ public class cityTileMap : MonoBehaviour
                 // The parity is opposite to roads: buildings are shifted by half a width when iii
                 // is 0. CreateBuildings stores the row parity in iii, so even rows are the shifted
                 // ones.
-                float ii = (float)((building.iii == 0) ? (spriteWidth * 0.5f) : 0);
+                float ii = (building.iii == 0) ? (spriteWidth * 0.5f) : 0;
                 float ww = startX + (spriteWidth * 0.01f) * building.x + ii * 0.01f;
                 float hh = startY + spriteHeight * 0.01f * building.y * 0.5f;
                 toclone.transform.position = new Vector3(ww, hh, 0);
@@ -257,7 +257,7 @@ public class cityTileMap : MonoBehaviour
                 GameObject toclone = Instantiate(prefab);
                 SpriteRenderer spriteRenderer = toclone.GetComponent<SpriteRenderer>();
 
-                float ii = (float)((rem == 0) ? 0 : (spriteWidth * 0.5f));
+                float ii = (rem == 0) ? 0 : (spriteWidth * 0.5f);
                 float ww2 = startX + (spriteWidth * 0.01f) * ww + ii * 0.01f;
                 float hh2 = startY + spriteHeight * 0.01f * hh * 0.5f;
                 toclone.transform.position = new Vector3(ww2, hh2, 0);
@@ -316,7 +316,7 @@ public class cityTileMap : MonoBehaviour
                 // earlier ones. It is saved so a reload can restore it.
                 spriteRenderer.sortingOrder = roadTileCoords.Count - index;
 
-                float ii = (float)((rem == 0) ? 0 : (spriteWidth * 0.5f));
+                float ii = (rem == 0) ? 0 : (spriteWidth * 0.5f);
                 float ww2 = startX + (spriteWidth * 0.01f) * ww + ii * 0.01f;
                 float hh2 = startY + spriteHeight * 0.01f * hh * 0.5f;
                 toclone.transform.position = new Vector3(ww2, hh2, 0);
@@ -394,7 +394,7 @@ public class cityTileMap : MonoBehaviour
                 spriteRenderer.sortingOrder = row * col - count;
 
 
-                float ii = (float)((rem == 0) ? (spriteWidth * 0.5f) : 0);
+                float ii = (rem == 0) ? (spriteWidth * 0.5f) : 0;
                 float ww = startX + (spriteWidth * 0.01f) * j + ii * 0.01f;
                 float hh = startY + spriteHeight * 0.01f * i * 0.5f;
                 toclone.transform.position = new Vector3(ww, hh, 0);

@@ -88,7 +88,7 @@ public class CustomerQueueItem : MonoBehaviour {
         else if (items.Count > 0)
         {
             // Wanted minus shown: a negative value removes sprites, a positive value appends them.
-            int num = (int)count - (int)items.Count;
+            int num = count - items.Count;
             if (num < 0)
             {
                 // Removes from the tail so the front sprite and its avatar survive; that avatar is

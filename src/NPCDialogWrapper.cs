@@ -83,7 +83,7 @@ public class NPCDialogWrapper : MonoBehaviour
         // specific case
         if (line.DialogType == (int)NPCDialogType.PARAMTER && line.stepID==1)
         {
-            text = string.Format(text, (int)NPCDialogFrame.Instance.param1);
+            text = string.Format(text, NPCDialogFrame.Instance.param1);
         }
         int roleID = line.RoleID;
         bool bLeft = (line.LeftSide > 1) ? false : true;

@@ -31,7 +31,7 @@ public class ResBar : MonoBehaviour
         ds_user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
         // Cash and mana are cast to int, so fractional changes do not trigger a redraw.
         this.lastCash = (int)ds_user.viewUser.myCompany.cash;
-        this.lastDiamond = (int)ds_user.viewUser.mana;
+        this.lastDiamond = ds_user.viewUser.mana;
 
         playerCashLabel.text = "[i]" + UIUtil.GetCashString((int)ds_user.viewUser.myCompany.cash) + "[-]";
         playerDiamondLabel.text = "[i]" + ds_user.viewUser.mana + "[-]";
@@ -54,7 +54,7 @@ public class ResBar : MonoBehaviour
 
         if(this.playerDiamondLabel)
         {
-            int diamond = (int)ds_user.viewUser.mana;
+            int diamond = ds_user.viewUser.mana;
             if(diamond != lastDiamond)
             {
                 playerDiamondLabel.text = "[i]" + ds_user.viewUser.mana + "[-]";

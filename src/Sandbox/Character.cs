@@ -346,7 +346,7 @@ namespace Sandbox
 
             World.instance.charRelations.Add(r);
 
-            CityBuilding bd = World.instance.GetBuilding((int)this.currentLocation.cityID, this.currentLocation.blockID, this.currentLocation.buildingID);
+            CityBuilding bd = World.instance.GetBuilding(this.currentLocation.cityID, this.currentLocation.blockID, this.currentLocation.buildingID);
             AddLog("在 " + GameConfig.buildingNameColorCode + bd.name + "[-]" + "  认识了" + GameConfig.peoleNameColorCode + other.GetFullName());
         }
 
@@ -583,7 +583,7 @@ namespace Sandbox
                         }
                         else
                         {
-                            foreach (CityBuilding bld2 in World.instance.GetCityByID((int)this.cityID).GetBlockByID(this.blockID).buildings)
+                            foreach (CityBuilding bld2 in World.instance.GetCityByID(this.cityID).GetBlockByID(this.blockID).buildings)
                             {
                                 if (CityBuilding.IsDatingBuilding(bld2.buildingType))
                                 {
@@ -679,7 +679,7 @@ namespace Sandbox
                 uDataSys.UpdateRoleWishes(RoleWishCategory.social, cmd.cmdID);
             }
 
-            CityBuilding bd = World.instance.GetBuilding((int)this.currentLocation.cityID, this.currentLocation.blockID, this.currentLocation.buildingID);
+            CityBuilding bd = World.instance.GetBuilding(this.currentLocation.cityID, this.currentLocation.blockID, this.currentLocation.buildingID);
             int relationChangeValue = 0;
             switch (cmd.cmdID)
             {

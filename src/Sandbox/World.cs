@@ -749,7 +749,7 @@ namespace Sandbox
             int n = 0;
             for (int i = 0; i < block.buildings.Count; i++)
             {
-                CityBuilding building = block.buildings[i] as CityBuilding;
+                CityBuilding building = block.buildings[i];
                 // Types 3 and below, roads and the player's shop never house NPCs.
                 if (building.buildingType > 3 && !building.isRoad && !building.bIdleForPlayerUse)
                 {
@@ -757,7 +757,7 @@ namespace Sandbox
                     int numOfResident = 0;
                     for (int j = 0; j < block.residentList.Count; j++)
                     {
-                        int cid = (int)block.residentList[j];
+                        int cid = block.residentList[j];
                         Character c = GetCharacterByID(cid);
                         if (!c.bPlayer && c.homeLocation.buildingID < 0)
                         {
@@ -797,7 +797,7 @@ namespace Sandbox
                     while (!bFind)
                     {
                         int id = UnityEngine.Random.Range(0, block.buildings.Count);
-                        CityBuilding building = block.buildings[id] as CityBuilding;
+                        CityBuilding building = block.buildings[id];
                         if (!building.isRoad && building.buildingType > 3)
                         {
                             bFind = true;
@@ -814,7 +814,7 @@ namespace Sandbox
             //给公用类型的建筑指派店长（必须在完成居住之后
             for (int j = 0; j < block.buildings.Count; j++)
             {
-                CityBuilding b = block.buildings[j] as CityBuilding;
+                CityBuilding b = block.buildings[j];
                 if (b.buildingType > 3 && !b.isRoad)
                 {
                     if (block.blockID == 1 && b.bIdleForPlayerUse == true)
@@ -825,7 +825,7 @@ namespace Sandbox
                     {
                         // The block must have at least one resident, or the index range is empty.
                         int ir = UnityEngine.Random.Range(0, block.residentList.Count);
-                        b.owner = (int)block.residentList[ir];
+                        b.owner = block.residentList[ir];
                         Character c = GetCharacterByID(b.owner);
                         if (CityBuilding.IsCafe(b.buildingType))
                         {
@@ -1004,7 +1004,7 @@ namespace Sandbox
 
                 for (int i = 0; i < block.buildings.Count; i++)
                 {
-                    CityBuilding b = block.buildings[i] as CityBuilding;
+                    CityBuilding b = block.buildings[i];
                     if (block.blockID == 1 && b.bIdleForPlayerUse)
                     {
                         userDS.viewUser.myCharacter.homeLocation.blockID = blockID;
@@ -1076,7 +1076,7 @@ namespace Sandbox
                         j = 0;
                         for (j = 0; j < characterList.Count; j++)
                         {
-                            Character child = characterList[j] as Character;
+                            Character child = characterList[j];
                             // Only characters with no parents can be taken as a child. Each child
                             // therefore gets at most one set of parents.
                             if (child.Father == null && child.Mother == null)
@@ -1186,7 +1186,7 @@ namespace Sandbox
                     j = 0;
                     for (j = 0; j < c.children.Count; j++)
                     {
-                        Character child = GetCharacterByID((int)c.children[j]) as Character;
+                        Character child = GetCharacterByID(c.children[j]);
                         SetCharacterCityBlock(child, city, block);
                     }
 
@@ -1211,7 +1211,7 @@ namespace Sandbox
                         // are written on both sides.
                         if (Dice(5))
                         {
-                            Character lover = characterList[j] as Character;
+                            Character lover = characterList[j];
 
 
                             int ageDif = Mathf.Abs(c.currentAge - lover.currentAge);
