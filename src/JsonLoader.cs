@@ -55,8 +55,7 @@ public class JsonLoader
             {
                 // The cast from AsLong to int wraps any value outside the int range. A missing or
                 // non-array "dishes" value leaves dish_can_learn_arr null, and Count then throws.
-                int tmp = (int)dish_can_learn_arr[i].AsLong;
-                dish_can_learn.Add(tmp);
+                dish_can_learn.Add((int)dish_can_learn_arr[i].AsLong);
             }
             cfg.dishes = dish_can_learn;
             list.Add(cfg);
@@ -125,8 +124,7 @@ public class JsonLoader
             {
                 // This uses the same AsLong-to-int cast, so body part ids must fit in an int. A
                 // missing rawBodyParts array throws on Count.
-                int tmp = (int)body_parts_raw_arr[i].AsLong;
-                body_parts.Add(tmp);
+                body_parts.Add((int)body_parts_raw_arr[i].AsLong);
             }
             cfg.rawBodyParts = body_parts;
 
@@ -1055,8 +1053,7 @@ public class JsonLoader
             List<int> cmdIds = new List<int>();
             for (int i = 0; i < cmdIdsArr.Count; i++)
             {
-                int tmp = (int)cmdIdsArr[i].AsLong;
-                cmdIds.Add(tmp);
+                cmdIds.Add((int)cmdIdsArr[i].AsLong);
             }
             cfg.socialCmds = cmdIds;
 
@@ -1065,8 +1062,7 @@ public class JsonLoader
             List<int> skillIds = new List<int>();
             for (int i = 0; i < skillsIdsArr.Count; i++)
             {
-                int tmp = (int)skillsIdsArr[i].AsLong;
-                skillIds.Add(tmp);
+                skillIds.Add((int)skillsIdsArr[i].AsLong);
             }
             cfg.skills = skillIds;
             list.Add(cfg);
@@ -1107,8 +1103,7 @@ public class JsonLoader
             {
                 // AsLong is cast to int, so a value outside the int range wraps instead of
                 // failing. Ids in these arrays must fit in 32 bits.
-                int tmp = (int)rsp2AnswerArr[i].AsLong;
-                rsp2.Add(tmp);
+                rsp2.Add((int)rsp2AnswerArr[i].AsLong);
             }
             cfg.rsp2Answer1 = rsp2;
 
@@ -1116,8 +1111,7 @@ public class JsonLoader
             rsp2 = new List<int>();
             for (int i = 0; i < rspTxt2AnswerArr.Count; i++)
             {
-                int tmp = (int)rspTxt2AnswerArr[i].AsLong;
-                rsp2.Add(tmp);
+                rsp2.Add((int)rspTxt2AnswerArr[i].AsLong);
             }
             cfg.rspTxt2Answer1 = rsp2;
 
@@ -1125,8 +1119,7 @@ public class JsonLoader
             rsp2 = new List<int>();
             for (int i = 0; i < rsp2ABArr.Count; i++)
             {
-                int tmp = (int)rsp2ABArr[i].AsLong;
-                rsp2.Add(tmp);
+                rsp2.Add((int)rsp2ABArr[i].AsLong);
             }
             cfg.rsp2Answer2 = rsp2;
 
@@ -1134,8 +1127,7 @@ public class JsonLoader
             rsp2 = new List<int>();
             for (int i = 0; i < rspTxt2ABArr.Count; i++)
             {
-                int tmp = (int)rspTxt2ABArr[i].AsLong;
-                rsp2.Add(tmp);
+                rsp2.Add((int)rspTxt2ABArr[i].AsLong);
             }
             cfg.rspTxt2Answer2= rsp2;
 
@@ -1145,8 +1137,7 @@ public class JsonLoader
 
             for (int i = 0; i < rsp2ACArr.Count; i++)
             {
-                int tmp = (int)rsp2ACArr[i].AsLong;
-                rsp2.Add(tmp);
+                rsp2.Add((int)rsp2ACArr[i].AsLong);
             }
             cfg.rsp2Answer3 = rsp2;
 
@@ -1154,8 +1145,7 @@ public class JsonLoader
             rsp2 = new List<int>();
             for (int i = 0; i < rspTxt2ACArr.Count; i++)
             {
-                int tmp = (int)rspTxt2ACArr[i].AsLong;
-                rsp2.Add(tmp);
+                rsp2.Add((int)rspTxt2ACArr[i].AsLong);
             }
             cfg.rspTxt2Answer3 = rsp2;
 

@@ -1193,8 +1193,7 @@ namespace Sandbox
 
         public int GetLookingLevel()
         {
-            int res = this.looking / 10;
-            return res;
+            return this.looking / 10;
         }
 
         public string GetLookingString()
@@ -1225,8 +1224,7 @@ namespace Sandbox
 
         public int GetCharmLevel()
         {
-            int res = this.charm / 10;
-            return res;
+            return this.charm / 10;
         }
 
         public string GetCharmString()
@@ -1257,8 +1255,7 @@ namespace Sandbox
 
         public int GetDispositionLevel()
         {
-            int res = this.disposition / 10;
-            return res;
+            return this.disposition / 10;
         }
 
         public string GetDispositionString()
@@ -1290,8 +1287,7 @@ namespace Sandbox
 
         public int GetFlavourLevel()
         {
-            int res = this.flavour / 10;
-            return res;
+            return this.flavour / 10;
         }
 
         public string GetFlavourString()
@@ -1316,8 +1312,7 @@ namespace Sandbox
 
         public int GetGoodnessLevel()
         {
-            int res = this.goodness / 10;
-            return res;
+            return this.goodness / 10;
         }
 
         public string GetGoodnessString()
