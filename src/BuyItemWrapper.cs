@@ -39,27 +39,9 @@ public class BuyItemWrapper : MonoBehaviour
         int left = BuyItemFrame.instance.item.count - BuyItemFrame.instance.countToBuy;
         lb_availableCount.text = isIngredient ? "[333333]可购买数量：" + left + "[-]" : "";
 
-        // This repeats BuyItemFrame's shop lookup on its own.
-        BuildState bs = App.Game.GameStateMgr.ActiveState as BuildState;
+        // The frame looks the shop up each time it opens, before this redraw.
+        PBViewShop curShop = BuyItemFrame.instance.curShop;
         int storageCnt = 0;
-        PBViewShop curShop = null;
-        if (bs != null)
-        {
-            curShop = bs.currentShop;
-        }
-        else if(CityBlockFrame.blockToShowDetail != null)
-        {
-            DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
-            curShop = dsu.viewUser.myCompany.allShops[dsu.viewUser.myCompany.currentShopIdx];
-            foreach (PBViewShop shop in dsu.viewUser.myCompany.allShops)
-            {
-                if (shop.blockID == CityBlockFrame.blockToShowDetail.blockID)
-                {
-                    curShop = shop;
-                    break;
-                }
-            }
-        }
 
         foreach (PBViewShopIngedient ingrt in curShop.ingredients)
         {
