@@ -1421,7 +1421,7 @@ public class BattleMgr
 				for(int index = 0; index < queues.Count; ++index)
 				{
 					customerQueue queue = queues[index];
-					if(queue.customers.Count == 0 && emptyLeft > 0)
+					if(queue.customers.Count == 0)
 					{
 						int share = customerToDispatch.Count / emptyLeft;
 						queue.customers.AddRange(customerToDispatch.GetRange(0, share));
