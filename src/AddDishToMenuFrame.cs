@@ -50,21 +50,20 @@ public class AddDishToMenuFrame : GUIFrame
 		{
 			string toast = "new dishes ";
 			Instruction instruction = new Instruction();
+			instruction.type = InstructionType.Ins_shop_AddDishOnMenu;
+			// _intValue holds a pair for each dish: the dish id, then the ingredient price.
+			instruction._intValue = new List<int>();
 			for (int i = 0; i < newDishesToAdd.Count; ++i)
 			{
 				int dishId = newDishesToAdd[i];
 				DishConfig dc = App.Game.GDHolder.GetDishConfig(dishId);
 
-				instruction.type = InstructionType.Ins_shop_AddDishOnMenu;
-				// _intValue holds the dish id, then the ingredient price.
-				instruction._intValue = new List<int>();
 				instruction._intValue.Add(dishId);	// value 1
 				instruction._intValue.Add(dc.GetIngredientPrice());	// value 2
 
-				currentShop.Modifier.AddInstruction(instruction);
-
 				toast += dc.name + " ";
 			}
+			currentShop.Modifier.AddInstruction(instruction);
 
 			// E.g. dishes A and B give "new dishes A B will be added on menu next hour!".
 			toast += "will be added on menu next hour!";
