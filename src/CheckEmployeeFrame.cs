@@ -132,11 +132,10 @@ public class CheckEmployeeFrame : GUIFrame
         var qmsg = msg as QuickParamMsg;
 
         DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
-        // Only the target shop and the employee's shopId change here; the post itself is filled by
+        // Only the target shop changes here; the employee's shopId and the post itself are set by
         // BtnAssignShopManagerMsg.
         currentShop = userData.GetShop(qmsg._int);
 
-        currentEmployee.shopId = qmsg._int;
         CallWapperFunction("HideShopList", null);
 
     }
