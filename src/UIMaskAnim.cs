@@ -37,8 +37,8 @@ public class UIMaskAnim : MonoBehaviour
     {
         if (bActiveWhenStarted)
         {
-            bActive = true;
             ResetToBeginning();
+            bActive = true;
         }
     }
 
