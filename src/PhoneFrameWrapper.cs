@@ -696,6 +696,7 @@ public class PhoneFrameWrapper : MonoBehaviour {
 		lb_chat_friendName.text = "[333333]与 " + PhoneFrame.Instance.selectedFriend.GetFullName() + " 相约 (已结束)[-]";
 		UIUtil.ShowToast("聊天已经结束");
 		chatCloseBtn.SetActive(true);
+		bDating = false;
 		
 		// Block options are created with their zero-based list index as cmdID, while the stored
 		// blockID is that index plus one, so picking list entry 2 stores blockID 3.
@@ -778,8 +779,11 @@ public class PhoneFrameWrapper : MonoBehaviour {
     	buildingsGroup.SetActive(true);
 		UIUtil.DoTweenScale(chatAnswerGroup, 1.5f, 1.0f, 0.2f, 0.1f, 1.0f);
 
-		// The building options are built only once, from the block chosen the first time. A later
-		// date reuses the same options even if a different block is picked.
+		// The options of an earlier date are cleared, so they are built from the block chosen now.
+		for (int i = 0; i < buildingsGrid.transform.childCount; i++) {
+			Destroy(buildingsGrid.transform.GetChild(i).gameObject);
+		}
+		buildingsGrid.transform.DetachChildren();
 		if (buildingsGrid.transform.childCount == 0) {
 			Sandbox.CityBlock currentBlock = App.Game.World.GetCityByID(0).blockList[chosenDatingBlockId];
 			for (int i = 0; i < currentBlock.buildings.Count; i++) {
