@@ -1110,15 +1110,16 @@ namespace Sandbox
                                         c.CreateRelationshipWith(child, RelationValueForType.valueForFriend, RelationType.relative);
 
                                         // 90 percent of children take the father's surname, and
-                                        // the rest take the mother's.
+                                        // the rest take the mother's; with no spouse found, the
+                                        // child takes the parent's.
                                         bool bSameSurname = Dice(90);
                                         if (c.gender == 0)
                                         {
-                                            child.surName = bSameSurname ? c.surName : c.Spouse.surName;
+                                            child.surName = bSameSurname || c.Spouse == null ? c.surName : c.Spouse.surName;
                                         }
                                         else
                                         {
-                                            child.surName = bSameSurname ? c.Spouse.surName : c.surName;
+                                            child.surName = bSameSurname && c.Spouse != null ? c.Spouse.surName : c.surName;
                                         }
                                     }
 
@@ -1705,9 +1706,9 @@ namespace Sandbox
                 if (!c.bPlayer)
                 {
                     // Packs city, block and building into one grouping key. City 0, block 2,
-                    // building 15 gives 215. Keys only stay distinct while the building index is
-                    // below 100 and the block ID is below 10.
-                    int loc = c.cityID * 1000 + c.currentLocation.blockID * 100 + c.currentLocation.buildingID;
+                    // building 15 gives 2015. Keys only stay distinct while the building index is
+                    // below 1000 and the block ID is below 100.
+                    int loc = c.cityID * 100000 + c.currentLocation.blockID * 1000 + c.currentLocation.buildingID;
                     if (!locationGroup.ContainsKey(loc))
                     {
                         List<Character> charInLoc = new List<Character>();
