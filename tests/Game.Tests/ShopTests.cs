@@ -144,6 +144,15 @@ public class ShopTests
         Assert.Same(player, Shop.chef);
         Assert.Null(Shop.manager);
         Assert.Contains("无", game.Labels("ShopBrowserFrame(Clone)/managerItem"));
+
+        // A second shop picked in the list, then the dialog closed without assigning: the chef stays.
+        User.viewUser.myCompany.allShops.Add(new PBViewShop { id = 999, name = "二店" });
+        game.Send("ShowShopChefMsg");
+        game.Run(0.5f);
+        game.Send("EmployeeShowShopListMsg");
+        game.Send("EmployeeAssignShopMsg", 999);
+        game.Send("BtnCloseEmployeeMsg");
+        Assert.Equal(Shop.id, player.shopId);
     }
 
     [Fact]
@@ -250,11 +259,14 @@ public class ShopTests
         Assert.Equal(new[] { last.id, last.price + 1 }, shop.Modifier.GetInstruction(InstructionType.Ins_shop_ChangePriceDishOnMenu)._intValue);
         GameDriver.Comp<ReviewCompanyFrameWrapper>(game.Find("ReviewCompanyUIFrame(Clone)")).AddDish();
         game.Run(0.5f);
+        // Two dishes confirmed together are queued as two pairs of one instruction.
+        game.Send("NewDishToBeAddedOnMenu", 52206);
         game.Send("NewDishToBeAddedOnMenu", 52003);
         game.Send("AddDishOnMenuConfirmMsg");
         Assert.Contains("To Add", game.Labels("ReviewCompanyUIFrame(Clone)/t_menuGrid"));
         ChangePrice(game);
-        Assert.Equal(new[] { 52003, 4 }, shop.Modifier.GetInstruction(InstructionType.Ins_shop_AddDishOnMenu)._intValue);
+        int smoothiePrice = App.Game.GDHolder.GetDishConfig(52206).GetIngredientPrice();
+        Assert.Equal(new[] { 52206, smoothiePrice, 52003, 4 }, shop.Modifier.GetInstruction(InstructionType.Ins_shop_AddDishOnMenu)._intValue);
 
         game.Click("ReviewCompanyUIFrame(Clone)/t_employeeGrid/EmployeeItem(Clone)");
         game.Run(0.5f);
@@ -273,7 +285,8 @@ public class ShopTests
         // The queue is counted down once a second and applied at the next game minute.
         game.RunUntil(() => Shop.serviceStartTime == 8, 61f);
         Assert.Equal(20, Shop.serviceEndTime);
-        Assert.Equal(new[] { 52003, 4 }, new[] { Shop.dishesOnMenu.Last().type, Shop.dishesOnMenu.Last().price });
+        Assert.Equal(new[] { 52206, 52003 }, Shop.dishesOnMenu.Skip(Shop.dishesOnMenu.Count - 2).Select(d => d.type));
+        Assert.Equal(4, Shop.dishesOnMenu.Last().price);
         game.Send("CloseReviewCompanyMsg");
         game.Send("BtnChaptersMsg");
         game.Send("BtnCheckShopMenuMsg");

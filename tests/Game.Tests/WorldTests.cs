@@ -239,6 +239,27 @@ public class WorldTests
         game.Send("PhoneCloseChatMsg");
         game.Send("PhoneOpenDateMsg");
         Assert.Equal("今天已和" + User.viewUser.datingInfoStr + "见面了", GameDriver.Comp<ToastView>(game.Find("ToastUI(Clone)")).MessageLabel.text);
+
+        // The next day a chat after the date is only a chat, and a date in another block offers that block's places.
+        App.Game.World.TimeElipse();
+        item.OnClickChat();
+        game.Send("SpeedUpDialogMsg");
+        game.Send("SpeedUpDialogMsg");
+        game.Send("ChatAnswerMsg", 1);
+        for (int i = 0; i < 3; i++)
+            game.Send("SpeedUpDialogMsg");
+        game.Run(0.5f);
+        Assert.DoesNotContain(game.Labels("PhoneFrame(Clone)/chatItemsGrid"), t => t.Contains("就去") || t.Contains("ok，不见不散"));
+        Assert.False(User.viewUser.bDatingWithSomeone);
+        game.Send("PhoneCloseChatMsg");
+        UnityEngine.Random.InitState(1);
+        item.OnClickDate();
+        game.Send("SpeedUpDialogMsg");
+        game.Send("SpeedUpDialogMsg");
+        game.Send("ChatAnswerMsg", 0);
+        game.Run(GameDriver.Step);
+        Assert.Equal(App.Game.World.GetCityByID(0).blockList[0].buildings.Where(b => CityBuilding.IsDatingBuilding(b.buildingType)).Select(b => b.name),
+            game.Labels("PhoneFrame(Clone)/buildingsGroup/buildingsGrid"));
     }
 
     [Fact]
